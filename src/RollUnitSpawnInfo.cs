@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.Xml;
+
+// スライドしてくるユニットを生成する予定イベントリストのコーデネート情報
+public class RollUnitSpawnInfo : UnitSpawnInfo
+{
+	Vector3 mSpawnPosition;
+	Vector3 mRollVector;
+	
+	/// <summary>
+	/// Reads the spawn point from arg1/arg2 (x, z) and the roll vector from arg3/arg4 scaled by 50;
+	/// y is fixed at 0 for both. A missing or non-numeric attribute makes float.Parse throw.
+	/// </summary>
+	public RollUnitSpawnInfo(XmlElement pUnitSpawnInfoNode)
+		: base(pUnitSpawnInfoNode)
+	{
+		string unitSpawnInfo;
+		
+		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg1");
+		mSpawnPosition.x = float.Parse(unitSpawnInfo);
+		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg2");
+		mSpawnPosition.z = float.Parse(unitSpawnInfo);
+		mSpawnPosition.y = 0;
+		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg3");
+		mRollVector.x = float.Parse(unitSpawnInfo) * 50;
+		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg4");
+		mRollVector.z = float.Parse(unitSpawnInfo) * 50;
+		mRollVector.y = 0;
+	}
+	
+	// ドングリとしてスライドしてくるユニット生成
+	public override UnitScript SpawnUnit(PlayEventList pPlayEventList, Vector3 pPosition, bool pMirroring, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent)
+	{
+		// pPosition is adjusted for slope height and mirroring, but the unit is spawned and rolled
+		// from mSpawnPosition, so the lane position passed in does not move the unit.
+		pPosition.y = pPlayEventList.aSlopeScript.GetSlopeHeight(pPosition);
+		if (pMirroring)
+		{
+			pPosition.x = -pPosition.x;
+		}
+		
+		UnitScript lUnitScript = pPlayEventList.SpawnUnit(mPrefabUnitId, mSpawnPosition, this, pUnitSpawnNotePlayEvent);
+		DungUnitScript lDungUnitScript = lUnitScript.gameObject.GetComponent<DungUnitScript>();
+		if (lDungUnitScript == null)
+		{
+			Debug.LogError("unit["+mPrefabUnitId+"] is not a DungUnitScript");
+			return null;
+		}
+		// The roll speed follows play tempo, e.g. arg3 = 0.4 gives x = 20, and at tempo 1.5 that
+		// becomes 30.
+		Vector3 lRollVector = mRollVector * pPlayEventList.aPlayTempo;
+		lDungUnitScript.SetStopState(UnitAction.Move);
+		pPlayEventList.aSlopeScript.RollDungUnit(lDungUnitScript, mSpawnPosition, lRollVector, true, true);
+		return lUnitScript;
+	}
+	
+	// スライドしてくるユニットは自由に動かせない
+	public override bool ControlUnit(PlayEventList pPlayEventList, UnitScript lUnitScript)
+	{
+		return true;
+	}
+}
