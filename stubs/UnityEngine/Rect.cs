@@ -1,0 +1,28 @@
+// Stand-in for Unity's Rect: position and size.
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Rect
+	{
+		float mX;
+		float mY;
+		float mWidth;
+		float mHeight;
+
+		public Rect(float pLeft, float pTop, float pWidth, float pHeight)
+		{
+			mX = pLeft; mY = pTop; mWidth = pWidth; mHeight = pHeight;
+		}
+
+		public float x { get { return mX; } set { mX = value; } }
+		public float y { get { return mY; } set { mY = value; } }
+		public float width { get { return mWidth; } set { mWidth = value; } }
+		public float height { get { return mHeight; } set { mHeight = value; } }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", mX, mY, mWidth, mHeight);
+		}
+	}
+}
