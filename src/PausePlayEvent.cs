@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Xml;
+
+// 指定の時間ポーズ: param1 秒(テンポ時間)の間続く
+public class PausePlayEvent : PlayEvent
+{
+	float mPauseTimer;
+	
+	public PausePlayEvent(PlayEventList pPlayEventList, XmlElement pPlayEventNode)
+		: base(pPlayEventList)
+	{
+		string lPauseTime = pPlayEventNode.GetAttribute("param1");
+		if (lPauseTime.Length > 0)
+		{
+			mPauseTimer = float.Parse(lPauseTime);
+		}
+	}
+	
+	// Runs while the time is left, so PrevEnd rows after it wait for it.
+	public override bool Play(MonoBehaviour pMonoBehaviour)
+	{
+		mPauseTimer -= Time.deltaTime * mPlayEventList.aPlayTempo;
+		return mPauseTimer > 0;
+	}
+}
