@@ -36,7 +36,7 @@ public class DayResultWidget : DayResult
 		ShowWidget(gameObject, false, true);
 	}
 
-	public IEnumerator ShowDayResult(int pDay, int pDayRank, float pShowDelay)
+	public IEnumerator ShowDayResult(int pDay, int pDayRank, float pShowDelay = 0f)
 	{
 		mIsPause = false;
 

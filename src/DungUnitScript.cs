@@ -403,10 +403,10 @@ public class DungUnitScript : UnitScript
 
 		if (mSlopeScript.aReadyToRollDungUnitScript == this) {
 			float	readyTime;
-			// The x position is compared with aReadyLineZ here. The remaining distance divided by
+			// The z position is compared with aReadyLineZ here. The remaining distance divided by
 			// speed gives the wait; with 3 units left at speed 1.5, the timer starts at 2 seconds.
-			if ((mTransform.position.x > mSlopeScript.aReadyLineZ) && (mSpeed > 0.0f)) {
-				float	nokori	= mTransform.position.x - mSlopeScript.aReadyLineZ;
+			if ((mTransform.position.z > mSlopeScript.aReadyLineZ) && (mSpeed > 0.0f)) {
+				float	nokori	= mTransform.position.z - mSlopeScript.aReadyLineZ;
 				readyTime	= nokori / mSpeed;
 			}
 			else {

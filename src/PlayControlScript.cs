@@ -1566,7 +1566,7 @@ public class PlayControlScript : MonoBehaviour
 		{
 			switch(mPlayEventList.aPlayWave.aMode)
 			{
-			case PlayWave.Mode.Normal:
+			case PlayWave.Mode.Daytime:
 				paramSlopeScript.ChangeDaytime();
 				break;
 			}

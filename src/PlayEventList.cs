@@ -610,6 +610,8 @@ public class PlayEventList
 			// 次のプレイイベントID。
 			mNextPlayEventId++;
 		}
+		// Every row has been started, so nothing is pending any more and the list can end.
+		mNextPlayEventInfo = null;
 	}
 	
 	// プレイイベント開始条件のチェック。

@@ -840,7 +840,7 @@ public class SlopeScript : MonoBehaviour
 		return mMejooCount;
 	}
 
-	public void SpawnBonusItem( PlayEventList pPlayEventList, int pBonusItemUnitId, Vector3 pBonusSpawnPosition, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent )
+	public void SpawnBonusItem( PlayEventList pPlayEventList, int pBonusItemUnitId, Vector3 pBonusSpawnPosition, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent = null )
 	{
 		CreateFactoryUnit( pPlayEventList, pBonusItemUnitId, pBonusSpawnPosition, null, pUnitSpawnNotePlayEvent );
 	}
@@ -1031,7 +1031,7 @@ public class SlopeScript : MonoBehaviour
 		BGMScript.PauseMusic( pGamePaused );
 	}
 	
-	public void PlayBGM( BGM pBGM, bool pPlayEvent )
+	public void PlayBGM( BGM pBGM, bool pPlayEvent = false )
 	{
 		// Event BGM stays muted until SetMejooSlot enables it.
 		if( pPlayEvent && !mEnablePlayEventBGM )

@@ -43,8 +43,8 @@ public class UIImageScript : MonoBehaviour
 	public bool paramLoopFrame = false;
 
 	// position offset
-	public GUIPositionOffset paramPositionOffsetX = GUIPositionOffset.LEFT;
-	public GUIPositionOffset paramPositionOffsetY = GUIPositionOffset.TOP;
+	public GUIPositionOffset paramPositionOffsetX = GUIPositionOffset.Left;
+	public GUIPositionOffset paramPositionOffsetY = GUIPositionOffset.Top;
 
 	// Show Effect
 	public float paramShowDelay = 0f;

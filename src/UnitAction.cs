@@ -8,4 +8,6 @@ public enum UnitAction
 	Move				= 0,
 	Push				= 1,
 	Die					= 2,
+	None				= 3,
+	Normal				= 4,
 }
