@@ -3,17 +3,14 @@
 // encoded to the AndroidManager object by name, as UnitySendMessage does. The picture is the file
 // at that path, or a blank PNG when there is none.
 using System;
-using System.Collections;
 using System.IO;
 using UnityEngine;
 
-public class AndroidJavaSide : MonoBehaviour
+public static class AndroidJavaSide
 {
 	private const string cReceiverName = "AndroidManager";
 	private const string cLoadImageMethod = "OnLoadImage";
 	private const int cBlankImageSize = 64;
-
-	private static AndroidJavaSide sInstance;
 
 	public static string CallStaticString(string pFuncName, string pArg)
 	{
@@ -24,14 +21,8 @@ public class AndroidJavaSide : MonoBehaviour
 		}
 
 		string lPath = _GetRealPath(pArg);
-		// The Java side's own object, kept across scenes, loads the picture on a later frame.
-		if (sInstance == null)
-		{
-			GameObject lGameObject = new GameObject("AndroidJavaSide");
-			DontDestroyOnLoad(lGameObject);
-			sInstance = lGameObject.AddComponent<AndroidJavaSide>();
-		}
-		sInstance.StartCoroutine(sInstance._SendImage(lPath));
+		// The picture is loaded on a later frame.
+		ServiceRunner.Later(delegate { _SendImage(lPath); });
 		return lPath;
 	}
 
@@ -50,15 +41,14 @@ public class AndroidJavaSide : MonoBehaviour
 		return Application.persistentDataPath + "/" + lUri.Host + lUri.AbsolutePath;
 	}
 
-	private IEnumerator _SendImage(string pPath)
+	private static void _SendImage(string pPath)
 	{
-		yield return null;
 		byte[] lImage = File.Exists(pPath) ? File.ReadAllBytes(pPath) : new Texture2D(cBlankImageSize, cBlankImageSize).EncodeToPNG();
 		GameObject lReceiver = GameObject.Find(cReceiverName);
 		if (lReceiver == null)
 		{
 			Debug.LogError("AndroidJavaSide: no receiver " + cReceiverName);
-			yield break;
+			return;
 		}
 		lReceiver.SendMessage(cLoadImageMethod, Convert.ToBase64String(lImage));
 	}
