@@ -1,0 +1,152 @@
+// Stand-in for the editor's scene building: small helpers the scene builders use to place objects, widgets and prefabs.
+using UnityEngine;
+
+namespace Player
+{
+	public static class SceneKit
+	{
+		// the plug-in wrapper prefabs, made once and shared by every scene's PlayDataScript
+		private static IFacebookObject sFacebookPrefab;
+		private static GooglePlayUgs sUgsPrefab;
+		private static GoogleIABObject sIABPrefab;
+
+		public const string cPlayWavePathTable = "PlayWave/PlayWaveTable";
+
+		// a scene object, under pParent when given (at the parent's origin, as the editor adds a child)
+		public static GameObject Make(string pName, GameObject pParent = null)
+		{
+			GameObject lObject = new GameObject(pName);
+			if (pParent != null)
+			{
+				lObject.transform.parent = pParent.transform;
+				lObject.transform.localPosition = Vector3.zero;
+				lObject.transform.localRotation = Quaternion.identity;
+			}
+			return lObject;
+		}
+
+		// a scene object at a position (world position when it has no parent)
+		public static GameObject Make(string pName, GameObject pParent, Vector3 pPosition)
+		{
+			GameObject lObject = Make(pName, pParent);
+			lObject.transform.localPosition = pPosition;
+			return lObject;
+		}
+
+		// the NGUI root: NGUI draws it with its own camera, so it is set far from the slope where its
+		// button colliders never meet the balls nor the main camera's touch rays
+		public static GameObject MakeUIRoot()
+		{
+			return Make("UI Root", null, new Vector3(0f, 1000f, 0f));
+		}
+
+		public static T Add<T>(GameObject pObject) where T : Component
+		{
+			return pObject.AddComponent<T>();
+		}
+
+		// an asset object outside the scene; Instantiate copies it
+		public static GameObject Prefab(string pName)
+		{
+			return Host.CreatePrefab(pName);
+		}
+
+		public static UILabel MakeLabel(string pName, GameObject pParent, string pText)
+		{
+			UILabel lLabel = Make(pName, pParent).AddComponent<UILabel>();
+			lLabel.text = pText;
+			return lLabel;
+		}
+
+		public static UISprite MakeSprite(string pName, GameObject pParent, string pSpriteName)
+		{
+			UISprite lSprite = Make(pName, pParent).AddComponent<UISprite>();
+			lSprite.spriteName = pSpriteName;
+			return lSprite;
+		}
+
+		// an NGUI button: the script T on an object with a BoxCollider and a UIButton
+		public static T MakeButton<T>(string pName, GameObject pParent) where T : Component
+		{
+			GameObject lObject = Make(pName, pParent);
+			lObject.AddComponent<BoxCollider>();
+			lObject.AddComponent<UIButton>();
+			return lObject.AddComponent<T>();
+		}
+
+		// the loading overlay: UIPanel, "Background Sprite" child, loading sprite
+		public static FadingPanel MakeFadingPanel(GameObject pParent)
+		{
+			GameObject lObject = Make("FadingPanel", pParent);
+			lObject.AddComponent<UIPanel>();
+			MakeSprite("Background Sprite", lObject, "Background");
+			UISprite lLoadingSprite = MakeSprite("Loading Sprite", lObject, "Loading");
+			FadingPanel lFadingPanel = lObject.AddComponent<FadingPanel>();
+			lFadingPanel.loadingSprite = lLoadingSprite;
+			lFadingPanel.tooltipObjects = new GameObject[0];
+			return lFadingPanel;
+		}
+
+		// the PlayDataScript every scene holds; the first one builds the kept "PlayData(Loaded)"
+		public static PlayDataScript MakePlayDataScript()
+		{
+			if (sFacebookPrefab == null)
+			{
+				sFacebookPrefab = Prefab("FacebookObjectEx").AddComponent<FacebookObjectEx>();
+			}
+			if (sUgsPrefab == null)
+			{
+				sUgsPrefab = Prefab("GooglePlayUgs").AddComponent<GooglePlayUgs>();
+			}
+			if (sIABPrefab == null)
+			{
+				sIABPrefab = Prefab("GoogleIABObject").AddComponent<GoogleIABObject>();
+				// mejoo per SKU and its price in KRW
+				sIABPrefab.vSkuCounts = new int[] { 10, 30, 60, 130, 300, 30, 60, 130, 300 };
+				sIABPrefab.vSkuPrices = new int[] { 1000, 3000, 5000, 10000, 20000, 2000, 4000, 8000, 16000 };
+			}
+			PlayDataScript lScript = Make("PlayData").AddComponent<PlayDataScript>();
+			lScript.paramIFacebookObjectPrefab = sFacebookPrefab;
+			lScript.paramGooglePlayUgsPrefab = sUgsPrefab;
+			lScript.paramGoogleIABObjectPrefab = sIABPrefab;
+			lScript.paramPlayWavePathTable = cPlayWavePathTable;
+			lScript.paramSubWavePathTable = new string[] { "PlayWave/SubWave" };
+			lScript.paramBonusItemComboCountTable = new int[] { 3, 6 };
+			return lScript;
+		}
+
+		public static AudioClip Clip(string pName)
+		{
+			AudioClip lClip = new AudioClip();
+			lClip.name = pName;
+			return lClip;
+		}
+
+		// the scene's music: BGMScript with an AudioSource that plays its clip on awake (null: no clip of its own)
+		public static BGMScript MakeBGM(string pClipName)
+		{
+			GameObject lObject = Make("BGM");
+			AudioSource lSource = lObject.AddComponent<AudioSource>();
+			if (pClipName != null)
+			{
+				lSource.clip = Clip(pClipName);
+				lSource.playOnAwake = true;
+				lSource.loop = true;
+			}
+			else
+			{
+				lSource.playOnAwake = false;
+			}
+			return lObject.AddComponent<BGMScript>();
+		}
+
+		// a dialog: an inactive object with an AudioSource and its clip
+		public static GameObject MakeDialog(string pName, GameObject pParent)
+		{
+			GameObject lObject = Make(pName, pParent);
+			lObject.AddComponent<AudioSource>().clip = Clip(pName + " Sound");
+			lObject.SetActive(false);
+			return lObject;
+		}
+	}
+}
