@@ -1,0 +1,60 @@
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J1 start, J2 title demo, J27 quit the app.
+	public class StartTests
+	{
+		[Fact]
+		public void StartReachesTitleWithPlayDataAndWrappersKept()
+		{
+			PlayerRun lRun = new PlayerRun();
+			lRun.Run("wait 5");
+			Assert.Equal("Title", Host.aSceneName);
+			GameObject lPlayData = GameObject.Find("PlayData(Loaded)");
+			Assert.NotNull(lPlayData);
+			Assert.NotNull(GameObject.Find("Loaded Resource"));
+			Assert.NotNull(PlayData.sConfig);
+			Assert.True(PlayData.sConfig.mStartingSizeMejooCountTable[1] > 0);
+			Assert.NotNull(PlayData.sInstance.aIFacebookObject);
+			Assert.NotNull(PlayData.sInstance.aGooglePlayUgs);
+			Assert.NotNull(PlayData.sInstance.aGoogleIABObject);
+			// one PlayData, made in Loading and kept, adopted by Title's own PlayDataScript
+			Assert.Single(Host.GetSceneObjects().FindAll(pObject => pObject.name == "PlayData(Loaded)"));
+		}
+
+		[Fact]
+		public void TitleDemoSpawnsEnemiesAndRollsBallsAtThem()
+		{
+			PlayerRun lRun = new PlayerRun("Title");
+			lRun.Run("wait 30");
+			Match lTally = Regex.Match(lRun.Show(), @"(\d+) enemies spawned, (\d+) balls rolled, (\d+) enemies hit");
+			Assert.True(lTally.Success);
+			Assert.True(int.Parse(lTally.Groups[1].Value) > 0);
+			Assert.True(int.Parse(lTally.Groups[2].Value) > 0);
+			Assert.True(int.Parse(lTally.Groups[3].Value) > 0);
+		}
+
+		[Fact]
+		public void EscapeOpensTheQuitDialogNoClosesItYesQuits()
+		{
+			PlayerRun lRun = new PlayerRun("Title");
+			lRun.Run("wait 2", "key Escape");
+			Assert.NotNull(GameObject.Find("Quit Dialog"));
+			lRun.Run("click ApplicationQuitNoButton", "wait 1");
+			Assert.Null(GameObject.Find("Quit Dialog"));
+			Assert.False(Host.aIsQuitRequested);
+			Assert.False(lRun.Run("key Escape", "click ApplicationQuitYesButton", "wait 1"));
+			Assert.True(Host.aIsQuitRequested);
+		}
+
+		[Fact]
+		public void ExitButtonQuits()
+		{
+			PlayerRun lRun = new PlayerRun("Title");
+			Assert.False(lRun.Run("wait 2", "click ExitButton", "wait 1"));
+		}
+	}
+}
