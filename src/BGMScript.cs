@@ -63,7 +63,7 @@ public class BGMScript : MonoBehaviour {
             }
             // This Start is called multiple time if the singleton instance exists;
             // Destory the onject if the singleton instance exists.
-            DestroyObject(this);
+            DestroyObject(gameObject);
         }
     }
 

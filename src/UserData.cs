@@ -106,6 +106,8 @@ public class UserData {
 		showUpgradeButtonGuide = mDataStorage.GetInt("showUpgradeButtonGuide", 1) != 0;
 		showUpgradeMejooGuide = mDataStorage.GetInt("showUpgradeMejooGuide", 1) != 0;
 		enableMusic = mDataStorage.GetInt("enableMusic", 1) != 0;
+		// the music object takes the saved setting when it starts
+		BGMScript.Mute(!enableMusic);
 		enableTilt = mDataStorage.GetInt("enableTilt", 0) != 0;
 		mLanguage = (SystemLanguage)mDataStorage.GetInt("language", (int)SystemLanguage.English);
 		mIsEnableLogin = mDataStorage.GetInt("enableLogin", 0) != 0;
