@@ -41,9 +41,36 @@ namespace Game.Tests
 			return mPlayer.aOutput.Any(pLine => pLine.Contains(pText));
 		}
 
-		public static GameObject Find(string pName)
+		// a save folder holding what pChange sets, as an earlier run of the game would have left it
+		public static string PrepareSave(System.Action<UserData> pChange)
 		{
-			return GameObject.Find(pName);
+			string lDir = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+			Host.Reset();
+			Directory.CreateDirectory(lDir);
+			Application.persistentDataPath = lDir;
+			UserData lUserData = LoadSave(lDir);
+			pChange(lUserData);
+			lUserData.Save();
+			return lDir;
+		}
+
+		// what a new start of the game would read from the save folder
+		public static UserData LoadSave(string pDir)
+		{
+			Application.persistentDataPath = pDir;
+			UserData lUserData = new UserData();
+			lUserData.Load(false, -1, -1, -1, -1, -1, -1);
+			return lUserData;
+		}
+
+		public UserData Saved()
+		{
+			return LoadSave(mSaveDir);
+		}
+
+		public static string Sprite(string pObject, string pChild)
+		{
+			return GameObject.Find(pObject).transform.Find(pChild).GetComponent<UISprite>().spriteName;
 		}
 	}
 }
