@@ -197,7 +197,7 @@ public class DungUnitScript : UnitScript
 		mComboDungUnitScript	= null;
 		// The prefab's base mass is kept so that ChangeScale can rescale it from the original
 		// value. Multiplying the current mass instead would compound the scale.
-		mMass			= rigidbody.mass;
+		if (mMass == 0.0f) { mMass = rigidbody.mass; }
 		rigidbody.mass	= mMass * mSpawnScale;
 		mAccelerometerVelocity	= Vector3.zero;
 		mIsDragged		= false;

@@ -259,7 +259,13 @@ namespace Player
 				UISprite lSprite = lObject.GetComponent<UISprite>();
 				tk2dBaseSprite lTk2dSprite = lObject.GetComponent<tk2dBaseSprite>();
 				UnitScript lUnit = lObject.GetComponent<UnitScript>();
-				if (lLabel != null)
+				UIPanelScript lPanel = lObject.GetComponent<UIPanelScript>();
+				if (lPanel != null && (lPanel.aLetters != "" || (lPanel.aSpriteScript != null && lPanel.aSpriteScript.aFrameIndex != 0)))
+				{
+					// a HUD panel: its letters, its sprite frame (1: lamp lit, night, gauge full), whether shown
+					_Print("  " + lObject.name + ": " + lPanel.aLetters + (lPanel.aSpriteScript != null ? " [frame " + lPanel.aSpriteScript.aFrameIndex + "]" : "") + (lPanel.aVisible ? "" : " (hidden)"));
+				}
+				else if (lLabel != null)
 				{
 					_Print("  " + lObject.name + ": " + lLabel.text);
 				}
@@ -275,9 +281,11 @@ namespace Player
 				else if (lUnit != null)
 				{
 					Vector3 lPosition = lObject.transform.position;
+					// where a touch or drag reaches it
+					Vector3 lScreen = Camera.main.WorldToScreenPoint(lPosition);
 					DungUnitScript lDung = lUnit as DungUnitScript;
-					_Print(string.Format(CultureInfo.InvariantCulture, "  {0}: {1} at ({2:0.0}, {3:0.0}, {4:0.0}){5}", lObject.name, lUnit.aState, lPosition.x, lPosition.y, lPosition.z,
-						lDung != null && lDung.aComboDungUnitScript == lDung ? ", combo " + lDung.aComboCount : ""));
+					_Print(string.Format(CultureInfo.InvariantCulture, "  {0}: {1} at ({2:0.0}, {3:0.0}, {4:0.0}) screen ({5:0}, {6:0}){7}", lObject.name, lUnit.aState, lPosition.x, lPosition.y, lPosition.z,
+						lScreen.x, lScreen.y, lDung != null && lDung.aComboDungUnitScript == lDung ? ", combo " + lDung.aComboCount : ""));
 				}
 			}
 		}

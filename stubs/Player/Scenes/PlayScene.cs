@@ -40,6 +40,8 @@ namespace Player
 			// the camera flies in once and stops, so the first day can start
 			lView.paramApproachViewSwing = false;
 			lView.paramFadingPanel = lFadingPanel;
+			// the scene opens at night (the inspector default): the first day's ChangeDaytime then shows the day and plays its music
+			lSlope.paramStartTimeZone = SlopeScript.TimeZone.Night;
 
 			_MakeHUD(lGUI);
 
@@ -322,6 +324,9 @@ namespace Player
 			lBar.vPlayControlScript = pControl;
 			lBar.vBackgrounSprite = SceneKit.MakeSprite("Boss HP Background", lObject, "Boss HP Background");
 			lBar.vForegrounSprite = SceneKit.MakeSprite("Boss HP Foreground", lObject, "Boss HP");
+			// two normal bomb hits (33 each) or one clean hit (100) kill it: the three bombs the day starts with are enough, with one to spare
+			lBar.vMaxHP = 66f;
+			lBar.vCurHP = 66f;
 
 			GameObject lScene = SceneKit.Make("BossAppearScene", lObject);
 			BossAppearScene lAppear = lScene.AddComponent<BossAppearScene>();
