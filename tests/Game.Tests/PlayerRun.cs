@@ -36,6 +36,19 @@ namespace Game.Tests
 			return string.Join("\n", mPlayer.aOutput.Skip(lFrom));
 		}
 
+		// the text `show` gives for that object ("Total Score Panel: 40" -> "40")
+		public string Shown(string pName)
+		{
+			foreach (string lLine in Show().Split('\n'))
+			{
+				if (lLine.StartsWith("  " + pName + ": "))
+				{
+					return lLine.Substring(pName.Length + 4).Split(' ')[0];
+				}
+			}
+			return null;
+		}
+
 		public bool Logged(string pText)
 		{
 			return mPlayer.aOutput.Any(pLine => pLine.Contains(pText));
