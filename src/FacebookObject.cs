@@ -83,6 +83,7 @@ public class FacebookObject : IFacebookObject {
 	public override void OnUploadScreenshotReset() {
 		mIsUploadScreenshotSuccess = false;
 		mIsUploadScreenshotFailure = false;
+		mIsLoginFailure = false;
 	}
 
 #endregion

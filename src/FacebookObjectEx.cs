@@ -101,6 +101,7 @@ public class FacebookObjectEx : IFacebookObject {
 	public override void OnUploadScreenshotReset() {
 		mIsUploadScreenshotSuccess = false;
 		mIsUploadScreenshotFailure = false;
+		mIsLoginFailure = false;
 	}
 
 #endregion

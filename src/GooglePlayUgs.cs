@@ -164,6 +164,7 @@ public class GooglePlayUgs : MonoBehaviour
 		// run at once; the later call wins.
 		mOnLoadLeaderBoardDelegate = null;
 		mOnLoadHighScoreDelegate = pOnLoadHighScoreDelegate;
+		mFriendLeaderboardScores[0] = null;
 
 		Ugs.Game.LoadScores(pLeaderBoardId.Trim(), Ugs.LeaderboardSpan.Weekly, Ugs.LeaderboardCollection.Public, Ugs.LeaderboardSeed.Top, 25);
 	}

@@ -530,12 +530,14 @@ public class PlayControlScript : MonoBehaviour
 			}
 		}
 
-		if(PlayData.sInstance.aIFacebookObject.aIsLoginFailure)
+		// A failure shows its notice once: the notice clears the flags when it ends, after the
+		// share coroutines have seen them.
+		if(PlayData.sInstance.aIFacebookObject.aIsLoginFailure && !paramShareScreenshotCanceled.activeSelf)
 		{
 			StartCoroutine(LogShareScreenshotCanceled());
 		}
 
-		if(PlayData.sInstance.aIFacebookObject.aIsUploadScreenshotFailure)
+		if(PlayData.sInstance.aIFacebookObject.aIsUploadScreenshotFailure && !paramShareScreenshotFailed.activeSelf)
 		{
 			StartCoroutine(LogShareScreenshotFailed());
 		}
@@ -1140,6 +1142,7 @@ public class PlayControlScript : MonoBehaviour
 			}
 		}
 		
+		PlayData.sInstance.aIFacebookObject.OnUploadScreenshotReset();
 		paramShareScreenshotCanceled.gameObject.SetActive(false);
 		
 		if(mIsGamePaused)
@@ -1169,6 +1172,7 @@ public class PlayControlScript : MonoBehaviour
 		}
 		
 
+		PlayData.sInstance.aIFacebookObject.OnUploadScreenshotReset();
 		paramShareScreenshotFailed.gameObject.SetActive(false);
 		
 		if(mIsGamePaused)

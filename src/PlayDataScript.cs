@@ -7,6 +7,7 @@ public class PlayDataScript : MonoBehaviour {
 	public IFacebookObject paramIFacebookObjectPrefab;
 	public GooglePlayUgs paramGooglePlayUgsPrefab;
 	public GoogleIABObject paramGoogleIABObjectPrefab;
+	public GooglePlayObject paramGooglePlayObjectPrefab;
 	public string paramPlayWavePathTable;
 	public float paramComboDelay = 0.5f;
 	public string[] paramSubWavePathTable;
@@ -68,6 +69,10 @@ public class PlayDataScript : MonoBehaviour {
 			
 			// init google play IAB
 			_LoadGoogleIABObject();
+			
+			// init google play games
+			mPlayData.aGooglePlayObject = ((GameObject)Instantiate(paramGooglePlayObjectPrefab.gameObject)).GetComponent<GooglePlayObject>();
+			mPlayData.aGooglePlayObject.transform.parent = transform;
 		}else {
 			PlayDataScript playDataScript = loadedGameObject.GetComponent<PlayDataScript>();
 			mPlayData = playDataScript.aPlayData;

@@ -9,6 +9,7 @@ namespace Player
 		private static IFacebookObject sFacebookPrefab;
 		private static GooglePlayUgs sUgsPrefab;
 		private static GoogleIABObject sIABPrefab;
+		private static GooglePlayObject sPlayGamesPrefab;
 
 		public const string cPlayWavePathTable = "PlayWave/PlayWaveTable";
 
@@ -105,10 +106,18 @@ namespace Player
 				sIABPrefab.vSkuCounts = new int[] { 10, 30, 60, 130, 300, 30, 60, 130, 300 };
 				sIABPrefab.vSkuPrices = new int[] { 1000, 3000, 5000, 10000, 20000, 2000, 4000, 8000, 16000 };
 			}
+			if (sPlayGamesPrefab == null)
+			{
+				// its own log panel, set in the inspector: its callbacks log through it
+				GameObject lPrefab = Prefab("GooglePlayObject");
+				sPlayGamesPrefab = lPrefab.AddComponent<GooglePlayObject>();
+				sPlayGamesPrefab.vLogPanel = lPrefab.AddComponent<LogPanel>();
+			}
 			PlayDataScript lScript = Make("PlayData").AddComponent<PlayDataScript>();
 			lScript.paramIFacebookObjectPrefab = sFacebookPrefab;
 			lScript.paramGooglePlayUgsPrefab = sUgsPrefab;
 			lScript.paramGoogleIABObjectPrefab = sIABPrefab;
+			lScript.paramGooglePlayObjectPrefab = sPlayGamesPrefab;
 			lScript.paramPlayWavePathTable = cPlayWavePathTable;
 			lScript.paramSubWavePathTable = new string[] { "PlayWave/SubWave" };
 			lScript.paramBonusItemComboCountTable = new int[] { 3, 6 };

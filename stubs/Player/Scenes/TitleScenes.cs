@@ -76,6 +76,10 @@ namespace Player
 			GooglePlayButton lGooglePlay = SceneKit.MakeButton<GooglePlayButton>("GooglePlayButton", lUIRoot);
 			lGooglePlay.vAchievementsButtonTransform = SceneKit.MakeButton<AchievementsButton>("AchievementsButton", lGooglePlay.gameObject).transform;
 			lGooglePlay.vLeaderboardsButtonTransform = SceneKit.MakeButton<LeaderboardsButton>("LeaderboardsButton", lGooglePlay.gameObject).transform;
+			// each button's icon
+			lGooglePlay.gameObject.AddComponent<UISprite>().spriteName = "Google Play";
+			lGooglePlay.vAchievementsButtonTransform.gameObject.AddComponent<UISprite>().spriteName = "Achievements";
+			lGooglePlay.vLeaderboardsButtonTransform.gameObject.AddComponent<UISprite>().spriteName = "Leaderboards";
 			lGooglePlay.vAchievementsButtonTransform.localPosition = new Vector3(0f, 80f, 0f);
 			lGooglePlay.vLeaderboardsButtonTransform.localPosition = new Vector3(0f, 160f, 0f);
 
@@ -84,6 +88,11 @@ namespace Player
 			lGooglePlus.vSignOutSprite = SceneKit.MakeSprite("Sign Out Sprite", lGooglePlus.gameObject, "Google+ Sign Out");
 			lGooglePlus.vResultLabel = SceneKit.MakeLabel("Result Label", lGooglePlus.gameObject, "");
 			lGooglePlus.vGooglePlayButton = lGooglePlay;
+
+			// the Play Games test buttons (through PlayData's GooglePlayObject): sign in/out, report a score, show the boards
+			SceneKit.MakeLabel("Login Label", SceneKit.MakeButton<GooglePlayLogin>("GooglePlayLogin", lUIRoot).gameObject, "Play Games Login");
+			SceneKit.MakeLabel("Save Score Label", SceneKit.MakeButton<GooglePlaySaveScore>("GooglePlaySaveScore", lUIRoot).gameObject, "Play Games Save Score");
+			SceneKit.MakeLabel("Show LeaderBoard Label", SceneKit.MakeButton<GooglePlayShowLeaderBoard>("GooglePlayShowLeaderBoard", lUIRoot).gameObject, "Play Games Leaderboard");
 		}
 	}
 }
