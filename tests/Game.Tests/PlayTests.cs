@@ -76,7 +76,7 @@ namespace Game.Tests
 		{
 			PlayerRun lRun = _Play();
 			lRun.Run("wait 80");
-			Assert.Equal("GAME", lRun.Shown("Game Over Label"));
+			Assert.Equal("GAME OVER", lRun.Shown("Game Over Label"));
 			lRun.Run("wait 10");
 			Assert.Equal("Title", Host.aSceneName);
 			Assert.Equal(-1, lRun.Saved().aLastPlayDay);

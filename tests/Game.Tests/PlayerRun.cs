@@ -43,7 +43,7 @@ namespace Game.Tests
 			{
 				if (lLine.StartsWith("  " + pName + ": "))
 				{
-					return lLine.Substring(pName.Length + 4).Split(' ')[0];
+					return lLine.Substring(pName.Length + 4);
 				}
 			}
 			return null;
