@@ -69,7 +69,7 @@ namespace Player
 			lStart.vIsStartPlay = true;
 			lControl.vStartPlayObject = lStartPanel;
 			lControl.vDayButton = lStart;
-			lControl.vLeaderBoard = _MakeLeaderBoard(lStartPanel, lDayColliders);
+			lControl.vLeaderBoard = SceneKit.MakeLeaderBoard(lStartPanel, lDayColliders);
 
 			StartPlayBackButton lStartBack = SceneKit.MakeButton<StartPlayBackButton>("StartPlayBackButton", lStartPanel);
 			lStartBack.vDisableObject = lStartPanel;
@@ -325,51 +325,6 @@ namespace Player
 			}
 			lButton.vDayLabel = SceneKit.MakeLabel(pName + " Label", lButton.gameObject, pDayText);
 			return lButton;
-		}
-
-		// the day's board: four friend slots, the sign-in button when signed out, the native-board button when signed in
-		private static LeaderBoard _MakeLeaderBoard(GameObject pParent, Collider[] pDisableColliders)
-		{
-			GameObject lObject = SceneKit.Make("LeaderBoard", pParent);
-			LeaderBoard lBoard = lObject.AddComponent<LeaderBoard>();
-			lBoard.vRealTimeObject = lObject.AddComponent<RealTimeObject>();
-			lBoard.vDisalbeColliders = pDisableColliders;
-			int lCount = GooglePlayUgs.cFriendLeaderBoardCount;
-			lBoard.vFriendRankLabels = new UILabel[lCount];
-			lBoard.vFriendIconSprites = new UISprite[lCount];
-			lBoard.vFriendFrameSprites = new UISprite[lCount];
-			lBoard.vFriendPictureRenderers = new Renderer[lCount];
-			lBoard.vFriendNameLabels = new UILabel[lCount];
-			lBoard.vFriendScoreLabels = new UILabel[lCount];
-			for (int i = 0; i < lCount; i++)
-			{
-				// slot 0 is the weekly top and keeps this rank text
-				GameObject lSlot = SceneKit.Make("Friend " + (i + 1), lObject);
-				lBoard.vFriendRankLabels[i] = SceneKit.MakeLabel("Rank " + (i + 1), lSlot, (i == 0) ? "Weekly\nTop" : "");
-				lBoard.vFriendIconSprites[i] = SceneKit.MakeSprite("Icon " + (i + 1), lSlot, "Friend Icon");
-				lBoard.vFriendFrameSprites[i] = SceneKit.MakeSprite("Frame " + (i + 1), lSlot, "Picture Frame");
-				Renderer lPicture = SceneKit.Make("Picture " + (i + 1), lSlot).AddComponent<Renderer>();
-				lPicture.sharedMaterial = new Material();
-				lBoard.vFriendPictureRenderers[i] = lPicture;
-				lBoard.vFriendNameLabels[i] = SceneKit.MakeLabel("Name " + (i + 1), lSlot, "");
-				lBoard.vFriendScoreLabels[i] = SceneKit.MakeLabel("Score " + (i + 1), lSlot, "");
-			}
-			lBoard.vWaitingSprite = SceneKit.MakeSprite("Waiting Sprite", lObject, "Waiting");
-
-			// sign-in only: it hides itself once signed in
-			GooglePlusButton lGooglePlus = SceneKit.MakeButton<GooglePlusButton>("GooglePlusButton", lObject);
-			lGooglePlus.vIsShowSignOut = false;
-			lGooglePlus.vSignInSprite = SceneKit.MakeSprite("Sign In Sprite", lGooglePlus.gameObject, "Google+ Sign In");
-			lGooglePlus.vSignOutSprite = SceneKit.MakeSprite("Sign Out Sprite", lGooglePlus.gameObject, "Google+ Sign Out");
-			lGooglePlus.vSignOutSprite.gameObject.SetActive(false);
-			lGooglePlus.vResultLabel = SceneKit.MakeLabel("Result Label", lGooglePlus.gameObject, "");
-			lBoard.vGooglePlusButton = lGooglePlus;
-
-			GooglePlayUgsShowLeaderBoard lShow = SceneKit.MakeButton<GooglePlayUgsShowLeaderBoard>("GooglePlayUgsShowLeaderBoard", lObject);
-			lShow.vLeaderBoard = lBoard;
-			SceneKit.MakeLabel("Leaderboard Label", lShow.gameObject, "Leaderboard");
-			lBoard.vGooglePlayUgsShowLeaderBoard = lShow;
-			return lBoard;
 		}
 	}
 }

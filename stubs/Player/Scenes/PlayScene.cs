@@ -147,14 +147,14 @@ namespace Player
 			if (sLetterPrefab == null)
 			{
 				GameObject lLetter = SceneKit.Prefab("UI Letter");
-				_AddRenderer(lLetter);
+				SceneKit.AddRenderer(lLetter);
 				sLetterPrefab = lLetter.AddComponent<UILetterScript>();
 				sLetterPrefab.paramFirstLetter = " ";
 				sLetterPrefab.paramLetterCount = 96;
 				sLetterPrefab.paramColCount = 16;
 
 				GameObject lSprite = SceneKit.Prefab("UI Sprite");
-				_AddRenderer(lSprite);
+				SceneKit.AddRenderer(lSprite);
 				sSpritePrefab = lSprite.AddComponent<UISpriteScript>();
 				sSpritePrefab.paramColCount = 2;
 				sSpritePrefab.paramFrameCount = 2;
@@ -182,17 +182,12 @@ namespace Player
 		private static UIPanelScript _MakePanel(string pName, GameObject pParent, bool pLetters, bool pSprite)
 		{
 			GameObject lObject = SceneKit.Make(pName, pParent);
-			_AddRenderer(lObject);
+			SceneKit.AddRenderer(lObject);
 			UIPanelScript lPanel = lObject.AddComponent<UIPanelScript>();
 			lPanel.paramDisplayLetters = string.Empty;
 			lPanel.paramLetterScript = pLetters ? sLetterPrefab : null;
 			lPanel.paramSpriteScript = pSprite ? sSpritePrefab : null;
 			return lPanel;
-		}
-
-		private static void _AddRenderer(GameObject pObject)
-		{
-			pObject.AddComponent<Renderer>().sharedMaterial = new Material();
 		}
 
 		// the share button (shown while paused and at the day report), its dialog, the preview and the four notices
@@ -246,7 +241,7 @@ namespace Player
 			lReport.paramMaxBouncePointLabel = SceneKit.MakeLabel("Max Bounce Label", lReport.gameObject, "?");
 			lReport.paramMaxBombItemPointLabel = SceneKit.MakeLabel("Max Bomb Item Label", lReport.gameObject, "?");
 			lReport.paramMejooCountPointLabel = SceneKit.MakeLabel("Mejoo Gain Label", lReport.gameObject, "?");
-			pControl.paramLeaderBoard = _MakeLeaderBoard(lReport.gameObject);
+			pControl.paramLeaderBoard = SceneKit.MakeLeaderBoard(lReport.gameObject, new Collider[0]);
 			lReport.gameObject.SetActive(false);
 			pControl.paramDayReportWidget = lReport;
 			return lReport;
@@ -270,50 +265,6 @@ namespace Player
 			lObject.SetActive(false);
 			pControl.paramDayResultWidget = lResult;
 			return lResult;
-		}
-
-		// the day's board: four friend slots, the sign-in button when signed out, the native-board button when signed in
-		private static LeaderBoard _MakeLeaderBoard(GameObject pParent)
-		{
-			GameObject lObject = SceneKit.Make("LeaderBoard", pParent);
-			LeaderBoard lBoard = lObject.AddComponent<LeaderBoard>();
-			lBoard.vRealTimeObject = lObject.AddComponent<RealTimeObject>();
-			lBoard.vDisalbeColliders = new Collider[0];
-			int lCount = GooglePlayUgs.cFriendLeaderBoardCount;
-			lBoard.vFriendRankLabels = new UILabel[lCount];
-			lBoard.vFriendIconSprites = new UISprite[lCount];
-			lBoard.vFriendFrameSprites = new UISprite[lCount];
-			lBoard.vFriendPictureRenderers = new Renderer[lCount];
-			lBoard.vFriendNameLabels = new UILabel[lCount];
-			lBoard.vFriendScoreLabels = new UILabel[lCount];
-			for (int i = 0; i < lCount; i++)
-			{
-				GameObject lSlot = SceneKit.Make("Friend " + (i + 1), lObject);
-				lBoard.vFriendRankLabels[i] = SceneKit.MakeLabel("Rank " + (i + 1), lSlot, (i == 0) ? "Weekly\nTop" : "");
-				lBoard.vFriendIconSprites[i] = SceneKit.MakeSprite("Icon " + (i + 1), lSlot, "Friend Icon");
-				lBoard.vFriendFrameSprites[i] = SceneKit.MakeSprite("Frame " + (i + 1), lSlot, "Picture Frame");
-				GameObject lPicture = SceneKit.Make("Picture " + (i + 1), lSlot);
-				_AddRenderer(lPicture);
-				lBoard.vFriendPictureRenderers[i] = lPicture.GetComponent<Renderer>();
-				lBoard.vFriendNameLabels[i] = SceneKit.MakeLabel("Name " + (i + 1), lSlot, "");
-				lBoard.vFriendScoreLabels[i] = SceneKit.MakeLabel("Score " + (i + 1), lSlot, "");
-			}
-			lBoard.vWaitingSprite = SceneKit.MakeSprite("Waiting Sprite", lObject, "Waiting");
-
-			GooglePlusButton lGooglePlus = SceneKit.MakeButton<GooglePlusButton>("GooglePlusButton", lObject);
-			lGooglePlus.vIsShowSignOut = false;
-			lGooglePlus.vSignInSprite = SceneKit.MakeSprite("Sign In Sprite", lGooglePlus.gameObject, "Google+ Sign In");
-			// sign-in only (vIsShowSignOut off): the sign-out sprite is never shown
-			lGooglePlus.vSignOutSprite = SceneKit.MakeSprite("Sign Out Sprite", lGooglePlus.gameObject, "Google+ Sign Out");
-			lGooglePlus.vSignOutSprite.gameObject.SetActive(false);
-			lGooglePlus.vResultLabel = SceneKit.MakeLabel("Result Label", lGooglePlus.gameObject, "");
-			lBoard.vGooglePlusButton = lGooglePlus;
-
-			GooglePlayUgsShowLeaderBoard lShow = SceneKit.MakeButton<GooglePlayUgsShowLeaderBoard>("GooglePlayUgsShowLeaderBoard", lObject);
-			lShow.vLeaderBoard = lBoard;
-			SceneKit.MakeLabel("Leaderboard Label", lShow.gameObject, "Leaderboard");
-			lBoard.vGooglePlayUgsShowLeaderBoard = lShow;
-			return lBoard;
 		}
 
 		// the boss's bar (inactive until the boss comes) with its intro scene, which hides the input panel while it plays

@@ -157,5 +157,56 @@ namespace Player
 			lObject.SetActive(false);
 			return lObject;
 		}
+
+		// a renderer with its own blank material
+		public static Renderer AddRenderer(GameObject pObject)
+		{
+			Renderer lRenderer = pObject.AddComponent<Renderer>();
+			lRenderer.sharedMaterial = new Material();
+			return lRenderer;
+		}
+
+		// the day's board: four friend slots, the sign-in button when signed out, the native-board button when signed in
+		public static LeaderBoard MakeLeaderBoard(GameObject pParent, Collider[] pDisableColliders)
+		{
+			GameObject lObject = Make("LeaderBoard", pParent);
+			LeaderBoard lBoard = lObject.AddComponent<LeaderBoard>();
+			lBoard.vRealTimeObject = lObject.AddComponent<RealTimeObject>();
+			lBoard.vDisalbeColliders = pDisableColliders;
+			int lCount = GooglePlayUgs.cFriendLeaderBoardCount;
+			lBoard.vFriendRankLabels = new UILabel[lCount];
+			lBoard.vFriendIconSprites = new UISprite[lCount];
+			lBoard.vFriendFrameSprites = new UISprite[lCount];
+			lBoard.vFriendPictureRenderers = new Renderer[lCount];
+			lBoard.vFriendNameLabels = new UILabel[lCount];
+			lBoard.vFriendScoreLabels = new UILabel[lCount];
+			for (int i = 0; i < lCount; i++)
+			{
+				// slot 0 is the weekly top and keeps this rank text
+				GameObject lSlot = Make("Friend " + (i + 1), lObject);
+				lBoard.vFriendRankLabels[i] = MakeLabel("Rank " + (i + 1), lSlot, (i == 0) ? "Weekly\nTop" : "");
+				lBoard.vFriendIconSprites[i] = MakeSprite("Icon " + (i + 1), lSlot, "Friend Icon");
+				lBoard.vFriendFrameSprites[i] = MakeSprite("Frame " + (i + 1), lSlot, "Picture Frame");
+				lBoard.vFriendPictureRenderers[i] = AddRenderer(Make("Picture " + (i + 1), lSlot));
+				lBoard.vFriendNameLabels[i] = MakeLabel("Name " + (i + 1), lSlot, "");
+				lBoard.vFriendScoreLabels[i] = MakeLabel("Score " + (i + 1), lSlot, "");
+			}
+			lBoard.vWaitingSprite = MakeSprite("Waiting Sprite", lObject, "Waiting");
+
+			// sign-in only: it hides itself once signed in
+			GooglePlusButton lGooglePlus = MakeButton<GooglePlusButton>("GooglePlusButton", lObject);
+			lGooglePlus.vIsShowSignOut = false;
+			lGooglePlus.vSignInSprite = MakeSprite("Sign In Sprite", lGooglePlus.gameObject, "Google+ Sign In");
+			lGooglePlus.vSignOutSprite = MakeSprite("Sign Out Sprite", lGooglePlus.gameObject, "Google+ Sign Out");
+			lGooglePlus.vSignOutSprite.gameObject.SetActive(false);
+			lGooglePlus.vResultLabel = MakeLabel("Result Label", lGooglePlus.gameObject, "");
+			lBoard.vGooglePlusButton = lGooglePlus;
+
+			GooglePlayUgsShowLeaderBoard lShow = MakeButton<GooglePlayUgsShowLeaderBoard>("GooglePlayUgsShowLeaderBoard", lObject);
+			lShow.vLeaderBoard = lBoard;
+			MakeLabel("Leaderboard Label", lShow.gameObject, "Leaderboard");
+			lBoard.vGooglePlayUgsShowLeaderBoard = lShow;
+			return lBoard;
+		}
 	}
 }

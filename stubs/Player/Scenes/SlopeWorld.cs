@@ -139,13 +139,6 @@ namespace Player
 			return lPrefab;
 		}
 
-		private static Renderer _AddRenderer(GameObject pObject)
-		{
-			Renderer lRenderer = pObject.AddComponent<Renderer>();
-			lRenderer.sharedMaterial = new Material();
-			return lRenderer;
-		}
-
 		// a dung: tagged Dung, Rigidbody and SphereCollider for the physics it rolls with
 		private static T _DungPrefab<T>(string pName) where T : DungUnitScript
 		{
@@ -182,21 +175,21 @@ namespace Player
 			sGuriObjectPrefab = SceneKit.Prefab("Guri Object");
 			BillboardExScript lBillboard = sGuriObjectPrefab.AddComponent<BillboardExScript>();
 			GameObject lQuad = SceneKit.Make("Billboard", sGuriObjectPrefab);
-			_AddRenderer(lQuad);
+			SceneKit.AddRenderer(lQuad);
 			lBillboard.paramBillboardExObject = lQuad;
 
 			sUnitLightPrefab = _LightPrefab("Unit Light");
 			sFlashLightPrefab = _LightPrefab("Flash Light");
 			sFlashLightPrefab.AddComponent<SlopeLightScript>();
 			sFlashMarkPrefab = SceneKit.Prefab("Flash Mark");
-			_AddRenderer(sFlashMarkPrefab);
+			SceneKit.AddRenderer(sFlashMarkPrefab);
 			sFlashMarkPrefab.AddComponent<SlopeMarkScript>();
 
 			sUnitTable = new UnitScript[21];
 
 			// 0: the player's ball, pushed by its rolling guri (1)
 			PlayerDungUnitScript lPlayerDung = _DungPrefab<PlayerDungUnitScript>("Player Dung");
-			_AddRenderer(lPlayerDung.gameObject);
+			SceneKit.AddRenderer(lPlayerDung.gameObject);
 			lPlayerDung.paramIsRollable = true;
 			lPlayerDung.paramRollingGuriUnitId = 1;
 			lPlayerDung.paramRollingUnitPositionOffset = new Vector3(0f, 0f, 0.7f);
@@ -222,7 +215,7 @@ namespace Player
 			// 5: the golden dung the player defends
 			MejooItemUnitScript lMejoo = _ItemPrefab<MejooItemUnitScript>("Mejoo Item", string.Empty);
 			SceneKit.Make(lMejoo.paramCaptureParticleName, lMejoo.gameObject);
-			_AddRenderer(SceneKit.Make("Mejoo Item Mark", lMejoo.gameObject));
+			SceneKit.AddRenderer(SceneKit.Make("Mejoo Item Mark", lMejoo.gameObject));
 			lMejoo.paramLightObjectPrefab = sUnitLightPrefab;
 			lMejoo.paramMejooLostUIPanelTypeId = -1;
 			// (Play) it stays until carried away: it never expires
