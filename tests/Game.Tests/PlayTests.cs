@@ -118,7 +118,13 @@ namespace Game.Tests
 		[Fact]
 		public void TheTutorialRunsOnceThenIsSaved()
 		{
-			PlayerRun lRun = new PlayerRun("Play");
+			// first launch: Title, Play, the Opening skipped, then Play
+			PlayerRun lRun = new PlayerRun("Title");
+			lRun.Run("wait 2", "click PlayButton", "wait 5", "key Escape");
+			for (int i = 0; i < 100 && Host.aSceneName != "Play"; i++)
+			{
+				lRun.Run("wait 0.1");
+			}
 			lRun.Run("wait 10");
 			Assert.NotNull(lRun.Shown("Mejoo Guide Label"));
 			lRun.Run("wait 18", cRoll, "wait 20", "drag 252 460 190 460", "drag 197 500 197 350", "wait 22", cSlowRoll, "wait 14");
