@@ -8,6 +8,7 @@ namespace Player
 	public class GamePlayer
 	{
 		private const int cDragMoveFrames = 5;
+		private const float cTapTime = 0.1f;
 
 		private List<string> mOutput = new List<string>();
 		private bool mIsQuit = false;
@@ -67,7 +68,8 @@ namespace Player
 					if (_FindTarget(lArgs, out GameObject lClicked))
 					{
 						lClicked.SendMessage("OnClick");
-						_Frame();
+						// a tap lasts a few frames
+						_Wait(cTapTime);
 					}
 					break;
 				case "press":
