@@ -23,9 +23,6 @@ public class CryptoProvider {
 		using (Aes aes = _CreateAes(pKey)) {
 			plain = aes.DecryptCbc(pData, aes.IV);
 		}
-		if (plain.Length < cHashLength) {
-			throw new CryptographicException("data too short");
-		}
 		byte[] data = new byte[plain.Length - cHashLength];
 		Array.Copy(plain, cHashLength, data, 0, data.Length);
 		if (CryptographicOperations.FixedTimeEquals(SHA256.HashData(data), new ReadOnlySpan<byte>(plain, 0, cHashLength)) == false) {

@@ -60,7 +60,7 @@ public class FacebookObject : IFacebookObject {
 		if (vLogPanel != null)
 		    vLogPanel.AddLog("UploadScreenshot() pScreenshotText=" + pScreenshotText + " - " + this);
 
-		// Only the success flag is cleared here. OnUploadScreenshotReset clears both flags.
+		// Only the success flag is cleared here. OnUploadScreenshotReset clears the failure flags too.
 		mIsUploadScreenshotSuccess = false;
 
 		facebookPlugin.postImageOnWall(pScreenshotImageBuffer, pScreenshotText);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Spawn info of the tutorial enemies, built in code: they walk straight up the slope.
+// Spawn info of the tutorial enemies, built in code (never mirrored): they walk straight up the slope.
 public class GuideUnitSpawnInfo : UnitSpawnInfo
 {
 	float mSpeed;
@@ -14,11 +14,6 @@ public class GuideUnitSpawnInfo : UnitSpawnInfo
 	public override UnitScript SpawnUnit(PlayEventList pPlayEventList, Vector3 pPosition, bool pMirroring, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent)
 	{
 		pPosition.y = pPlayEventList.aSlopeScript.GetSlopeHeight(pPosition);
-		if (pMirroring)
-		{
-			pPosition.x = -pPosition.x;
-		}
-		
 		UnitScript lUnitScript = pPlayEventList.SpawnUnit(mPrefabUnitId, pPosition, this, pUnitSpawnNotePlayEvent);
 		if (lUnitScript == null)
 		{

@@ -9,11 +9,7 @@ public class PausePlayEvent : PlayEvent
 	public PausePlayEvent(PlayEventList pPlayEventList, XmlElement pPlayEventNode)
 		: base(pPlayEventList)
 	{
-		string lPauseTime = pPlayEventNode.GetAttribute("param1");
-		if (lPauseTime.Length > 0)
-		{
-			mPauseTimer = float.Parse(lPauseTime);
-		}
+		mPauseTimer = float.Parse(pPlayEventNode.GetAttribute("param1"));
 	}
 	
 	// Runs while the time is left, so PrevEnd rows after it wait for it.

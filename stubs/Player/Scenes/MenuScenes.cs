@@ -15,7 +15,7 @@ namespace Player
 		public static void BuildOpening()
 		{
 			PlayDataScript lPlayData = SceneKit.MakePlayDataScript();
-			GameObject lUIRoot = SceneKit.Make("UI Root");
+			GameObject lUIRoot = SceneKit.MakeUIRoot();
 
 			OpeningControlScript lControl = SceneKit.Make("Opening Control").AddComponent<OpeningControlScript>();
 			lControl.paramPlayDataScript = lPlayData;
@@ -39,7 +39,7 @@ namespace Player
 		public static void BuildStageSelect()
 		{
 			PlayDataScript lPlayData = SceneKit.MakePlayDataScript();
-			GameObject lUIRoot = SceneKit.Make("UI Root");
+			GameObject lUIRoot = SceneKit.MakeUIRoot();
 			FadingPanel lFadingPanel = SceneKit.MakeFadingPanel(lUIRoot);
 
 			StageSelectControlScript lControl = SceneKit.Make("StageSelect Control").AddComponent<StageSelectControlScript>();
@@ -95,7 +95,7 @@ namespace Player
 		{
 			PlayDataScript lPlayData = SceneKit.MakePlayDataScript();
 			SceneKit.MakeBGM(null);
-			GameObject lUIRoot = SceneKit.Make("UI Root");
+			GameObject lUIRoot = SceneKit.MakeUIRoot();
 			FadingPanel lFadingPanel = SceneKit.MakeFadingPanel(lUIRoot);
 
 			OptionControlScript lControl = SceneKit.Make("Option Control").AddComponent<OptionControlScript>();
@@ -139,7 +139,7 @@ namespace Player
 		public static void BuildUpgrade()
 		{
 			PlayDataScript lPlayData = SceneKit.MakePlayDataScript();
-			GameObject lUIRoot = SceneKit.Make("UI Root");
+			GameObject lUIRoot = SceneKit.MakeUIRoot();
 			FadingPanel lFadingPanel = SceneKit.MakeFadingPanel(lUIRoot);
 			UpgradeControlScript lControl;
 			UpgradeBackButton lBack;
@@ -238,7 +238,7 @@ namespace Player
 		{
 			PlayDataScript lPlayData = SceneKit.MakePlayDataScript();
 			SceneKit.MakeBGM(null);
-			GameObject lUIRoot = SceneKit.Make("UI Root");
+			GameObject lUIRoot = SceneKit.MakeUIRoot();
 
 			EndingControlScript lControl = SceneKit.Make("Ending Control").AddComponent<EndingControlScript>();
 			lControl.paramPlayDataScript = lPlayData;
@@ -312,18 +312,13 @@ namespace Player
 			return lDayCount;
 		}
 
-		// a day button: "Background", "Star 1..3" and the label DayResult reads its day from ("?" = day 0)
+		// a day button with its day's face ("?" = day 0)
 		private static DayButton _MakeDayButton(string pName, GameObject pParent, string pDayText, StageSelectControlScript pControl, FadingPanel pFadingPanel)
 		{
 			DayButton lButton = SceneKit.MakeButton<DayButton>(pName, pParent);
 			lButton.paramStageSelectControlScript = pControl;
 			lButton.paramFadingPanel = pFadingPanel;
-			SceneKit.MakeSprite("Background", lButton.gameObject, DayResult.cDayButtonName);
-			for (int i = 0; i < DayResult.cStarSlotCount; i++)
-			{
-				SceneKit.MakeSprite(DayResult.sStarSlotNames[i], lButton.gameObject, DayResult.cStarOffSpriteName);
-			}
-			lButton.vDayLabel = SceneKit.MakeLabel(pName + " Label", lButton.gameObject, pDayText);
+			lButton.vDayLabel = SceneKit.MakeDayFace(lButton.gameObject, pName + " Label", pDayText);
 			return lButton;
 		}
 	}

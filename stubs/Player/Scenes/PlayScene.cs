@@ -10,7 +10,7 @@ namespace Player
 		private static UISpriteScript sSpritePrefab;
 
 		// guide messages in GuideScript.Guide order, tutorial hints in GuideScript.Tutorial order
-		private static readonly string[] cGuideTexts = new string[]
+		private static readonly string[] sGuideTexts = new string[]
 		{
 			"Protect the golden dung!",
 			"Drag the dung ball down the slope to roll it.",
@@ -25,7 +25,7 @@ namespace Player
 
 		public static void Build()
 		{
-			GameObject lUIRoot = SceneKit.Make("UI Root");
+			GameObject lUIRoot = SceneKit.MakeUIRoot();
 			lUIRoot.AddComponent<UIRoot>();
 			FadingPanel lFadingPanel = SceneKit.MakeFadingPanel(lUIRoot);
 			// before the slope, whose Start already plays the day's music
@@ -136,9 +136,6 @@ namespace Player
 			lDemoButton.levelName = "Title";
 			lDemoButton.popUpPanel = lControl.paramDemoPopUpPanel;
 			lDemo.SetActive(false);
-
-			// the interface has its own layer and camera in the editor: here it is moved, with all it holds, far from the slope's physics and rays
-			lUIRoot.transform.position = new Vector3(0f, 10000f, 0f);
 		}
 
 		// the HUD panels PlayGUIScript holds: letters for numbers, two-frame sprites for lamps and gauges
@@ -247,7 +244,7 @@ namespace Player
 			return lReport;
 		}
 
-		// the day and its stars: "Background", "Star 1..3" and the day label DayResult reads
+		// the day and its stars
 		private static DayResultWidget _MakeDayResult(GameObject pUIRoot, PlayControlScript pControl)
 		{
 			GameObject lObject = SceneKit.Make("DayResultWidget", pUIRoot);
@@ -255,13 +252,8 @@ namespace Player
 			DayResultWidget lResult = lObject.AddComponent<DayResultWidget>();
 			lResult.playControlScript = pControl;
 			lResult.dayResultSound = SceneKit.Clip("Day Result");
-			SceneKit.MakeSprite("Background", lObject, DayResult.cDayButtonName);
-			for (int i = 0; i < DayResult.cStarSlotCount; i++)
-			{
-				SceneKit.MakeSprite(DayResult.sStarSlotNames[i], lObject, DayResult.cStarOffSpriteName);
-			}
-			// a day number (DayResult reads its day from it; 0 would hide the stars)
-			lResult.vDayLabel = SceneKit.MakeLabel("Day Label", lObject, "1");
+			// a day number (0 would hide the stars)
+			lResult.vDayLabel = SceneKit.MakeDayFace(lObject, "Day Label", "1");
 			lObject.SetActive(false);
 			pControl.paramDayResultWidget = lResult;
 			return lResult;
@@ -306,7 +298,7 @@ namespace Player
 			{
 				GuideScreen lScreen = SceneKit.MakeButton<GuideScreen>("GuideScreen " + lGuideNames[i], pUIRoot);
 				lScreen.paramGuideScript = lGuide;
-				SceneKit.MakeLabel(lGuideNames[i] + " Guide Label", lScreen.gameObject, cGuideTexts[i]);
+				SceneKit.MakeLabel(lGuideNames[i] + " Guide Label", lScreen.gameObject, sGuideTexts[i]);
 				lScreen.gameObject.SetActive(false);
 				lGuide.paramGuideObjects[i] = lScreen.gameObject;
 			}

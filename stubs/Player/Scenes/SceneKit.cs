@@ -41,11 +41,6 @@ namespace Player
 			return Make("UI Root", null, new Vector3(0f, 1000f, 0f));
 		}
 
-		public static T Add<T>(GameObject pObject) where T : Component
-		{
-			return pObject.AddComponent<T>();
-		}
-
 		// an asset object outside the scene; Instantiate copies it
 		public static GameObject Prefab(string pName)
 		{
@@ -166,6 +161,27 @@ namespace Player
 			return lRenderer;
 		}
 
+		// the Google+ sign-in button with its sign-in and sign-out sprites and its result label
+		public static GooglePlusButton MakeGooglePlusButton(GameObject pParent)
+		{
+			GooglePlusButton lButton = MakeButton<GooglePlusButton>("GooglePlusButton", pParent);
+			lButton.vSignInSprite = MakeSprite("Sign In Sprite", lButton.gameObject, "Google+ Sign In");
+			lButton.vSignOutSprite = MakeSprite("Sign Out Sprite", lButton.gameObject, "Google+ Sign Out");
+			lButton.vResultLabel = MakeLabel("Result Label", lButton.gameObject, "");
+			return lButton;
+		}
+
+		// a day's face as DayResult reads it: "Background", "Star 1..3" and the label of its day number
+		public static UILabel MakeDayFace(GameObject pObject, string pLabelName, string pDayText)
+		{
+			MakeSprite("Background", pObject, DayResult.cDayButtonName);
+			for (int i = 0; i < DayResult.cStarSlotCount; i++)
+			{
+				MakeSprite(DayResult.sStarSlotNames[i], pObject, DayResult.cStarOffSpriteName);
+			}
+			return MakeLabel(pLabelName, pObject, pDayText);
+		}
+
 		// the day's board: four friend slots, the sign-in button when signed out, the native-board button when signed in
 		public static LeaderBoard MakeLeaderBoard(GameObject pParent, Collider[] pDisableColliders)
 		{
@@ -194,12 +210,9 @@ namespace Player
 			lBoard.vWaitingSprite = MakeSprite("Waiting Sprite", lObject, "Waiting");
 
 			// sign-in only: it hides itself once signed in
-			GooglePlusButton lGooglePlus = MakeButton<GooglePlusButton>("GooglePlusButton", lObject);
+			GooglePlusButton lGooglePlus = MakeGooglePlusButton(lObject);
 			lGooglePlus.vIsShowSignOut = false;
-			lGooglePlus.vSignInSprite = MakeSprite("Sign In Sprite", lGooglePlus.gameObject, "Google+ Sign In");
-			lGooglePlus.vSignOutSprite = MakeSprite("Sign Out Sprite", lGooglePlus.gameObject, "Google+ Sign Out");
 			lGooglePlus.vSignOutSprite.gameObject.SetActive(false);
-			lGooglePlus.vResultLabel = MakeLabel("Result Label", lGooglePlus.gameObject, "");
 			lBoard.vGooglePlusButton = lGooglePlus;
 
 			GooglePlayUgsShowLeaderBoard lShow = MakeButton<GooglePlayUgsShowLeaderBoard>("GooglePlayUgsShowLeaderBoard", lObject);

@@ -6,7 +6,7 @@ namespace Player
 	public static class SlopeWorld
 	{
 		// the slope plane through the origin, as SlopeScript.paramSlopeRotationAngles turns it
-		public static readonly Vector3 cSlopeAngles = new Vector3(350f, 0f, 0f);
+		public static readonly Vector3 sSlopeAngles = new Vector3(350f, 0f, 0f);
 		public const float cBottomZ = -19.1f;
 		public const float cTopZ = 5f;
 		public const float cSideX = 3f;
@@ -36,7 +36,7 @@ namespace Player
 			lSlope.paramUIImageScriptTypeTable = new UIImageScript[0];
 
 			// geometry: the top and bottom centres give the slope ratio and the search rows
-			lSlope.paramSlopeRotationAngles = cSlopeAngles;
+			lSlope.paramSlopeRotationAngles = sSlopeAngles;
 			lSlope.paramTopCenterSphere = SceneKit.Make("Top Center Sphere", lSlopeObject, OnSlope(0f, cTopZ));
 			lSlope.paramBottomCenterSphere = SceneKit.Make("Bottom Center Sphere", lSlopeObject, OnSlope(0f, cBottomZ));
 			lSlope.paramEnemySpawnLineStart = OnSlope(-2.5f, cBottomZ);
@@ -88,7 +88,7 @@ namespace Player
 		// a point on the slope plane
 		public static Vector3 OnSlope(float pX, float pZ)
 		{
-			return new Vector3(pX, pZ * Mathf.Tan((360f - cSlopeAngles.x) * Mathf.Deg2Rad), pZ);
+			return new Vector3(pX, pZ * Mathf.Tan((360f - sSlopeAngles.x) * Mathf.Deg2Rad), pZ);
 		}
 
 		// the resource table: the guri's billboard; the first one made loads it and is kept as "Loaded Resource"
@@ -111,7 +111,7 @@ namespace Player
 		// ground tagged Ground (top face on the slope plane), side walls tagged "Side Wall"
 		private static void _MakeGround(GameObject pParent)
 		{
-			Quaternion lRotation = Quaternion.Euler(cSlopeAngles);
+			Quaternion lRotation = Quaternion.Euler(sSlopeAngles);
 			Vector3 lNormal = lRotation * Vector3.up;
 			float lCenterZ = (cTopZ + cBottomZ) * 0.5f;
 			Vector3 lSize = new Vector3(2f * cSideX + 2f, 1f, cTopZ - cBottomZ + 10f);

@@ -83,11 +83,7 @@ namespace Player
 			lGooglePlay.vAchievementsButtonTransform.localPosition = new Vector3(0f, 80f, 0f);
 			lGooglePlay.vLeaderboardsButtonTransform.localPosition = new Vector3(0f, 160f, 0f);
 
-			GooglePlusButton lGooglePlus = SceneKit.MakeButton<GooglePlusButton>("GooglePlusButton", lUIRoot);
-			lGooglePlus.vSignInSprite = SceneKit.MakeSprite("Sign In Sprite", lGooglePlus.gameObject, "Google+ Sign In");
-			lGooglePlus.vSignOutSprite = SceneKit.MakeSprite("Sign Out Sprite", lGooglePlus.gameObject, "Google+ Sign Out");
-			lGooglePlus.vResultLabel = SceneKit.MakeLabel("Result Label", lGooglePlus.gameObject, "");
-			lGooglePlus.vGooglePlayButton = lGooglePlay;
+			SceneKit.MakeGooglePlusButton(lUIRoot).vGooglePlayButton = lGooglePlay;
 
 			// the Play Games test buttons (through PlayData's GooglePlayObject): sign in/out, report a score, show the boards
 			SceneKit.MakeLabel("Login Label", SceneKit.MakeButton<GooglePlayLogin>("GooglePlayLogin", lUIRoot).gameObject, "Play Games Login");
