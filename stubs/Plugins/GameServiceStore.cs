@@ -15,7 +15,7 @@ internal static class GameServiceStore
 		Dictionary<string, long> lScores = new Dictionary<string, long>();
 		foreach (string[] lFields in ReadLines())
 		{
-			if (lFields[0] == "score" && lFields.Length == 3) lScores[lFields[1]] = long.Parse(lFields[2]);
+			if (lFields[0] == "score") lScores[lFields[1]] = long.Parse(lFields[2]);
 		}
 		return lScores;
 	}
@@ -25,7 +25,7 @@ internal static class GameServiceStore
 		List<string> lIds = new List<string>();
 		foreach (string[] lFields in ReadLines())
 		{
-			if (lFields[0] == "achievement" && lFields.Length == 2) lIds.Add(lFields[1]);
+			if (lFields[0] == "achievement") lIds.Add(lFields[1]);
 		}
 		return lIds;
 	}
@@ -54,10 +54,7 @@ internal static class GameServiceStore
 	{
 		List<string[]> lLines = new List<string[]>();
 		if (!File.Exists(aPath)) return lLines;
-		foreach (string lLine in File.ReadAllLines(aPath))
-		{
-			if (lLine.Length > 0) lLines.Add(lLine.Split('\t'));
-		}
+		foreach (string lLine in File.ReadAllLines(aPath)) lLines.Add(lLine.Split('\t'));
 		return lLines;
 	}
 

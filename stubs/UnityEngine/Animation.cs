@@ -58,10 +58,10 @@ namespace UnityEngine
 		public void AddClip(AnimationClip pClip, string pNewName, int pFirstFrame, int pLastFrame, bool pAddLoopFrame)
 		{
 			int lFrames = pLastFrame - pFirstFrame + (pAddLoopFrame ? 1 : 0);
-			AddState(pClip, pNewName, lFrames / cFrameRate);
+			AddState(pNewName, lFrames / cFrameRate);
 		}
 
-		AnimationState AddState(AnimationClip pClip, string pName, float pLength)
+		AnimationState AddState(string pName, float pLength)
 		{
 			AnimationState lState = this[pName];
 			if (lState == null)
@@ -69,7 +69,7 @@ namespace UnityEngine
 				lState = new AnimationState();
 				mStates.Add(lState);
 			}
-			lState.Init(pClip, pName, pLength);
+			lState.Init(pName, pLength);
 			return lState;
 		}
 
@@ -77,13 +77,8 @@ namespace UnityEngine
 		public bool Play()
 		{
 			if (mClip == null) return false;
-			if (this[mClip.name] == null) AddState(mClip, mClip.name, mClip.length);
+			if (this[mClip.name] == null) AddState(mClip.name, mClip.length);
 			return Play(mClip.name, PlayMode.StopSameLayer);
-		}
-
-		public bool Play(string pName)
-		{
-			return Play(pName, PlayMode.StopSameLayer);
 		}
 
 		// every state is on the one layer, so both modes stop the others; a playing state is not rewound
@@ -124,7 +119,6 @@ namespace UnityEngine
 	// time runs from the moment it was last set, at speed, while the state plays; a copy starts stopped
 	public class AnimationState
 	{
-		AnimationClip mClip;
 		string mName;
 		float mLength;
 		WrapMode mWrapMode = WrapMode.Default;
@@ -136,15 +130,13 @@ namespace UnityEngine
 		// scaled game seconds
 		static float aClock { get { return (float)Time.sTime; } }
 
-		internal void Init(AnimationClip pClip, string pName, float pLength)
+		internal void Init(string pName, float pLength)
 		{
-			mClip = pClip;
 			mName = pName;
 			mLength = pLength;
 		}
 
 		public string name { get { return mName; } }
-		public AnimationClip clip { get { return mClip; } }
 		public float length { get { return mLength; } }
 		public WrapMode wrapMode { get { return mWrapMode; } set { mWrapMode = value; } }
 

@@ -24,11 +24,6 @@ namespace UnityEngine
 		// the scene changes at the end of the frame
 		public static void LoadLevel(string pName)
 		{
-			if (!Host.HasScene(pName))
-			{
-				Debug.LogError("Level '" + pName + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
 			Host.sPendingLoad = pName;
 		}
 

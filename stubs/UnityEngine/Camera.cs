@@ -36,10 +36,8 @@ namespace UnityEngine
 		bool IsMain() { return enabled && gameObject.activeInHierarchy && gameObject.tag == "MainCamera"; }
 
 		public float fieldOfView { get { return mFieldOfView; } set { mFieldOfView = value; } }
-		public float nearClipPlane { get { return mNearClipPlane; } set { mNearClipPlane = value; } }
-		public float farClipPlane { get { return mFarClipPlane; } set { mFarClipPlane = value; } }
 		// obsolete name of farClipPlane
-		public float far { get { return mFarClipPlane; } set { mFarClipPlane = value; } }
+		public float far { get { return mFarClipPlane; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		// from the field of view and clip planes until set

@@ -17,7 +17,6 @@ namespace UnityEngine
 		{
 			GameObject lSource = pOriginal as GameObject;
 			if ((object)lSource == null && pOriginal is Component) lSource = ((Component)pOriginal).mGameObject;
-			if (Object.IsNull(lSource)) throw new ArgumentException("The thing you want to instantiate is null.");
 			// original -> copy, for Objects inside the hierarchy and for the values cloned
 			Dictionary<object, object> lMap = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> lSources = new List<Component>();
@@ -108,7 +107,7 @@ namespace UnityEngine
 			object lMapped;
 			if (pMap.TryGetValue(pValue, out lMapped)) return lMapped;
 			Type lType = pValue.GetType();
-			if (pValue is Object || lType.IsValueType || pValue is string || pValue is Delegate) return pValue;
+			if (pValue is Object || lType.IsValueType || pValue is string) return pValue;
 			if (pValue is Array)
 			{
 				Array lSource = (Array)pValue;
@@ -123,13 +122,6 @@ namespace UnityEngine
 				pMap[pValue] = lList;
 				foreach (object lItem in (IList)pValue) lList.Add(CopyValue(lItem, pEngine, pMap));
 				return lList;
-			}
-			if (pEngine && pValue is IDictionary && lType.IsGenericType)
-			{
-				IDictionary lDictionary = (IDictionary)Activator.CreateInstance(lType);
-				pMap[pValue] = lDictionary;
-				foreach (DictionaryEntry lEntry in (IDictionary)pValue) lDictionary[CopyValue(lEntry.Key, pEngine, pMap)] = CopyValue(lEntry.Value, pEngine, pMap);
-				return lDictionary;
 			}
 			bool lEngineClass = lType.Assembly == sEngine;
 			if (lEngineClass || (!pEngine && IsSerializable(lType)))

@@ -18,13 +18,11 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		Vector3 mCenter = Vector3.zero;
 		float mRadius = 0.5f;
 
-		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
 		public float radius { get { return mRadius; } set { mRadius = value; } }
 
-		internal Vector3 aWorldCenter { get { return transform.localToWorldMatrix.MultiplyPoint3x4(mCenter); } }
+		internal Vector3 aWorldCenter { get { return transform.position; } }
 
 		// scaled by the largest axis of the world scale, as Unity does
 		internal float aWorldRadius
@@ -51,13 +49,11 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		Vector3 mCenter = Vector3.zero;
 		Vector3 mSize = Vector3.one;
 
-		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
 		public Vector3 size { get { return mSize; } set { mSize = value; } }
 
-		internal Vector3 aWorldCenter { get { return transform.localToWorldMatrix.MultiplyPoint3x4(mCenter); } }
+		internal Vector3 aWorldCenter { get { return transform.position; } }
 		internal Quaternion aWorldRotation { get { return transform.rotation; } }
 
 		internal Vector3 aWorldHalfSize

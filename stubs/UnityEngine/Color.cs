@@ -1,6 +1,4 @@
 // Stand-in for Unity's Color: RGBA floats.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -22,11 +20,6 @@ namespace UnityEngine
 		{
 			pT = Mathf.Clamp(pT, 0f, 1f);
 			return new Color(pA.r + (pB.r - pA.r) * pT, pA.g + (pB.g - pA.g) * pT, pA.b + (pB.b - pA.b) * pT, pA.a + (pB.a - pA.a) * pT);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

@@ -1,15 +1,11 @@
-// Stand-in for Unity's coroutines: Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, and their scheduler.
+// Stand-in for Unity's coroutines: Coroutine, WaitForSeconds, WaitForEndOfFrame, and their scheduler.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
 	// waits in scaled time: never ends while Time.timeScale is 0
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float mSeconds;
 
@@ -17,12 +13,12 @@ namespace UnityEngine
 	}
 
 	// resumes at the end of the frame, after rendering
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
 	// a running routine of a MonoBehaviour; yielding it waits for it to end
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		static readonly List<Coroutine> sAll = new List<Coroutine>();
 
@@ -46,7 +42,6 @@ namespace UnityEngine
 
 		internal static Coroutine Start(MonoBehaviour pOwner, IEnumerator pRoutine, string pMethodName)
 		{
-			if (pRoutine == null || pOwner.mDestroyed) return null;
 			if (!pOwner.mGameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + pOwner.name + "' is inactive!");

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object pMessage) { Write(pMessage); }
-		public static void LogWarning(object pMessage) { Write(pMessage); }
 		public static void LogError(object pMessage) { Write(pMessage); }
 
 		// an error line with the exception, as Unity reports a script's exception
@@ -17,8 +16,7 @@ namespace UnityEngine
 
 		static void Write(object pMessage)
 		{
-			Action<string> lHandler = Host.sLogHandler;
-			if (lHandler != null) lHandler(pMessage == null ? "Null" : pMessage.ToString());
+			Host.sLogHandler(pMessage == null ? "Null" : pMessage.ToString());
 		}
 	}
 }

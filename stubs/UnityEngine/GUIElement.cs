@@ -1,16 +1,14 @@
-// Stand-in for Unity's legacy GUI layer (GUIElement, GUIText, GUITexture): state only, nothing is drawn.
+// Stand-in for Unity's legacy GUI layer (GUIText, GUITexture): state only, nothing is drawn.
 namespace UnityEngine
 {
-	public class GUIElement : Behaviour { }
-
-	public class GUIText : GUIElement
+	public class GUIText : Behaviour
 	{
 		string mText = "";
 
 		public string text { get { return mText; } set { mText = value; } }
 	}
 
-	public class GUITexture : GUIElement
+	public class GUITexture : Behaviour
 	{
 		Texture mTexture;
 		Rect mPixelInset;

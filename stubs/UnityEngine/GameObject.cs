@@ -110,11 +110,10 @@ namespace UnityEngine
 			return lComponent;
 		}
 
-		// calls the method of that name (private or inherited) on every script of an active object;
+		// calls the method of that name (private or inherited) on every script of the object;
 		// a parameterless method accepts a call with an argument
 		public void SendMessage(string pMethodName, object pValue = null)
 		{
-			if (!activeInHierarchy) return;
 			bool lReceived = false;
 			foreach (Component lComponent in mComponents.ToArray())
 			{
@@ -136,13 +135,8 @@ namespace UnityEngine
 		}
 
 		// Unity 4 shortcut properties
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 }

@@ -33,8 +33,6 @@ namespace UnityEngine
 			sBuilders[pName] = pBuilder;
 		}
 
-		internal static bool HasScene(string pName) { return sBuilders.ContainsKey(pName); }
-
 		public static void LoadScene(string pName)
 		{
 			sPendingLoad = null;
@@ -79,12 +77,6 @@ namespace UnityEngine
 				Load(lName);
 			}
 			Input.EndFrame();
-		}
-
-		public static void RunSeconds(float pSeconds)
-		{
-			int lFrames = (int)Math.Ceiling(pSeconds / cFrameTime - 1e-4);
-			for (int i = 0; i < lFrames && !sQuitRequested; i++) RunFrame();
 		}
 
 		public static List<GameObject> GetSceneObjects()
@@ -165,18 +157,8 @@ namespace UnityEngine
 			}
 			sSceneName = pName;
 			sBuilding = true;
-			try
-			{
-				lBuilder();
-			}
-			catch (Exception lException)
-			{
-				Debug.LogException(lException);
-			}
-			finally
-			{
-				sBuilding = false;
-			}
+			lBuilder();
+			sBuilding = false;
 			// every Awake, then every OnEnable
 			foreach (MonoBehaviour lScript in sScripts.ToArray())
 			{
@@ -254,19 +236,7 @@ namespace UnityEngine
 
 		internal static void QueueDestroy(Object pObject)
 		{
-			if (Object.IsNull(pObject)) return;
-			GameObject lGameObject = pObject as GameObject ?? (pObject is Component ? ((Component)pObject).mGameObject : null);
-			if (lGameObject != null && lGameObject.aIsPrefab)
-			{
-				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-				return;
-			}
-			if (pObject is Transform)
-			{
-				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-				return;
-			}
-			if (!sDestroyQueue.Contains(pObject)) sDestroyQueue.Add(pObject);
+			sDestroyQueue.Add(pObject);
 		}
 
 		static void DestroyQueued()
@@ -296,7 +266,6 @@ namespace UnityEngine
 						Messages.Send(lScript, "OnDisable", null, 0);
 					}
 				}
-				if (lGameObject.mDestroyed) return;
 				Transform lParent = lGameObject.mTransform.mParent;
 				if ((object)lParent != null) lParent.mChildren.Remove(lGameObject.mTransform);
 				MarkDestroyed(lGameObject);

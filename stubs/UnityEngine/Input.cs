@@ -1,5 +1,4 @@
 // Stand-in for Unity's Input: one touch, mouse button 0, key releases and tilt, all fed by Host for the next frame.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,14 +7,11 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Backspace = 8,
 		Escape = 27
 	}
@@ -43,11 +39,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return sMousePosition; } }
 		public static Vector3 acceleration { get { return sAcceleration; } }
 
-		public static Touch GetTouch(int pIndex)
-		{
-			if (pIndex != 0 || !sHasTouch) throw new ArgumentException("Index out of bounds.");
-			return sTouch;
-		}
+		public static Touch GetTouch(int pIndex) { return sTouch; }
 
 		public static bool GetKeyUp(KeyCode pKey) { return sKeysUp.Contains(pKey); }
 		public static bool GetMouseButtonDown(int pButton) { return pButton == 0 && sMouseDown; }
@@ -74,7 +66,7 @@ namespace UnityEngine
 			if (!sHasTouch) return;
 			sMousePosition = sTouch.mPosition;
 			sMouseDown = sTouch.mPhase == TouchPhase.Began;
-			sMouseUp = sTouch.mPhase == TouchPhase.Ended || sTouch.mPhase == TouchPhase.Canceled;
+			sMouseUp = sTouch.mPhase == TouchPhase.Ended;
 		}
 
 		internal static void EndFrame()

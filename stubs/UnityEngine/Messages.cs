@@ -49,10 +49,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(lException.InnerException ?? lException);
 			}
-			catch (ArgumentException lException)
-			{
-				Debug.LogException(lException);
-			}
 			return null;
 		}
 	}

@@ -20,14 +20,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string pMethodName)
 		{
 			MethodInfo lMethod = Messages.Find(GetType(), pMethodName, 0);
-			if (lMethod == null)
-			{
-				Debug.LogError("Coroutine '" + pMethodName + "' couldn't be started!");
-				return null;
-			}
-			IEnumerator lRoutine = Messages.Invoke(this, lMethod, null) as IEnumerator;
-			if (lRoutine == null) return null;
-			return Coroutine.Start(this, lRoutine, pMethodName);
+			return Coroutine.Start(this, (IEnumerator)Messages.Invoke(this, lMethod, null), pMethodName);
 		}
 
 		public void StopCoroutine(string pMethodName)

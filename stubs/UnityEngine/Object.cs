@@ -69,8 +69,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object pTarget)
 		{
 			GameObject lGameObject = pTarget as GameObject;
-			if ((object)lGameObject == null && pTarget is Component) lGameObject = ((Component)pTarget).mGameObject;
-			if (IsNull(lGameObject)) return;
+			if ((object)lGameObject == null) lGameObject = ((Component)pTarget).mGameObject;
 			lGameObject.aRoot.mKept = true;
 		}
 	}

@@ -25,11 +25,9 @@ namespace UnityEngine
 	{
 		internal Collider mCollider;
 		internal Vector3 mPoint;
-		internal float mDistance;
 
 		public Collider collider { get { return mCollider; } }
 		public Vector3 point { get { return mPoint; } }
-		public float distance { get { return mDistance; } }
 	}
 
 	public struct ContactPoint
@@ -83,7 +81,6 @@ namespace UnityEngine
 				lNearest = lEnter;
 				lHit = true;
 				pHitInfo.mCollider = lCollider;
-				pHitInfo.mDistance = lEnter;
 				pHitInfo.mPoint = pRay.GetPoint(lEnter);
 			}
 			return lHit;
@@ -92,7 +89,6 @@ namespace UnityEngine
 		// called by the frame loop after the coroutines, with the scaled frame time
 		internal static void Step(float pDeltaTime)
 		{
-			if (pDeltaTime <= 0f) return;
 			int lSteps = (int)Math.Ceiling(pDeltaTime / cMaxStep - 1e-4);
 			for (int i = 0; i < lSteps; i++) SubStep(pDeltaTime / lSteps);
 		}

@@ -25,7 +25,7 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string pKey, int pValue) { Values[pKey] = pValue; }
-		public static void SetString(string pKey, string pValue) { Values[pKey] = pValue ?? ""; }
+		public static void SetString(string pKey, string pValue) { Values[pKey] = pValue; }
 
 		// one line a key: "i|s <tab> key <tab> value", key and string escaped
 		public static void Save()
@@ -54,7 +54,6 @@ namespace UnityEngine
 				foreach (string lLine in File.ReadAllLines(lPath))
 				{
 					string[] lParts = lLine.Split('\t');
-					if (lParts.Length != 3) continue;
 					string lKey = Uri.UnescapeDataString(lParts[1]);
 					if (lParts[0] == "i") sValues[lKey] = int.Parse(lParts[2]);
 					else sValues[lKey] = Uri.UnescapeDataString(lParts[2]);

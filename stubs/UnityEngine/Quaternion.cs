@@ -1,6 +1,5 @@
 // Stand-in for Unity's Quaternion: rotations (Euler angles in degrees, applied Z, then X, then Y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -25,7 +24,7 @@ namespace UnityEngine
 
 		public static Quaternion Euler(float pX, float pY, float pZ)
 		{
-			return AngleAxis(pY, Vector3.up) * AngleAxis(pX, new Vector3(1f, 0f, 0f)) * AngleAxis(pZ, Vector3.forward);
+			return AngleAxis(pY, Vector3.up) * AngleAxis(pX, new Vector3(1f, 0f, 0f)) * AngleAxis(pZ, new Vector3(0f, 0f, 1f));
 		}
 
 		public static Quaternion Euler(Vector3 pEuler) { return Euler(pEuler.x, pEuler.y, pEuler.z); }
@@ -85,11 +84,6 @@ namespace UnityEngine
 			Vector3 lU = new Vector3(q.x, q.y, q.z);
 			Vector3 lT = Vector3.Cross(lU, v) * 2f;
 			return v + lT * q.w + Vector3.Cross(lU, lT);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 		}
 	}
 }

@@ -15,10 +15,10 @@ namespace UnityEngine
 			mX = pLeft; mY = pTop; mWidth = pWidth; mHeight = pHeight;
 		}
 
-		public float x { get { return mX; } set { mX = value; } }
-		public float y { get { return mY; } set { mY = value; } }
-		public float width { get { return mWidth; } set { mWidth = value; } }
-		public float height { get { return mHeight; } set { mHeight = value; } }
+		public float x { get { return mX; } }
+		public float y { get { return mY; } }
+		public float width { get { return mWidth; } }
+		public float height { get { return mHeight; } }
 
 		public override string ToString()
 		{

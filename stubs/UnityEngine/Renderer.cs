@@ -18,7 +18,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!mIsMaterialInstanced && mSharedMaterial != null)
+				if (!mIsMaterialInstanced)
 				{
 					mSharedMaterial = new Material(mSharedMaterial);
 					mSharedMaterial.name = mSharedMaterial.name + " (Instance)";

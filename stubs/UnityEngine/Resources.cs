@@ -15,8 +15,6 @@ namespace UnityEngine
 		}
 
 		public string text { get { return mText; } }
-
-		public override string ToString() { return mText; }
 	}
 
 	public static class Resources

@@ -26,7 +26,6 @@ namespace UnityEngine
 	public enum SystemLanguage
 	{
 		English = 10,
-		Korean = 23,
-		Unknown = 42
+		Korean = 23
 	}
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
 	{
 		protected int mWidth;
 		protected int mHeight;
-
-		public int width { get { return mWidth; } }
-		public int height { get { return mHeight; } }
 	}
 
 	public class Texture2D : Texture
@@ -46,11 +43,9 @@ namespace UnityEngine
 		// nothing is rendered, so the screen reads as opaque black
 		public void ReadPixels(Rect pSource, int pDestX, int pDestY, bool pRecalculateMipMaps)
 		{
-			int lWidth = Math.Min((int)pSource.width, mWidth - pDestX);
-			int lHeight = Math.Min((int)pSource.height, mHeight - pDestY);
-			for (int lY = 0; lY < lHeight; lY++)
+			for (int lY = 0; lY < (int)pSource.height; lY++)
 			{
-				for (int lX = 0; lX < lWidth; lX++)
+				for (int lX = 0; lX < (int)pSource.width; lX++)
 				{
 					int lIndex = ((pDestY + lY) * mWidth + pDestX + lX) * 4;
 					mPixels[lIndex] = mPixels[lIndex + 1] = mPixels[lIndex + 2] = 0;
@@ -100,7 +95,7 @@ namespace UnityEngine
 		// 8-bit grey, grey+alpha, RGB or RGBA PNGs, not interlaced; false (texture unchanged) otherwise
 		public bool LoadImage(byte[] pData)
 		{
-			if (pData == null || pData.Length < 8) return false;
+			if (pData.Length < 8) return false;
 			for (int i = 0; i < 8; i++)
 			{
 				if (pData[i] != cPngSignature[i]) return false;

@@ -51,7 +51,7 @@ namespace UnityEngine
 			get { return mParent; }
 			set
 			{
-				Transform lParent = IsNull(value) ? null : value;
+				Transform lParent = value;
 				if ((object)lParent == (object)mParent) return;
 				GameObject lGameObject = mGameObject;
 				bool lWasActive = lGameObject.activeInHierarchy;

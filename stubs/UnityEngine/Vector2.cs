@@ -1,6 +1,4 @@
 // Stand-in for Unity's Vector2: 2D vector math.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Vector2
@@ -30,9 +28,5 @@ namespace UnityEngine
 
 		public override bool Equals(object pOther) { return pOther is Vector2 && x == ((Vector2)pOther).x && y == ((Vector2)pOther).y; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-		}
 	}
 }

@@ -14,42 +14,22 @@ public static class AndroidJavaSide
 
 	public static string CallStaticString(string pFuncName, string pArg)
 	{
-		if (pFuncName != "getRealUri")
-		{
-			Debug.LogError("AndroidJavaSide: no method " + pFuncName);
-			return null;
-		}
-
 		string lPath = _GetRealPath(pArg);
 		// The picture is loaded on a later frame.
 		ServiceRunner.Later(delegate { _SendImage(lPath); });
 		return lPath;
 	}
 
-	// file:// gives its local path; other URIs (content://…) map under persistentDataPath.
+	// A content:// URI maps under persistentDataPath.
 	private static string _GetRealPath(string pUri)
 	{
-		Uri lUri;
-		if (Uri.TryCreate(pUri, UriKind.Absolute, out lUri) == false)
-		{
-			return pUri;
-		}
-		if (lUri.IsFile)
-		{
-			return lUri.LocalPath;
-		}
+		Uri lUri = new Uri(pUri);
 		return Application.persistentDataPath + "/" + lUri.Host + lUri.AbsolutePath;
 	}
 
 	private static void _SendImage(string pPath)
 	{
 		byte[] lImage = File.Exists(pPath) ? File.ReadAllBytes(pPath) : new Texture2D(cBlankImageSize, cBlankImageSize).EncodeToPNG();
-		GameObject lReceiver = GameObject.Find(cReceiverName);
-		if (lReceiver == null)
-		{
-			Debug.LogError("AndroidJavaSide: no receiver " + cReceiverName);
-			return;
-		}
-		lReceiver.SendMessage(cLoadImageMethod, Convert.ToBase64String(lImage));
+		GameObject.Find(cReceiverName).SendMessage(cLoadImageMethod, Convert.ToBase64String(lImage));
 	}
 }

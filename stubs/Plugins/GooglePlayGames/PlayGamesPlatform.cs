@@ -30,26 +30,24 @@ namespace GooglePlayGames
 		// progress 100 unlocks; nothing else is kept
 		public void ReportProgress(string pAchievementId, double pProgress, Action<bool> pCallback)
 		{
-			bool lIsDone = mLocalUser.mAuthenticated;
-			if (lIsDone && pProgress >= 100.0 && GameServiceStore.UnlockAchievement(pAchievementId))
+			if (pProgress >= 100.0 && GameServiceStore.UnlockAchievement(pAchievementId))
 			{
 				Debug.Log("[Play Games] Achievement unlocked: " + pAchievementId);
 			}
-			Answer(pCallback, lIsDone);
+			Answer(pCallback);
 		}
 
 		public void ReportScore(long pScore, string pBoard, Action<bool> pCallback)
 		{
-			bool lIsDone = mLocalUser.mAuthenticated;
-			if (lIsDone) GameServiceStore.SubmitScore(pBoard, pScore);
-			Answer(pCallback, lIsDone);
+			GameServiceStore.SubmitScore(pBoard, pScore);
+			Answer(pCallback);
 		}
 
 		public void LoadScores(string pLeaderboardId, Action<IScore[]> pCallback)
 		{
 			List<IScore> lScores = new List<IScore>();
 			long lScore;
-			if (mLocalUser.mAuthenticated && GameServiceStore.LoadScores().TryGetValue(pLeaderboardId, out lScore))
+			if (GameServiceStore.LoadScores().TryGetValue(pLeaderboardId, out lScore))
 			{
 				lScores.Add(new Score(lScore));
 			}
@@ -86,14 +84,13 @@ namespace GooglePlayGames
 		List<Achievement> LoadUnlocked()
 		{
 			List<Achievement> lAchievements = new List<Achievement>();
-			if (!mLocalUser.mAuthenticated) return lAchievements;
 			foreach (string lId in GameServiceStore.LoadAchievements()) lAchievements.Add(new Achievement(lId));
 			return lAchievements;
 		}
 
-		static void Answer(Action<bool> pCallback, bool pSuccess)
+		static void Answer(Action<bool> pCallback)
 		{
-			if (pCallback != null) ServiceRunner.Later(delegate { pCallback(pSuccess); });
+			ServiceRunner.Later(delegate { pCallback(true); });
 		}
 
 		internal static void Log(string pText)
@@ -121,8 +118,7 @@ namespace GooglePlayGames
 
 			public void LoadFriends(Action<bool> pCallback)
 			{
-				bool lIsDone = mAuthenticated;
-				ServiceRunner.Later(delegate { pCallback(lIsDone); });
+				ServiceRunner.Later(delegate { pCallback(true); });
 			}
 
 			public override string ToString() { return "Local Player (local)"; }

@@ -6,7 +6,6 @@ public static class NGUITools
 	// the first T on the object or one of its ancestors, or null
 	public static T FindInParents<T>(GameObject pGameObject) where T : Component
 	{
-		if (pGameObject == null) return null;
 		for (Transform lTransform = pGameObject.transform; lTransform != null; lTransform = lTransform.parent)
 		{
 			T lComponent = lTransform.GetComponent<T>();

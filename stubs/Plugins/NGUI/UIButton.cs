@@ -1,11 +1,7 @@
-// Stand-in for NGUI's buttons (UIButtonColor, UIButton, UIButtonScale): UIButton.isEnabled switches the collider, as NGUI does, so a disabled button takes no clicks; the colour and scale effects hold no state.
+// Stand-in for NGUI's buttons (UIButton, UIButtonScale): UIButton.isEnabled switches the collider, as NGUI does, so a disabled button takes no clicks; the scale effect holds no state.
 using UnityEngine;
 
-public class UIButtonColor : MonoBehaviour
-{
-}
-
-public class UIButton : UIButtonColor
+public class UIButton : MonoBehaviour
 {
 	[SerializeField] bool mIsEnabled = true;
 

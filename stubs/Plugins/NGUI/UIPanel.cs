@@ -9,9 +9,9 @@ public class UIPanel : MonoBehaviour
 	// multiplies the alpha of the panel's widgets
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp(value, 0f, 1f); } }
 
-	public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }
+	public Vector4 clipRange { get { return mClipRange; } }
 
-	// the nearest panel on pTransform or its ancestors; when there is none, a new one on pTransform if asked
+	// the nearest panel on pTransform or its ancestors, or null
 	public static UIPanel Find(Transform pTransform, bool pCreateIfMissing)
 	{
 		for (Transform lTransform = pTransform; lTransform != null; lTransform = lTransform.parent)
@@ -19,7 +19,7 @@ public class UIPanel : MonoBehaviour
 			UIPanel lPanel = lTransform.GetComponent<UIPanel>();
 			if (lPanel != null) return lPanel;
 		}
-		return pCreateIfMissing ? pTransform.gameObject.AddComponent<UIPanel>() : null;
+		return null;
 	}
 }
 

@@ -14,7 +14,7 @@ public class UIWidget : MonoBehaviour
 		set { mColor.a = value; }
 	}
 
-	// made on first use when none was set
+	// made on first use
 	public Material material
 	{
 		get
@@ -22,7 +22,6 @@ public class UIWidget : MonoBehaviour
 			if (mMaterial == null) mMaterial = new Material();
 			return mMaterial;
 		}
-		set { mMaterial = value; }
 	}
 }
 

@@ -39,7 +39,7 @@ namespace Ugs
 				}
 				List<LeaderboardScore> lScores = new List<LeaderboardScore>();
 				long lScore;
-				if (GameServiceStore.LoadScores().TryGetValue(pLeaderboardId, out lScore) && pMaxResults > 0)
+				if (GameServiceStore.LoadScores().TryGetValue(pLeaderboardId, out lScore))
 				{
 					lScores.Add(new LeaderboardScore(Player.sLocal, 1, lScore));
 				}

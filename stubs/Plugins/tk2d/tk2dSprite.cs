@@ -45,7 +45,7 @@ public class tk2dAnimatedSprite : tk2dSprite
 		if (!mPlaying || mPaused) return;
 		mClipTime += Time.deltaTime;
 		tk2dSpriteAnimationClip lClip = CurrentClip;
-		if (lClip == null || lClip.aLength <= 0f) return;
+		if (lClip == null) return;
 		if (lClip.loop) mClipTime %= lClip.aLength;
 		else if (mClipTime >= lClip.aLength)
 		{
