@@ -38,6 +38,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReusedBallsKeepTheirBaseMass()
+		{
+			PlayerRun lRun = new PlayerRun("Title");
+			lRun.Run("wait 240");
+			foreach (GameObject lObject in Host.GetSceneObjects().FindAll(pObject => pObject.GetComponent<PlayerDungUnitScript>() != null))
+			{
+				Assert.True(lObject.GetComponent<Rigidbody>().mass < 5f);
+			}
+		}
+
+		[Fact]
 		public void EscapeOpensTheQuitDialogNoClosesItYesQuits()
 		{
 			PlayerRun lRun = new PlayerRun("Title");
