@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -66,7 +67,8 @@ namespace Game.Tests
 			PlayerRun lRun = new PlayerRun("Title");
 			lRun.Run("wait 2", "click OptionButton", "wait 5", "click MusicButton", "wait 1");
 			Assert.Equal("Music Off", PlayerRun.Sprite("MusicButton", "Music Sprite"));
-			Assert.Equal(0f, GameObject.Find("BGM").GetComponent<AudioSource>().volume);
+			// the kept music object alone: Option's own went away when it handed on its clip
+			Assert.Equal(0f, Host.GetSceneObjects().Single(pObject => pObject.name == "BGM").GetComponent<AudioSource>().volume);
 			lRun.Run("click OptionBackButton", "wait 5");
 			Assert.False(lRun.Saved().enableMusic);
 
