@@ -153,6 +153,8 @@ namespace Game.Tests
 			lRun.Run(cRoll, "wait 1.7", "press BombButton", "release BombButton", "wait 12");
 			Assert.Equal("Ending", Host.aSceneName);
 			Assert.True(lRun.Logged("Achievement unlocked"));
+			lRun.Run("key Escape", "wait 5");
+			Assert.Equal("Title", Host.aSceneName);
 		}
 	}
 }
