@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 using System.Collections;
 
 public class BillboardExScript : ObjectScript
@@ -229,7 +230,7 @@ public class BillboardExSequence
 	{
 		mActionName = pBillboardExStudioActionNode.GetAttribute("ActionName");
 
-		mTotalFrameTime = float.Parse(pBillboardExStudioActionNode.GetAttribute("TotalFrameTime"));
+		mTotalFrameTime = float.Parse(pBillboardExStudioActionNode.GetAttribute("TotalFrameTime"), CultureInfo.InvariantCulture);
 
 		mDirectionCount = pBillboardExStudioActionNode.ChildNodes.Count;
 		if (mDirectionCount == 0) {
@@ -248,10 +249,10 @@ public class BillboardExSequence
 			XmlElement lSpriteSequenceNode = (XmlElement)pBillboardExStudioActionNode.ChildNodes[i];
 
 			string lTexturePath = lSpriteSequenceNode.GetAttribute("TexturePath");
-			Vector2 lLeftTopOffset = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("LeftOffset")),
-			                                     float.Parse(lSpriteSequenceNode.GetAttribute("TopOffset")));
-			Vector2 lTextureBlockSize = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("Width")),
-			                                        float.Parse(lSpriteSequenceNode.GetAttribute("Height")));
+			Vector2 lLeftTopOffset = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("LeftOffset"), CultureInfo.InvariantCulture),
+			                                     float.Parse(lSpriteSequenceNode.GetAttribute("TopOffset"), CultureInfo.InvariantCulture));
+			Vector2 lTextureBlockSize = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("Width"), CultureInfo.InvariantCulture),
+			                                        float.Parse(lSpriteSequenceNode.GetAttribute("Height"), CultureInfo.InvariantCulture));
 			int lTextureBlockColCount = int.Parse(lSpriteSequenceNode.GetAttribute("ColCount"));
 			
 			int lTextureBlockColOffset = 0;

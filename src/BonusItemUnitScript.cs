@@ -125,7 +125,7 @@ public class BonusItemUnitScript : ItemUnitScript
 			_GetBonus(null);
 		}
 
-		if (paramBonusPointUIPanelTypeId >= 0)
+		if (mIsGotBonus && paramBonusPointUIPanelTypeId >= 0)
 		{
 			Vector3 panelPosition = Camera.main.WorldToScreenPoint(aPosition + paramBonusPointUIPanelOffset);
 			UIPanelScript.CreateFactoryUIPanel(paramBonusPointUIPanelTypeId, panelPosition, paramBonusPoint.ToString());

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // Spawn info of units that walk up the slope at an angle, turning back at the outer lanes.
 public class DirectionalUnitSpawnInfo : NormalUnitSpawnInfo
@@ -14,7 +15,7 @@ public class DirectionalUnitSpawnInfo : NormalUnitSpawnInfo
 		string lDirectionString = pUnitSpawnInfoNode.GetAttribute("fDirectionY");
 		if (lDirectionString.Length > 0)
 		{
-			mDirectionY = float.Parse(lDirectionString);
+			mDirectionY = float.Parse(lDirectionString, CultureInfo.InvariantCulture);
 		}
 	}
 	

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // メッセージ表示: param1 の文を、param2 秒(省略時は消えない)イベントメッセージに出す
 public class MessagePlayEvent : PlayEvent
@@ -14,7 +15,7 @@ public class MessagePlayEvent : PlayEvent
 		string lShowDelay = pPlayEventNode.GetAttribute("param2");
 		if (lShowDelay.Length > 0)
 		{
-			mShowDelay = float.Parse(lShowDelay);
+			mShowDelay = float.Parse(lShowDelay, CultureInfo.InvariantCulture);
 		}
 	}
 	

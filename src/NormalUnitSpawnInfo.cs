@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // Spawn info of units that walk straight up the slope from their lane.
 public class NormalUnitSpawnInfo : UnitSpawnInfo
@@ -17,7 +18,7 @@ public class NormalUnitSpawnInfo : UnitSpawnInfo
 		string lSpeedString = pUnitSpawnInfoNode.GetAttribute("fSpeed");
 		if (lSpeedString.Length > 0)
 		{
-			mSpeed = float.Parse(lSpeedString);
+			mSpeed = float.Parse(lSpeedString, CultureInfo.InvariantCulture);
 		}
 		
 		string lBonusItemUnitIdString = pUnitSpawnInfoNode.GetAttribute("iBonusItemUnitId");

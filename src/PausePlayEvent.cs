@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // 指定の時間ポーズ: param1 秒(テンポ時間)の間続く
 public class PausePlayEvent : PlayEvent
@@ -9,7 +10,7 @@ public class PausePlayEvent : PlayEvent
 	public PausePlayEvent(PlayEventList pPlayEventList, XmlElement pPlayEventNode)
 		: base(pPlayEventList)
 	{
-		mPauseTimer = float.Parse(pPlayEventNode.GetAttribute("param1"));
+		mPauseTimer = float.Parse(pPlayEventNode.GetAttribute("param1"), CultureInfo.InvariantCulture);
 	}
 	
 	// Runs while the time is left, so PrevEnd rows after it wait for it.

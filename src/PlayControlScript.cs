@@ -473,10 +473,12 @@ public class PlayControlScript : MonoBehaviour
 				mTotalScoreUpdateTimer = paramScoreUpdateDelay;
 				
 				// The high score label follows the displayed, animated score rather than
-				// mTotalScore, so a new high appears as the counter passes it.
+				// mTotalScore, so a new high appears as the counter passes it. Past both a world high
+				// score and the saved best, the new high is the player's own, to be saved for the day.
 				if(mHighScore < mTotalScoreDisplayed)
 				{
 					mHighScore = mTotalScoreDisplayed;
+					mIsMyHighScore |= mHighScore > PlayData.sInstance.aUserData.highScores[mDayResult.day];
 					paramPlayGUIScript.aHighScorePanelScript.aLetters = "NEW HIGH SCORE " + mHighScore.ToString();
 				}
 			}
@@ -1064,9 +1066,9 @@ public class PlayControlScript : MonoBehaviour
 			}
 		}
 		
-		// Granting bombs resets the share timestamp and hides the upgrade button, then resumes if
+		// Granting bombs resets the share timestamp and hides the share button, then resumes if
 		// the game was paused for the share.
-		paramUpgradeButton.gameObject.SetActive(false);
+		paramShareScreenshotButton.gameObject.SetActive(false);
 		paramShareScreenshotAndAddBombLogObject.gameObject.SetActive(false);
 		
 		PlayData.sInstance.aUserData.ResetShareScreenshotDateTime();
@@ -1627,8 +1629,8 @@ public class PlayControlScript : MonoBehaviour
 			PlayData.sInstance.aUserData.SetDayRank(mDayResult.day, mDayResult.dayRank);
 		}
 		
-		// False once the leaderboard high score has arrived, so a world score is not saved as the
-		// local best for this day.
+		// False once the leaderboard high score has arrived, until the player passes it, so a world
+		// score is not saved as the local best for this day.
 		if(mIsMyHighScore)
 		{
 			PlayData.sInstance.aUserData.SetHighScore(mDayResult.day, mHighScore);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class PlayDataScript : MonoBehaviour {
 	public string paramUnitSpawnNoteDirectory = "PlayData/";
@@ -148,7 +149,7 @@ public class PlayDataScript : MonoBehaviour {
 			}
 
 			string levelUpPointAttribute = xmlElement.GetAttribute("iLevelUpPoint");
-			int levelUpPoint = levelUpPointAttribute.Length > 0?(int)(float.Parse(levelUpPointAttribute)):0;
+			int levelUpPoint = levelUpPointAttribute.Length > 0?(int)(float.Parse(levelUpPointAttribute, CultureInfo.InvariantCulture)):0;
 			
 			string canLevelUpAttribute = xmlElement.GetAttribute("bCanLevelUp");
 			bool canLevelUp = canLevelUpAttribute.Length > 0?true:false;
@@ -162,19 +163,19 @@ public class PlayDataScript : MonoBehaviour {
 			}
 			
 			string dayPhaseBgmAttribute = xmlElement.GetAttribute("szBgm");
-			float dayPhaseBgmScale = dayPhaseBgmAttribute.Length > 0?float.Parse(dayPhaseBgmAttribute):1f;
+			float dayPhaseBgmScale = dayPhaseBgmAttribute.Length > 0?float.Parse(dayPhaseBgmAttribute, CultureInfo.InvariantCulture):1f;
 			
 			string roundBgmAttribute = xmlElement.GetAttribute("param1");
-			float roundBgmScale = roundBgmAttribute.Length > 0?float.Parse(roundBgmAttribute):1f;
+			float roundBgmScale = roundBgmAttribute.Length > 0?float.Parse(roundBgmAttribute, CultureInfo.InvariantCulture):1f;
 			
 			string param2Attribute = xmlElement.GetAttribute("param2");
 			int wavesCount = param2Attribute.Length > 0?int.Parse(param2Attribute):1;
 			
 			string param3Attribute = xmlElement.GetAttribute("param3");
-			float roundTime = param3Attribute.Length > 0?float.Parse(param3Attribute):(7f + ((float)needToConnectWaveCount) * 0.5f);
+			float roundTime = param3Attribute.Length > 0?float.Parse(param3Attribute, CultureInfo.InvariantCulture):(7f + ((float)needToConnectWaveCount) * 0.5f);
 			
 			string param4Attribute = xmlElement.GetAttribute("param4");
-			float secondRoundDelayScale = param4Attribute.Length > 0?float.Parse(param4Attribute):0.5f;
+			float secondRoundDelayScale = param4Attribute.Length > 0?float.Parse(param4Attribute, CultureInfo.InvariantCulture):0.5f;
 			
 			float secondRoundDelay = roundTime * secondRoundDelayScale;
 			for (int cnt = 0; cnt < wavesCount; cnt++) {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 
 /// <summary>
@@ -1086,8 +1087,8 @@ public class PlayWave
 			return null;
 		}
 		
-		// Parsed with the current culture, and throws on text that is not a number.
-		lPlayEventInfo.mTime = float.Parse(lTime);
+		// Parsed with a decimal point on any device, and throws on text that is not a number.
+		lPlayEventInfo.mTime = float.Parse(lTime, CultureInfo.InvariantCulture);
 
 		// レベルアップチェック以外ならスキップしないフラグを立てる。
 		// （必ず実行しないといけないイベントはスキップされないようにするため）

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // スライドしてくるユニットを生成する予定イベントリストのコーデネート情報
 public class RollUnitSpawnInfo : UnitSpawnInfo
@@ -17,29 +18,30 @@ public class RollUnitSpawnInfo : UnitSpawnInfo
 		string unitSpawnInfo;
 		
 		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg1");
-		mSpawnPosition.x = float.Parse(unitSpawnInfo);
+		mSpawnPosition.x = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture);
 		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg2");
-		mSpawnPosition.z = float.Parse(unitSpawnInfo);
+		mSpawnPosition.z = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture);
 		mSpawnPosition.y = 0;
 		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg3");
-		mRollVector.x = float.Parse(unitSpawnInfo) * 50;
+		mRollVector.x = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture) * 50;
 		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg4");
-		mRollVector.z = float.Parse(unitSpawnInfo) * 50;
+		mRollVector.z = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture) * 50;
 		mRollVector.y = 0;
 	}
 	
 	// ドングリとしてスライドしてくるユニット生成
 	public override UnitScript SpawnUnit(PlayEventList pPlayEventList, Vector3 pPosition, bool pMirroring, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent)
 	{
-		// pPosition is adjusted for slope height and mirroring, but the unit is spawned and rolled
-		// from mSpawnPosition, so the lane position passed in does not move the unit.
+		// The unit is spawned and rolled from mSpawnPosition, so the lane position passed in does
+		// not move it; mirroring flips the spawn point and the roll across the slope.
+		pPosition = mSpawnPosition;
 		pPosition.y = pPlayEventList.aSlopeScript.GetSlopeHeight(pPosition);
 		if (pMirroring)
 		{
 			pPosition.x = -pPosition.x;
 		}
 		
-		UnitScript lUnitScript = pPlayEventList.SpawnUnit(mPrefabUnitId, mSpawnPosition, this, pUnitSpawnNotePlayEvent);
+		UnitScript lUnitScript = pPlayEventList.SpawnUnit(mPrefabUnitId, pPosition, this, pUnitSpawnNotePlayEvent);
 		DungUnitScript lDungUnitScript = lUnitScript.gameObject.GetComponent<DungUnitScript>();
 		if (lDungUnitScript == null)
 		{
@@ -49,8 +51,12 @@ public class RollUnitSpawnInfo : UnitSpawnInfo
 		// The roll speed follows play tempo, e.g. arg3 = 0.4 gives x = 20, and at tempo 1.5 that
 		// becomes 30.
 		Vector3 lRollVector = mRollVector * pPlayEventList.aPlayTempo;
+		if (pMirroring)
+		{
+			lRollVector.x = -lRollVector.x;
+		}
 		lDungUnitScript.SetStopState(UnitAction.Move);
-		pPlayEventList.aSlopeScript.RollDungUnit(lDungUnitScript, mSpawnPosition, lRollVector, true, true);
+		pPlayEventList.aSlopeScript.RollDungUnit(lDungUnitScript, pPosition, lRollVector, true, true);
 		return lUnitScript;
 	}
 	

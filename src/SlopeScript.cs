@@ -125,7 +125,7 @@ public class SlopeScript : MonoBehaviour
 	public const float cTimeZoneChangeDelay = 2.0f;
 	public const float cMejooMoveDelay = 10.0f;
 	public const float cAccelerometerThreshold = 0.35f;
-	public const float cAccelerometerThresholdCorrection = 1.0f/cAccelerometerThreshold;
+	public const float cAccelerometerThresholdCorrection = 1.0f/(1.0f-cAccelerometerThreshold);
 	public const float cRollDragAngleLimit = 15.0f;
 	public const float cRollCorrectionAngle = 30.0f;
 	
@@ -1167,7 +1167,7 @@ public class SlopeScript : MonoBehaviour
 			return;
 		}
 		// Tilt is negated and scaled, then clamped to ±1. Values inside ±0.35 become 0, and the
-		// range past the dead zone is rescaled, so 0.675 becomes (0.675 - 0.35) / 0.35 ≈ 0.93.
+		// range past the dead zone is rescaled, so 0.675 becomes (0.675 - 0.35) / 0.65 = 0.5.
 		mInputAccelerometer.x = -Input.acceleration.x*paramDungInputAccelerometerSpeed;
 		// The clamp is checked before the dead-zone rescale, so an input beyond ±1 stays at ±1
 		// without being rescaled.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // 虫玉ガジェットを生成: param1 のユニットを斜面の (param2, param3) に置き、ゆっくり転がす
 public class SpawnDungPlayEvent : PlayEvent
@@ -12,8 +13,8 @@ public class SpawnDungPlayEvent : PlayEvent
 		: base(pPlayEventList)
 	{
 		mUnitId = int.Parse(pPlayEventNode.GetAttribute("param1"));
-		mSpawnPosition.x = float.Parse(pPlayEventNode.GetAttribute("param2"));
-		mSpawnPosition.z = float.Parse(pPlayEventNode.GetAttribute("param3"));
+		mSpawnPosition.x = float.Parse(pPlayEventNode.GetAttribute("param2"), CultureInfo.InvariantCulture);
+		mSpawnPosition.z = float.Parse(pPlayEventNode.GetAttribute("param3"), CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>

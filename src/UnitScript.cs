@@ -440,7 +440,6 @@ public abstract class UnitScript : MonoBehaviour
 			mShadowTransform = mShadow.transform;
 			mShadowTransform.parent = mSlopeScript.aInstantiatedShadowParentTransform;
 			mShadowLocalScale = mShadowTransform.localScale;
-			mShadowTransform.localScale = mShadowLocalScale * paramShadowScale * mSpawnScale;
 		}
 		else
 		{
@@ -448,6 +447,7 @@ public abstract class UnitScript : MonoBehaviour
 			// OnUnitShadowUpdate.
 			mShadowTransform.position = mTransform.position;
 		}
+		mShadowTransform.localScale = mShadowLocalScale * paramShadowScale * mSpawnScale;
 		mShadow.SetActive(true);
 	}
 	

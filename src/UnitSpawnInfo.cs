@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // ユニットを生成する予定タイミング時のコーデネート情報
 public class UnitSpawnInfo
@@ -31,7 +32,7 @@ public class UnitSpawnInfo
 		string lScaleString = pUnitSpawnInfoNode.GetAttribute("fScale");
 		if (lScaleString.Length>0)
 		{
-			mScale = (float)(float.Parse(lScaleString));
+			mScale = (float)(float.Parse(lScaleString, CultureInfo.InvariantCulture));
 		}
 		
 		string lLevelString = pUnitSpawnInfoNode.GetAttribute("iLevel");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 // プレイイベントで処理ユニットを生成
 public class UnitSpawnNotePlayEvent : PlayEvent
@@ -35,7 +36,7 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 		{
 			// param2 is the delay between lines, divided by the wave's unit speed correction; with
 			// param2 = 1 and a correction of 2, lines come every 0.5 s.
-			mLineDelay = float.Parse(lLineDelayString) / pPlayEventList.aPlayWave.aUnitSpeedCorrection;
+			mLineDelay = float.Parse(lLineDelayString, CultureInfo.InvariantCulture) / pPlayEventList.aPlayWave.aUnitSpeedCorrection;
 		}
 		string lMirrioring = pPlayEventNode.GetAttribute("param3");
 		if (lMirrioring.Length > 0)
@@ -81,12 +82,12 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 	}
 	
 	/// <summary>
-	/// Returns false once the note is missing or exhausted, and clears the note so later calls end
-	/// at once.
+	/// Returns false once the note or the spawn info is missing or the note is exhausted, and clears
+	/// the note so later calls end at once.
 	/// </summary>
 	public override bool Play(MonoBehaviour pMonoBehaviour)
 	{
-		if (mUnitSpawnNote == null)
+		if (mUnitSpawnNote == null || mUnitSpawnInfo == null)
 		{
 			mPlaying = false;
 			return false;
@@ -116,9 +117,9 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 	// 1レイン、ランダム生成
 	public void RandomSpawn()
 	{
-		// The int overload of Random.Range excludes its maximum, and the bound is already Length -
-		// 1, so the last lane position is never chosen.
-		int lLineId = Random.Range(0, mPlayEventList.aSlopeScript.aEnemyLanePositions.Length - 1);
+		// The int overload of Random.Range excludes its maximum, so every lane position can be
+		// chosen.
+		int lLineId = Random.Range(0, mPlayEventList.aSlopeScript.aEnemyLanePositions.Length);
 		Vector3 lStartPosition = mPlayEventList.aSlopeScript.aEnemyLanePositions[lLineId];
 		mUnitSpawnInfo.SpawnUnit(mPlayEventList, lStartPosition, false, this);
 	}

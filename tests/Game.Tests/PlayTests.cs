@@ -50,12 +50,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ABallKnockedWhileSlidingInHoldsTheNextForItsRemainingSlide()
+		{
+			PlayerRun lRun = _Play();
+			lRun.Run("wait 10", cRoll, "wait 0.75");
+			SlopeScript lSlope = _Control().paramSlopeScript;
+			DungUnitScript lBall = lSlope.aReadyToRollDungUnitScript;
+			Assert.Equal(UnitState.Spawn, lBall.aState);
+			float lZ = lBall.aPosition.z;
+			// as an enemy dung knocks it
+			lSlope.RollDungUnit(lBall, lBall.aPosition, new Vector3(0f, 0f, -1.1f), false, true);
+			Assert.Equal(lSlope.paramReadyToRollDelay + (lZ - lSlope.aReadyLineZ) / lSlope.paramReadyToRollSpeed, lSlope.aReadyToRollTimer, 3);
+		}
+
+		[Fact]
 		public void TiltMovesTheRollingBallSideways()
 		{
 			PlayerRun lRun = _Play(pUserData => pUserData.EnableTilt(true));
-			lRun.Run("wait 10", "tilt 1", cRoll, "wait 1");
+			lRun.Run("wait 10", "tilt 1", cRoll, "wait 1.5");
 			UnitScript lBall = _Units<PlayerDungUnitScript>().Single(pUnit => pUnit.aState == UnitState.Physics);
 			Assert.True(lBall.transform.position.x < -0.3f);
+			// past the dead zone a part tilt pushes less than a full one
+			lRun.Run("tilt 0.8", "wait 0.1");
+			Assert.InRange(_Control().paramSlopeScript.aInputAccelerometer.x, -0.9f, -0.5f);
 		}
 
 		[Fact]

@@ -50,6 +50,8 @@ namespace Game.Tests
 				pUserData.EnableLogin(true);
 				pUserData.SetDayRank(1, 0);
 			});
+			// a low world high score, which the day's score passes
+			File.WriteAllText(Path.Combine(lSave, "ugs.txt"), "score\tYOUR_LEADERBOARD_ID_01\t10\n");
 			PlayerRun lRun = new PlayerRun("StageSelect", lSave);
 			lRun.Run("wait 1", "click Day 1", "wait 1", "click StartPlayButton", "wait 51", "drag 252 460 190 460", "drag 197 500 197 350",
 				"wait 3.5", "drag 252 460 320 460", "drag 314 500 314 350", "wait 14");
@@ -58,6 +60,7 @@ namespace Game.Tests
 			Assert.Equal(lScore, lRun.Shown("Score 1"));
 			Assert.True(GameObject.Find("Picture 1").activeInHierarchy);
 			lRun.Run("wait 20");
+			Assert.True(lRun.Saved().highScores[1] > 10);
 
 			lRun = new PlayerRun("StageSelect", lSave);
 			lRun.Run("wait 1", "click Day 1", "wait 1");

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -35,6 +37,25 @@ namespace Game.Tests
 			Assert.True(int.Parse(lTally.Groups[1].Value) > 0);
 			Assert.True(int.Parse(lTally.Groups[2].Value) > 0);
 			Assert.True(int.Parse(lTally.Groups[3].Value) > 0);
+		}
+
+		[Fact]
+		public void TheDemoWaveReadsItsDecimalsOnACommaDevice()
+		{
+			CultureInfo lCulture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				PlayerRun lRun = new PlayerRun("Title");
+				lRun.Run("wait 17");
+				// the day's second group climbs at fSpeed="1.2"
+				Assert.Equal(1.2f, Host.GetSceneObjects().Where(pObject => pObject.activeInHierarchy && pObject.GetComponent<EnemyGuriUnitScript>() != null)
+					.Select(pObject => pObject.GetComponent<EnemyGuriUnitScript>()).Where(pUnit => pUnit.aState == UnitState.Spawn).Max(pUnit => pUnit.aSpeed), 3);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = lCulture;
+			}
 		}
 
 		[Fact]
