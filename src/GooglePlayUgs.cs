@@ -278,6 +278,10 @@ public class GooglePlayUgs : MonoBehaviour
 				{
 					mOnLoadLeaderBoardDelegate(true);
 				}
+				else if (mOnLoadHighScoreDelegate != null)
+				{
+					mOnLoadHighScoreDelegate(-1);
+				}
 			}
 			else
 			{
@@ -313,6 +317,14 @@ public class GooglePlayUgs : MonoBehaviour
 		Ugs.Game.OnLeaderboardScoresLoadingFailed += delegate
 		{
 			AddLog("[Warning] Leaderboard scores loading failed");
+			if (mOnLoadLeaderBoardDelegate != null)
+			{
+				mOnLoadLeaderBoardDelegate(false);
+			}
+			if (mOnLoadHighScoreDelegate != null)
+			{
+				mOnLoadHighScoreDelegate(-1);
+			}
 		};
 	}
 }

@@ -104,8 +104,7 @@ public class GooglePlusButton : MonoBehaviour
 
 		if (mOnLoginDelegate != null)
 		{
-			// Listeners always receive false here, whatever pIsSuccess was.
-			mOnLoginDelegate.Invoke(false);
+			mOnLoginDelegate.Invoke(pIsSuccess);
 		}
 
 		if (pIsSuccess == false)
@@ -138,8 +137,7 @@ public class GooglePlusButton : MonoBehaviour
 		
 		if (mOnLogoutDelegate != null)
 		{
-			// As with login, listeners always receive false.
-			mOnLogoutDelegate.Invoke(false);
+			mOnLogoutDelegate.Invoke(pIsSuccess);
 		}
 
 		if (pIsSuccess == false)

@@ -26,6 +26,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SignInAndOutSubscribersAreToldTheyWorked()
+		{
+			PlayerRun lRun = new PlayerRun("Title");
+			lRun.Run("wait 3");
+			GooglePlusButton lButton = GameObject.Find("GooglePlusButton").GetComponent<GooglePlusButton>();
+			bool? lIsLogin = null;
+			bool? lIsLogout = null;
+			lButton.aOnLoginDelegate = pIsSuccess => lIsLogin = pIsSuccess;
+			lButton.aOnLogoutDelegate = pIsSuccess => lIsLogout = pIsSuccess;
+			lRun.Run("click GooglePlusButton", "wait 1", "click GooglePlusButton", "wait 1");
+			Assert.True(lIsLogin);
+			Assert.True(lIsLogout);
+		}
+
+		[Fact]
+		public void AHighScoreLoadOfAnEmptyBoardAnswersNoScore()
+		{
+			PlayerRun lRun = new PlayerRun("Title", PlayerRun.PrepareSave(pUserData => pUserData.EnableLogin(true)));
+			lRun.Run("wait 3");
+			int lHighScore = 0;
+			PlayData.sInstance.aGooglePlayUgs.LoadHighScore(PlayData.sInstance.aLeaderBoardIds[1], pScore => lHighScore = pScore);
+			lRun.Run("wait 1");
+			Assert.Equal(-1, lHighScore);
+		}
+
+		[Fact]
 		public void AnAchievementUnlockedInPlayIsListedLater()
 		{
 			PlayerRun lRun = new PlayerRun("Title", PlayerRun.PrepareSave(pUserData =>
