@@ -41,8 +41,8 @@ public class EndingControlScript : MonoBehaviour
         paramPanelNextLabel.gameObject.SetActive(true);
         paramPanelLastLabel.gameObject.SetActive(false);
 
-        // Zero is the platform's never-sleep setting, keeping the screen on while panels are read.
-        Screen.sleepTimeout = 0;
+        // Keeps the screen on while panels are read.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1;
 
         if (paramPlayDataScript == null)

@@ -89,7 +89,7 @@ public class GooglePlayButton : MonoBehaviour
 		}
 
 		// Unfolding snaps to the exact base values; folding deactivates the buttons instead of
-		// restoring them.
+		// restoring them, unless a later click has unfolded them again.
 		if (pIsUnfolded == true)
 		{
 			vAchievementsButtonTransform.localScale = mAchievementsBaseSacle;
@@ -98,7 +98,7 @@ public class GooglePlayButton : MonoBehaviour
 			vLeaderboardsButtonTransform.localScale = mLeaderboardsBaseSacle;
 			vLeaderboardsButtonTransform.position = mLeaderboardsBasePosition;
 		}
-		else
+		else if (mIsUnfolded == false)
 		{
 			vAchievementsButtonTransform.gameObject.SetActive(false);
 			vLeaderboardsButtonTransform.gameObject.SetActive(false);

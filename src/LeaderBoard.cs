@@ -121,6 +121,8 @@ public class LeaderBoard : MonoBehaviour {
 	}
 	
 	void _OnLoadLeaderBoard(bool pIsSuccess) {
+		// With no score to show, Update never fades the waiting sprite, so it is hidden here.
+		if (!pIsSuccess || PlayData.sInstance.aGooglePlayUgs.aFriendLeaderboardScores[0] == null)	vWaitingSprite.gameObject.SetActive(false);
 		if (!pIsSuccess)		return;
 		
 		Ugs.LeaderboardScore[] lLeaderboardScoreList = PlayData.sInstance.aGooglePlayUgs.aFriendLeaderboardScores;

@@ -13,8 +13,8 @@ public class LoadTitle : MonoBehaviour
 			Debug.LogError("paramFadingPanel is empty - " + this);
 		}
 
-		// Zero keeps the screen from sleeping while the game runs.
-		Screen.sleepTimeout = 0;
+		// Keeps the screen from sleeping while the game runs.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		StartCoroutine(GoToTitle());
 	}

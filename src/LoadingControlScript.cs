@@ -8,6 +8,6 @@ public class LoadingControlScript : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        Screen.sleepTimeout = 0;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 }

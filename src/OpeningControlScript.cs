@@ -29,7 +29,7 @@ public class OpeningControlScript : MonoBehaviour
             Debug.LogError("paramBGM is empty - " + gameObject);
         }
 
-        Screen.sleepTimeout = 0;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1;
 
         if (openingPanels == null || openingPanels.Length == 0)

@@ -10,7 +10,7 @@ public class OptionControlScript : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        Screen.sleepTimeout = 0;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // Restores normal time in case the previous scene left it paused.
         Time.timeScale = 1;
 

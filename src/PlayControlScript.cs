@@ -236,7 +236,7 @@ public class PlayControlScript : MonoBehaviour
 	
 	private void Start()
 	{
-		Screen.sleepTimeout = 0;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		if(paramSlopeScript == null)
 		{

@@ -5,8 +5,7 @@ public class ReadyControlScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// A sleep timeout of 0 matches SleepTimeout.NeverSleep, keeping the screen awake.
-		Screen.sleepTimeout = 0;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Time.timeScale = 1.0f;
 	}
 	

@@ -16,7 +16,7 @@ public class StageSelectControlScript : MonoBehaviour
 		// The start panel stays hidden until a day is picked, because GoToPlay is what fills it
 		// in.
 		vStartPlayObject.SetActive(false);
-		Screen.sleepTimeout = 0;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Time.timeScale = 1.0f;
 		
 		if (paramPlayDataScript == null)

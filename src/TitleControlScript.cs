@@ -24,7 +24,7 @@ public class TitleControlScript : MonoBehaviour
 		
 		dialogObject.SetActive(false);
 		
-		Screen.sleepTimeout = 0;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		if (paramSlopeScript == null)
 		{

@@ -77,7 +77,7 @@ public class UpgradeControlScript : MonoBehaviour
 			Debug.LogError("paramUpgradeSound is empty - "+gameObject);
 		}
 		
-		Screen.sleepTimeout = 0;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		paramDialogObject.SetActive(false);
 		
 		mUserData = PlayData.sInstance.aUserData;

@@ -9,4 +9,9 @@ namespace UnityEngine
 		// -2: the system setting (SleepTimeout.SystemSetting)
 		public static int sleepTimeout { get; set; } = -2;
 	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
 }

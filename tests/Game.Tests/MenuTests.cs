@@ -98,6 +98,7 @@ namespace Game.Tests
 			PlayerRun lRun = new PlayerRun("Ready");
 			lRun.Run("wait 4");
 			Assert.Equal("Ready", Host.aSceneName);
+			Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 			lRun.Run("wait 10");
 			Assert.Equal("StageSelect", Host.aSceneName);
 		}
