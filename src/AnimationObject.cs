@@ -4,15 +4,14 @@ public class AnimationObject : MonoBehaviour
 {
 	public AnimationClip animationClip;
 	
-	public void Start()
+	public void Awake()
 	{
 		if (animationClip == null)
 		{
 			Debug.LogError("animationClip is empty - " + gameObject);
 		}
 	    
-	    // The clip is assigned in Start; OnEnable plays whatever clip the Animation component
-	    // holds at that moment.
+	    // The clip is assigned in Awake, so the first OnEnable already plays it.
 	    animation.clip = animationClip;
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections;
+using System.Globalization;
 
 public class BillboardExScript : ObjectScript
 {
@@ -72,7 +73,8 @@ public class BillboardExScript : ObjectScript
 	public override void MoveTo(Transform pTransform)
 	{
 		if (mObjectTransform != null) {
-			mObjectTransform = pTransform;
+			mObjectTransform.position = pTransform.position;
+			mObjectTransform.rotation = pTransform.rotation;
 		}else {
 			transform.position = pTransform.position;
 			transform.rotation = pTransform.rotation;
@@ -229,7 +231,7 @@ public class BillboardExSequence
 	{
 		mActionName = pBillboardExStudioActionNode.GetAttribute("ActionName");
 
-		mTotalFrameTime = float.Parse(pBillboardExStudioActionNode.GetAttribute("TotalFrameTime"));
+		mTotalFrameTime = float.Parse(pBillboardExStudioActionNode.GetAttribute("TotalFrameTime"), CultureInfo.InvariantCulture);
 
 		mDirectionCount = pBillboardExStudioActionNode.ChildNodes.Count;
 		if (mDirectionCount == 0) {
@@ -248,10 +250,10 @@ public class BillboardExSequence
 			XmlElement lSpriteSequenceNode = (XmlElement)pBillboardExStudioActionNode.ChildNodes[i];
 
 			string lTexturePath = lSpriteSequenceNode.GetAttribute("TexturePath");
-			Vector2 lLeftTopOffset = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("LeftOffset")),
-			                                     float.Parse(lSpriteSequenceNode.GetAttribute("TopOffset")));
-			Vector2 lTextureBlockSize = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("Width")),
-			                                        float.Parse(lSpriteSequenceNode.GetAttribute("Height")));
+			Vector2 lLeftTopOffset = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("LeftOffset"), CultureInfo.InvariantCulture),
+			                                     float.Parse(lSpriteSequenceNode.GetAttribute("TopOffset"), CultureInfo.InvariantCulture));
+			Vector2 lTextureBlockSize = new Vector2(float.Parse(lSpriteSequenceNode.GetAttribute("Width"), CultureInfo.InvariantCulture),
+			                                        float.Parse(lSpriteSequenceNode.GetAttribute("Height"), CultureInfo.InvariantCulture));
 			int lTextureBlockColCount = int.Parse(lSpriteSequenceNode.GetAttribute("ColCount"));
 			
 			int lTextureBlockColOffset = 0;
@@ -281,7 +283,7 @@ public class BillboardExSequence
 		// [-360, 360] -> [0, 360]
 		float lInnerRotationY = -pDirectionY + mDirectionOffset;
 		float lAngle;
-		// Folds the angle into [0, 360) so the index below stays in range, e.g. -30 becomes 330
+		// Folds the angle into [0, 360], and the index below takes 360 as 0, e.g. -30 becomes 330
 		// and 400 becomes 40.
 		if (lInnerRotationY < 0.0f) {
 			lAngle = lInnerRotationY - (int)(lInnerRotationY / 360.0f) * 360.0f + 360.0f;
@@ -292,7 +294,7 @@ public class BillboardExSequence
 		}
 		
 		// With 8 directions, 330 degrees gives index (int)(8 * 330 / 360) = 7.
-		int lDirectionIndex = (int)(mDirectionCount * lAngle / 360.0f);
+		int lDirectionIndex = (int)(mDirectionCount * lAngle / 360.0f) % mDirectionCount;
 		
 		return mDirectionSpriteExSequences[lDirectionIndex];
 	}
@@ -389,9 +391,8 @@ public class SpriteExSequence
 			return -1;
 		}
 
-		// The upper clamp is mFrameCount, one past the last frame id, reached when the factor is
-		// 1.
-		int lFrameId = Mathf.Clamp((int)(mFrameCount * pFrameFactor), 0, mFrameCount);
+		// The upper clamp is the last frame id, reached when the factor is 1.
+		int lFrameId = Mathf.Clamp((int)(mFrameCount * pFrameFactor), 0, mFrameCount - 1);
 		return lFrameId;
 	}
 

@@ -111,7 +111,8 @@ public class BillboardScript : ObjectScript
 	public override void MoveTo(Transform pTransform)
 	{
 		if (mObjectTransform != null) {
-			mObjectTransform = pTransform;
+			mObjectTransform.position = pTransform.position;
+			mObjectTransform.rotation = pTransform.rotation;
 		}else {
 			transform.position = pTransform.position;
 			transform.rotation = pTransform.rotation;
@@ -225,7 +226,7 @@ public class BillboardSequence
 			lAngle = lInnerRotationY;
 		}
 
-		int lDirectionIndex = (int)(mDirectionNum * lAngle / 360.0f);
+		int lDirectionIndex = (int)(mDirectionNum * lAngle / 360.0f) % mDirectionNum;
 
 		return mDirectionSpriteSequences[lDirectionIndex];
 	}

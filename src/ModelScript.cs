@@ -34,7 +34,8 @@ public class ModelScript : ObjectScript
 
 	public override void MoveTo(Transform pTransform)
 	{
-		mObjectTransform = pTransform;
+		mObjectTransform.position = pTransform.position;
+		mObjectTransform.rotation = pTransform.rotation;
 	}
 	
 	public override void MoveTo(Vector3 pPosition, Quaternion pRotation)

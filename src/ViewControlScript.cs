@@ -87,9 +87,9 @@ public class ViewControlScript : MonoBehaviour
 		// Without the fly-in, orbit state comes from where the scene placed the camera.
 		if (!prarmApproachViewFromStartToEnd)
 		{
-			if (mViewObject != null)
+			if (paramViewObject != null)
 			{
-				mViewCenter = mViewObject.transform.position;
+				mViewCenter = paramViewObject.transform.position;
 			}
 			else
 			{
@@ -159,7 +159,7 @@ public class ViewControlScript : MonoBehaviour
 		float lHalfTan = Mathf.Tan (Camera.main.fieldOfView * 0.5f * Mathf.Deg2Rad);
 		// 幅の半分は距離 * tan(HFov * 0.5f)
 		// 1ピクセルの係数は幅の半分 / (rScreen.height * 0.5f)
-		float lMoveScale = mViewDistance * lHalfTan / (paramSlopeScript.aScreenHeight * 0.5f);
+		float lMoveScale = mViewDistance * lHalfTan / (((paramSlopeScript != null) ? paramSlopeScript.aScreenHeight : Screen.height) * 0.5f);
 		// Example: distance 20, field of view 60 (tan 30 ≈ 0.577), screen height 1000: one pixel ≈
 		// 20·0.577/500 ≈ 0.023 units.
 		Vector3 lCenterOffset = new Vector3 (pDragVector.x * lMoveScale, pDragVector.y * lMoveScale, 0);
@@ -357,7 +357,7 @@ public class ViewControlScript : MonoBehaviour
 		// 追加UIがあれば座標を補正
 		if (mGUISetTransform != null)
 		{
-			Vector3 lToCameraVector = mCenterOffset - Camera.main.transform.position;
+			Vector3 lToCameraVector = -lDistanceOffset;
 			lToCameraVector.Normalize ();
 			mGUISetTransform.position = Camera.main.transform.position + (lToCameraVector * paramGUISetDistance);
 			// Uses the unshaken rotation, so the extra UI does not shake.
@@ -472,6 +472,10 @@ public class ViewControlScript : MonoBehaviour
 		mViewCenter = paramViewCenterEnd;
 		mRotationAngles = paramRotationAnglesEnd;
 		mViewDistance = paramViewDistanceEnd;
+		if (mViewObject == null)
+		{
+			mCenterOffset = mViewCenter;
+		}
 		_UpdateView ();
 		yield return null;
 		// The flag is cleared one frame after the final pose is drawn.

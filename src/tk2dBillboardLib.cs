@@ -48,7 +48,7 @@ public class tk2dBillboardLib : MonoBehaviour
 
         if(lOffsetY < 0f)
         {
-            // Wraps into [0, 360); 0.0027777778 is 1/360. Example: -30 gives 330, and 750 gives
+            // Wraps into [0, 360]; 0.0027777778 is 1/360. Example: -30 gives 330, and 750 gives
             // 30.
             lNormallizedOffsetY = lOffsetY - (int)(lOffsetY * 0.0027777778f) * 360f + 360f;
         }
@@ -62,7 +62,7 @@ public class tk2dBillboardLib : MonoBehaviour
         }
 
         // Example: 8 directions at 100 degrees gives 8*100/360 = 2.2, so clip 2.
-        int lDirectionClipIndex = (int)((lActionClip.mDirectionCount * lNormallizedOffsetY) * 0.0027777778f);
+        int lDirectionClipIndex = (int)((lActionClip.mDirectionCount * lNormallizedOffsetY) * 0.0027777778f) % lActionClip.mDirectionCount;
 
         return lActionClip.mDirectionClips[lDirectionClipIndex];
     }

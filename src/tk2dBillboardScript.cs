@@ -129,10 +129,11 @@ public class tk2dBillboardScript : ObjectScript
 
     public override void MoveTo(Transform pTransform)
     {
-        // With a separate object transform, only that reference is replaced; nothing moves.
+        // With a separate object transform, that object is moved instead of this one.
         if(mObjectTransform != null)
         {
-            mObjectTransform = pTransform;
+            mObjectTransform.position = pTransform.position;
+            mObjectTransform.rotation = pTransform.rotation;
         }
         else
         {
