@@ -73,7 +73,8 @@ public class BillboardExScript : ObjectScript
 	public override void MoveTo(Transform pTransform)
 	{
 		if (mObjectTransform != null) {
-			mObjectTransform = pTransform;
+			mObjectTransform.position = pTransform.position;
+			mObjectTransform.rotation = pTransform.rotation;
 		}else {
 			transform.position = pTransform.position;
 			transform.rotation = pTransform.rotation;
@@ -282,7 +283,7 @@ public class BillboardExSequence
 		// [-360, 360] -> [0, 360]
 		float lInnerRotationY = -pDirectionY + mDirectionOffset;
 		float lAngle;
-		// Folds the angle into [0, 360) so the index below stays in range, e.g. -30 becomes 330
+		// Folds the angle into [0, 360], and the index below takes 360 as 0, e.g. -30 becomes 330
 		// and 400 becomes 40.
 		if (lInnerRotationY < 0.0f) {
 			lAngle = lInnerRotationY - (int)(lInnerRotationY / 360.0f) * 360.0f + 360.0f;
@@ -293,7 +294,7 @@ public class BillboardExSequence
 		}
 		
 		// With 8 directions, 330 degrees gives index (int)(8 * 330 / 360) = 7.
-		int lDirectionIndex = (int)(mDirectionCount * lAngle / 360.0f);
+		int lDirectionIndex = (int)(mDirectionCount * lAngle / 360.0f) % mDirectionCount;
 		
 		return mDirectionSpriteExSequences[lDirectionIndex];
 	}
@@ -390,9 +391,8 @@ public class SpriteExSequence
 			return -1;
 		}
 
-		// The upper clamp is mFrameCount, one past the last frame id, reached when the factor is
-		// 1.
-		int lFrameId = Mathf.Clamp((int)(mFrameCount * pFrameFactor), 0, mFrameCount);
+		// The upper clamp is the last frame id, reached when the factor is 1.
+		int lFrameId = Mathf.Clamp((int)(mFrameCount * pFrameFactor), 0, mFrameCount - 1);
 		return lFrameId;
 	}
 
