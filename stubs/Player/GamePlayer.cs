@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's run loop and a person's input: runs the scenes and the typed commands.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -17,6 +18,8 @@ namespace Player
 		private HashSet<uint> mSpawned = new HashSet<uint>();
 		private HashSet<uint> mRolled = new HashSet<uint>();
 		private HashSet<uint> mHit = new HashSet<uint>();
+		// the game's static fields as a new start of the program has them
+		private static Dictionary<FieldInfo, object> sStartStatics;
 
 		// also write every line to the console (the program does, tests don't)
 		public bool vEcho = false;
@@ -28,12 +31,36 @@ namespace Player
 
 		public GamePlayer(string pSaveDir)
 		{
-			Host.Reset();
-			ServiceRunner.ResetServices();
+			ResetGame();
 			System.IO.Directory.CreateDirectory(pSaveDir);
 			Application.persistentDataPath = pSaveDir;
 			Host.sLogHandler = _OnLog;
 			Scenes.RegisterAll();
+		}
+
+		// a new start of the program: no objects, the services and the game's static fields as at its start
+		public static void ResetGame()
+		{
+			Host.Reset();
+			ServiceRunner.ResetServices();
+			if (sStartStatics == null)
+			{
+				sStartStatics = new Dictionary<FieldInfo, object>();
+				foreach (System.Type lType in typeof(PlayData).Assembly.GetTypes())
+				{
+					foreach (FieldInfo lField in lType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!lType.ContainsGenericParameters && !lField.IsLiteral && !lField.IsInitOnly)
+						{
+							sStartStatics[lField] = lField.GetValue(null);
+						}
+					}
+				}
+			}
+			foreach (KeyValuePair<FieldInfo, object> lStatic in sStartStatics)
+			{
+				lStatic.Key.SetValue(null, lStatic.Value);
+			}
 		}
 
 		public void Start(string pScene = "Logo")

@@ -82,7 +82,7 @@ namespace Game.Tests
 			lRun.Run("wait 10", cSlowRoll, "wait 3");
 			int lScore = _Control().aTotalScore;
 			Assert.Equal(3, _Control().aBombCount);
-			lRun.Run("press BombButton", "release BombButton", "wait 1");
+			lRun.Run("press BombButton", "release BombButton", "wait 0.5");
 			Assert.Equal(2, _Control().aBombCount);
 			Assert.True(_Control().aTotalScore > lScore);
 			Assert.Contains(_Units<EnemyGuriUnitScript>(), pUnit => pUnit.aState == UnitState.Blow);

@@ -58,7 +58,7 @@ namespace Game.Tests
 		public static string PrepareSave(System.Action<UserData> pChange)
 		{
 			string lDir = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
-			Host.Reset();
+			GamePlayer.ResetGame();
 			Directory.CreateDirectory(lDir);
 			Application.persistentDataPath = lDir;
 			UserData lUserData = LoadSave(lDir);

@@ -13,7 +13,7 @@ namespace Game.Tests
 		{
 			string lDir = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(lDir);
-			Host.Reset();
+			Player.GamePlayer.ResetGame();
 			Application.persistentDataPath = lDir;
 			return lDir;
 		}
