@@ -99,8 +99,8 @@ public class BGMScript : MonoBehaviour {
         sStopFading = true;
 
         // The same clip keeps playing without a restart. The fade is still cancelled, but the
-        // volume is left as it was.
-        if (sSingletonAudioSource.clip == pAudioClip) {
+        // volume is left as it was. A clip that a fade to 0 stopped starts again.
+        if (sSingletonAudioSource.clip == pAudioClip && sSingletonAudioSource.isPlaying) {
             return;
         }
 
@@ -201,6 +201,7 @@ public class BGMScript : MonoBehaviour {
         sStopFading = false;
 
         float lFadeTimer = 0f;
+        // The source volume already includes the volume scale, so only the target is scaled.
         float lStartVolume = sSingletonAudioSource.volume;
         // Linear fade, e.g. a 2 s delay at 0.5 s gives factor 0.25, a quarter of the way from the
         // start volume to the target.
@@ -209,9 +210,9 @@ public class BGMScript : MonoBehaviour {
 
             // linear fade
             float lFadeLerpFactor = (lFadeTimer / pFadeOutDelay);
-            float lFadeVolume = Mathf.Lerp(lStartVolume, pFadeOutVolume, lFadeLerpFactor);
+            float lFadeVolume = Mathf.Lerp(lStartVolume, pFadeOutVolume * sVolumeScale, lFadeLerpFactor);
             if (!sMute) {
-                sSingletonAudioSource.volume = lFadeVolume * sVolumeScale;
+                sSingletonAudioSource.volume = lFadeVolume;
             }
             lFadeTimer += Time.deltaTime;
             yield return null;

@@ -124,6 +124,16 @@ public class DayReportWidget : MonoBehaviour
 
 		yield return new WaitForSeconds(cCountInterval);
 
+		if(pMaxBombItem > 0) {
+			yield return StartCoroutine(_IncreaseLabelCount(paramMaxBombItemPointLabel, 0, pMaxBombItem, cMaxBombItemCountDelay));
+		} else {
+			paramMaxBombItemPointLabel.text = cZero;
+		}
+
+		yield return StartCoroutine(_Pause());
+
+		yield return new WaitForSeconds(cCountInterval);
+
 		// The mejoo count passes the upgrade button, so every tick also adds one to the saved
 		// mejoo count; this is why it cannot be skipped.
 		if(pMejooCount > 0) {
@@ -157,6 +167,8 @@ public class DayReportWidget : MonoBehaviour
 	{
 		int lCount = pStartCount;
 		float lCountTimer = 0f;
+		// A tap skips only the count it falls in.
+		mIsSkip = false;
 
 		// Plays the sound at most once per cSoundInterval. With a delay of 0.075 this gives 2, so
 		// the sound plays on every second step; with 0.5 it gives 1, so it plays on every step.
@@ -202,7 +214,7 @@ public class DayReportWidget : MonoBehaviour
 				if(	lCountTimer >= pCountDelay &&
 					lCount < pEndCount) {
 
-					while(lCountTimer > 0f) {
+					while(lCountTimer >= pCountDelay) {
 						lCount++;
 						if(pUpgradeButton != null) {
 							PlayData.sInstance.aUserData.SeMejooCount(PlayData.sInstance.aUserData.mejooCount + 1);

@@ -45,7 +45,7 @@ public class DayResultWidget : DayResult
 
 		yield return new WaitForSeconds(pShowDelay);
 
-		aDayLabel.text = pDay.ToString();
+		SetUp(pDay);
 		aDayRank = pDayRank;
 		yield return StartCoroutine(_PopUp(popUpStartDelay, popUpScaleDelay, popUpScale1, popUpScale2));
 

@@ -89,8 +89,7 @@ public class GUIScript : MonoBehaviour
 	{
 		if(paramFPSGUITextScript != null)
 		{
-			// The FPS object is always deactivated, whatever pShow says.
-			paramFPSGUITextScript.gameObject.SetActive(false);
+			paramFPSGUITextScript.gameObject.SetActive(pShow);
 		}
 	}
 
@@ -142,6 +141,7 @@ public class GUIScript : MonoBehaviour
 	{
 		Vector3 lInputCoord = Input.mousePosition;
         bool lTouchEvent = false;
+        bool lTouchCanceled = false;
 
         //----------------------------------------
         // デバッグ用：マウス判定
@@ -172,10 +172,12 @@ public class GUIScript : MonoBehaviour
 				mTouchDown	= true;
 				lInputCoord	= Input.GetTouch(0).position;
 			}
-			else if(Input.GetTouch(0).phase == TouchPhase.Ended)
+			else if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
 			{
 				mTouchDown  = false;
                 lTouchEvent = true;
+                // A cancelled touch lets go of the pressed object without selecting it.
+                lTouchCanceled = Input.GetTouch(0).phase == TouchPhase.Canceled;
                 lInputCoord = Input.GetTouch(0).position;
 			}
 			else if(Input.GetTouch(0).phase == TouchPhase.Moved)
@@ -213,7 +215,7 @@ public class GUIScript : MonoBehaviour
 
 				// If the pointer was released off the pressed object, the press is cancelled, but
 				// the object is still restored and the release sound still plays.
-				if(mSelectedGUIObject == _SelectGUIObject(lInputCoord))
+				if(!lTouchCanceled && mSelectedGUIObject == _SelectGUIObject(lInputCoord))
 				{
 					lSelectedGUIObject = mSelectedGUIObject;
 				}

@@ -61,6 +61,11 @@ public class GUISpriteScript : MonoBehaviour
 	{
 		mSpriteMaterial = renderer.material;
 
+		// The start frame applies unless a frame was set before Start.
+		if(mFrameIndex == 0)
+		{
+			_SetFrameFactor(paramStartFrame);
+		}
 		mStarted = true;
 		_SetFrameSprite(mFrameIndex);
 
@@ -105,9 +110,8 @@ public class GUISpriteScript : MonoBehaviour
 			mFrameIndex = paramFrameCount - 1;
 		}
 
-		// This uses the unclamped argument, so the factor can fall outside [0,1) while the index
-		// stays clamped.
-		mFrameFactor = (float)pFrameIndex / (float)paramFrameCount;
+		// This follows the clamped index, so the factor matches the shown frame.
+		mFrameFactor = (float)mFrameIndex / (float)paramFrameCount;
 
 		_SetFrameSprite(mFrameIndex);
 	}

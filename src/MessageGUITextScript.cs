@@ -69,8 +69,9 @@ public class MessageGUITextScript : MonoBehaviour {
 	public void Hide(bool pHide) {
 		mHide = pHide;
 
-		if (pHide && mGUIText != null)
-			mGUIText.text = string.Empty;
+		// Showing again brings back the static message that hiding cleared.
+		if (mGUIText != null)
+			mGUIText.text = pHide ? string.Empty : mStaticMessage;
 
 		gameObject.SetActive(!pHide);
 	}

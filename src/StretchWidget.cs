@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Scales the positions and local scales of all descendants of stretchPanel by the ratio of its
-/// current clip size to the clip size captured in Awake.
+/// Scales the positions and local scales of the children of stretchPanel, and so of all its
+/// descendants, by the ratio of its current clip size to the clip size captured in Awake.
 /// </summary>
 public class StretchWidget : MonoBehaviour
 {
@@ -22,8 +22,8 @@ public class StretchWidget : MonoBehaviour
 
 	private void Awake ()
 	{
-		// The Awake clip range is the reference size. Every later stretch is computed against it,
-		// not against the previous stretch.
+		// The Awake clip range is the reference size of the first stretch. Every later stretch is
+		// computed against the previous one, which the children already carry.
 		mBaseClipRange = stretchPanel.clipRange;
 		mStretchClipRange = mBaseClipRange;
 	}
@@ -42,7 +42,7 @@ public class StretchWidget : MonoBehaviour
 		if (mStretchClipRange.z != stretchPanel.clipRange.z ||
 			mStretchClipRange.w != stretchPanel.clipRange.w) {
 
-			Stretch (mBaseClipRange, stretchPanel.clipRange);
+			Stretch (mStretchClipRange, stretchPanel.clipRange);
 
 			mStretchClipRange = stretchPanel.clipRange;
 		}
@@ -89,12 +89,10 @@ public class StretchWidget : MonoBehaviour
 
 	public void AdjustChildTransform (Transform pTransform, Vector2 pStretchScale)
 	{
-		// Each descendant is scaled, and so is its world position. A child therefore moves once
-		// for its own scaling and again through its parent's scale.
+		// Each child is scaled, and so is its world position. Deeper descendants follow through
+		// their parent's scale, so they are not scaled again.
 		foreach (Transform lChildTransform in pTransform) {
 			AdjustTransform (lChildTransform, pStretchScale);
-
-			AdjustChildTransform (lChildTransform, pStretchScale);
 		}
 	}
 

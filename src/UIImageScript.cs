@@ -85,6 +85,8 @@ public class UIImageScript : MonoBehaviour
 	private float mEffectDelay = 0f;
 	private float mEffectTimer = 0f;
 	private float mDestroyTimer = 0f;
+	// Position the shake effect moves around
+	private Vector3 mLocalPosition;
 
 	//==================================================
 	public int aFrameCount
@@ -272,6 +274,7 @@ public class UIImageScript : MonoBehaviour
 		mEffectDelay = 0f;
 		mEffectTimer = 0f;
 		mStarted = true;
+		mLocalPosition = mTransform.localPosition;
 
 		// A destroy delay of zero or less keeps the image alive indefinitely.
 		mDestroyTimer = paramDestroyDelay;
@@ -395,9 +398,8 @@ public class UIImageScript : MonoBehaviour
 			mFrameIndex = paramFrameCount - 1;
 		}
 
-		// Factor uses the unclamped argument, so an out-of-range index leaves a factor outside
-		// 0..1.
-		mFrameFactor = (float)pFrameIndex / paramFrameCount;
+		// Factor follows the clamped index, so it matches the shown frame.
+		mFrameFactor = (float)mFrameIndex / paramFrameCount;
 
 		_SetFrameSprite(mFrameIndex);
 	}
@@ -463,6 +465,8 @@ public class UIImageScript : MonoBehaviour
 			}
 
 			lEffectPosition.x *= lAspectRatio;
+			// Scaled by the image's size, as UIPanelScript scales its letters' and sprite's shake.
+			mTransform.localPosition = mLocalPosition + Vector3.Scale(lEffectPosition, mTransform.localScale);
 			break;
 		}
 	}

@@ -81,6 +81,8 @@ public class UIPanelScript : MonoBehaviour
     private Transform mSpriteTransform;
     private Vector3 mSpriteLocalPosition;
     private Vector3 mSpriteScale;
+    // the scale last passed to _SetSpriteScale, before the aspect and parent ratio
+    private Vector3 mSpriteBaseScale;
     private float mShowTimer;
     private UIPanelShowEffect mShowEffect;
     private float mEffectDelay;
@@ -273,13 +275,28 @@ public class UIPanelScript : MonoBehaviour
         // A paramDestroyDelay of 0 or less means the panel never expires on its own.
         mDestroyTimer = paramDestroyDelay;
 
+        // A pooled panel drops the colour and offset its last effect left. A new panel has no
+        // letters or sprite yet.
+        if (mLetterScripts != null) {
+            for (int i = 0; i < mLetterScripts.Length; ++i) {
+                mLetterTransforms[i].localPosition = mLetterLocalPositions[i];
+                mLetterScripts[i].aColor = Color.white;
+            }
+        }
+        if (mSpriteScript != null) {
+            mSpriteTransform.localPosition = mSpriteLocalPosition;
+            mSpriteScript.aColor = Color.white;
+        }
+
         // create letter and sprite
         Reset(paramLetterCount);
 
         // read from inpector and show
         if (pFactoryInit) {
-            // A factory panel keeps its previous text; the following Show call supplies new
-            // letters. Scene panels show the inspector text.
+            // A factory panel clears its previous letters; the following Show call supplies new
+            // letters, laid out again even when they are the same. Scene panels show the
+            // inspector text.
+            _SetLetters(string.Empty);
             mVisible = true;
         } else {
             _SetLetters(paramDisplayLetters);
@@ -350,12 +367,18 @@ public class UIPanelScript : MonoBehaviour
         if (paramLetterScript != null) {
             // letter count is changed
             if (mLetterScripts == null || mLetterScripts.Length != pLetterCount) {
+                // The old letters go; the new ones take their place.
+                if (mLetterScripts != null) {
+                    for (int i = 0; i < mLetterScripts.Length; ++i) {
+                        Destroy(mLetterScripts[i].gameObject);
+                    }
+                }
                 mLetterScripts = new UILetterScript[pLetterCount];
                 mLetterTransforms = new Transform[pLetterCount];
                 mLetterLocalPositions = new Vector3[pLetterCount];
 
                 // at the beginning case, other reset case will display value from SetVisibleLetterCount
-                if (mLetters == null) {
+                if (mLetters.Length == 0) {
                     mVisibleLetterCount = mLetterScripts.Length;
                     if (mVisibleLetterCount > paramDisplayLetters.Length) {
                         mVisibleLetterCount = paramDisplayLetters.Length;
@@ -501,14 +524,14 @@ public class UIPanelScript : MonoBehaviour
 
     public void SetSpriteScaleX(float pSpriteScaleX)
     {
-        mSpriteScale.x = pSpriteScaleX;
-        _SetSpriteScale(mSpriteScale);
+        mSpriteBaseScale.x = pSpriteScaleX;
+        _SetSpriteScale(mSpriteBaseScale);
     }
 
     public void SetSpriteScaleY(float pSpriteScaleY)
     {
-        mSpriteScale.y = pSpriteScaleY;
-        _SetSpriteScale(mSpriteScale);
+        mSpriteBaseScale.y = pSpriteScaleY;
+        _SetSpriteScale(mSpriteBaseScale);
     }
 
     private void _SetVisible(bool pVisible)
@@ -587,6 +610,7 @@ public class UIPanelScript : MonoBehaviour
     {
         // Multiplies in the template sprite's own aspect and the parent ratio. Calling this twice
         // compounds those factors, so callers pass the unadjusted scale.
+        mSpriteBaseScale = pSpriteScale;
         mSpriteScale = new Vector3(pSpriteScale.x * paramSpriteScript.aAspectRatio,
                                    pSpriteScale.y,
                                    pSpriteScale.z);

@@ -88,10 +88,12 @@ public class UISpriteScript : MonoBehaviour
             // spirte is static only need to _SetFrameSprite(0) once
             _SetFrameSprite(0);
         } else {
-            // A frame index set before Start is kept; otherwise the start is taken from
-            // paramStartFrame.
+            // A frame index set before Start is kept and drawn now; otherwise the start is taken
+            // from paramStartFrame.
             if (mFrameIndex < 0) {
                 _SetFrameFactor(paramStartFrame);
+            } else {
+                _SetFrameSprite(mFrameIndex);
             }
 
             if (paramLoopFrame) {
@@ -140,9 +142,8 @@ public class UISpriteScript : MonoBehaviour
         } else if (mFrameIndex >= paramFrameCount) {
             mFrameIndex = paramFrameCount - 1;
         }
-        // Uses the unclamped index, so an out-of-range request leaves the factor outside [0,1)
-        // even though the shown frame is clamped.
-        mFrameFactor = (float) pFrameIndex / (float) paramFrameCount;
+        // Follows the clamped index, so the factor matches the shown frame.
+        mFrameFactor = (float) mFrameIndex / (float) paramFrameCount;
 
         _SetFrameSprite(mFrameIndex);
     }

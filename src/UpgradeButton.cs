@@ -11,6 +11,9 @@ public class UpgradeButton : MonoBehaviour
 	public float paramShakeDelay = 0.5f;
 	public float paramShakeScale = 0.5f;
 
+	private int mShakeCount;
+	private Vector3 mShakeLocalScale;
+
 	public void Start()
 	{
 		if (paramFadingPanel == null)
@@ -85,7 +88,12 @@ public class UpgradeButton : MonoBehaviour
 
 	IEnumerator _Shake()
 	{
-		Vector3 lLocalScale = paramShakeScaleRoot.localScale;
+		// A shake that starts while another runs keeps the scale from before the first one.
+		if (mShakeCount++ == 0)
+		{
+			mShakeLocalScale = paramShakeScaleRoot.localScale;
+		}
+		Vector3 lLocalScale = mShakeLocalScale;
 
 		float lShakeTimer = Time.deltaTime;
 		while (lShakeTimer < paramShakeDelay)
@@ -104,5 +112,6 @@ public class UpgradeButton : MonoBehaviour
 
 		// Restores the exact starting scale, which otherwise would stop slightly above it.
 		paramShakeScaleRoot.localScale = lLocalScale;
+		mShakeCount--;
 	}
 }

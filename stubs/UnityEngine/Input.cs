@@ -7,7 +7,8 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Ended
+		Ended,
+		Canceled
 	}
 
 	public enum KeyCode

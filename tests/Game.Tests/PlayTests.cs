@@ -86,8 +86,12 @@ namespace Game.Tests
 		public void ClearingTheDayRanksItUnlocksTheNextAndSavesTheResumePoint()
 		{
 			PlayerRun lRun = _Play();
+			// the day result's label reads "?" until it is shown
+			_Control().paramDayResultWidget.vDayLabel.text = "?";
 			lRun.Run("wait 46", "drag 252 460 190 460", "drag 197 500 197 350", "wait 3.5", "drag 252 460 320 460", "drag 314 500 314 350", "wait 24");
 			Assert.Equal("Star On", PlayerRun.Sprite("DayResultWidget", "Star 1"));
+			Assert.True(GameObject.Find("DayResultWidget").transform.Find("Star 1").gameObject.activeSelf);
+			Assert.Equal("0", lRun.Shown("Max Bomb Item Label"));
 			lRun.Run("wait 10");
 			UserData lSaved = lRun.Saved();
 			Assert.True(lSaved.dayRanks[1] >= 1);
@@ -95,6 +99,23 @@ namespace Game.Tests
 			Assert.True(lSaved.highScores[1] > 0);
 			Assert.Equal(2, lSaved.aLastPlayDay);
 			Assert.True(lSaved.mejooCount > 0);
+		}
+
+		[Fact]
+		public void TheUpgradeButtonReturnsToItsSizeAfterOverlappingShakes()
+		{
+			PlayerRun lRun = _Play();
+			lRun.Run("wait 1");
+			// shown as at the day report, whose mejoo count shakes it on every gain
+			UpgradeButton lUpgrade = _Control().paramUpgradeButton;
+			lUpgrade.gameObject.SetActive(true);
+			Vector3 lScale = lUpgrade.transform.localScale;
+			// the second gain comes while the first one's shake still runs
+			lUpgrade.UpdateMejooCount(true);
+			lRun.Run("wait 0.2");
+			lUpgrade.UpdateMejooCount(true);
+			lRun.Run("wait 1");
+			Assert.Equal(lScale, lUpgrade.transform.localScale);
 		}
 
 		[Fact]

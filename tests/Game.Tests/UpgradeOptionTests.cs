@@ -78,6 +78,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MusicThatAFadeStoppedPlaysAgainWhenAskedFor()
+		{
+			PlayerRun lRun = new PlayerRun("Title");
+			lRun.Run("wait 2");
+			// a fade to silence stops the title's music, as quitting a game does; then it is asked for again
+			BGMScript.FadeOut(0f, 0f);
+			lRun.Run("wait 1");
+			GameObject.Find("Slope").GetComponent<SlopeScript>().PlayBGM(SlopeScript.BGM.Thema);
+			AudioSource lMusic = GameObject.Find("BGM").GetComponent<AudioSource>();
+			Assert.True(lMusic.isPlaying);
+			Assert.True(lMusic.volume > 0f);
+		}
+
+		[Fact]
 		public void LanguageSwitchesReloadsOptionAndIsSaved()
 		{
 			PlayerRun lRun = new PlayerRun("Option");

@@ -252,7 +252,7 @@ namespace Player
 			DayResultWidget lResult = lObject.AddComponent<DayResultWidget>();
 			lResult.playControlScript = pControl;
 			lResult.dayResultSound = SceneKit.Clip("Day Result");
-			// a day number (0 would hide the stars)
+			// a day number (the result sets the day played when it is shown)
 			lResult.vDayLabel = SceneKit.MakeDayFace(lObject, "Day Label", "1");
 			lObject.SetActive(false);
 			pControl.paramDayResultWidget = lResult;
