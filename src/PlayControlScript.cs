@@ -195,12 +195,12 @@ public class PlayControlScript : MonoBehaviour
 	private float mBombScoreValue;
 	private float mBombPointSum;
 	private int mBombScore;
-	private int mBmobScoreQueueHead;
-	private int mBmobScoreQueueTail;
+	private int mBombScoreQueueHead;
+	private int mBombScoreQueueTail;
 	private float mBombScoreAddTimer;
 	private int mLastComboCount;
 	private bool mIsMyHighScore = true;
-	private int[] mBmobScoreQueue = new int[cBombScoreQueueSize];
+	private int[] mBombScoreQueue = new int[cBombScoreQueueSize];
 	private DayResult mDayResult;
 	private int mTotalScoreDisplayed;
 	private float mTotalScoreUpdateTimer;
@@ -1293,8 +1293,8 @@ public class PlayControlScript : MonoBehaviour
 	/// </summary>
 	private void _PushBombScore(int pAddScore)
 	{
-		mBmobScoreQueue[mBmobScoreQueueHead] = pAddScore;
-		mBmobScoreQueueHead = (mBmobScoreQueueHead + 1) % cBombScoreQueueSize;
+		mBombScoreQueue[mBombScoreQueueHead] = pAddScore;
+		mBombScoreQueueHead = (mBombScoreQueueHead + 1) % cBombScoreQueueSize;
 	}
 	
 	/// <summary>
@@ -1303,10 +1303,10 @@ public class PlayControlScript : MonoBehaviour
 	/// </summary>
 	private int _PopBombScore()
 	{
-		if(mBmobScoreQueueHead != mBmobScoreQueueTail)
+		if(mBombScoreQueueHead != mBombScoreQueueTail)
 		{
-			int lAddScore = mBmobScoreQueue[mBmobScoreQueueTail];
-			mBmobScoreQueueTail = (mBmobScoreQueueTail + 1) % cBombScoreQueueSize;
+			int lAddScore = mBombScoreQueue[mBombScoreQueueTail];
+			mBombScoreQueueTail = (mBombScoreQueueTail + 1) % cBombScoreQueueSize;
 			return lAddScore;
 		}
 
