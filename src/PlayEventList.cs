@@ -298,7 +298,7 @@ public class PlayEventList
 	}
 
 	// プレイレベル変更。
-	public void ChangePlayLevel(int pPlayLevel, int pLevelStartScore, bool pClearPlsyEvents)
+	public void ChangePlayLevel(int pPlayLevel, int pLevelStartScore, bool pClearPlayEvents)
 	{
 		// Sub-wave lists (level -1) never change level.
 		if (mPlayLevel < 0)
@@ -306,7 +306,7 @@ public class PlayEventList
 			return;
 		}
 		
-		if (pClearPlsyEvents)
+		if (pClearPlayEvents)
 		{
 			ClearPlayEvents();
 		}
@@ -372,7 +372,7 @@ public class PlayEventList
 	}
 
 	// レベルダウン。
-	public void LevelDown(int pLevelStartScore, bool pClearPlsyEvents)
+	public void LevelDown(int pLevelStartScore, bool pClearPlayEvents)
 	{
 		if (mPlayLevel < 0)
 		{
@@ -382,12 +382,12 @@ public class PlayEventList
 		if (mPlayLevel > 1)
 		{
 			Debug.Log("ChangePlayLevel() - LevelDown()");
-			ChangePlayLevel(mPlayLevel-1, pLevelStartScore, pClearPlsyEvents);
+			ChangePlayLevel(mPlayLevel-1, pLevelStartScore, pClearPlayEvents);
 		}
 	}
 
 	// レベルアップ。
-	public void LevelUp(int pLevelStartScore, bool pClearPlsyEvents)
+	public void LevelUp(int pLevelStartScore, bool pClearPlayEvents)
 	{
 		if (mPlayLevel < 0)
 		{
@@ -395,7 +395,7 @@ public class PlayEventList
 		}
 		if (mPlayLevel < mPlayData.aPlayWaveTable.Length)
 		{
-			ChangePlayLevel(mPlayLevel+1, pLevelStartScore, pClearPlsyEvents);
+			ChangePlayLevel(mPlayLevel+1, pLevelStartScore, pClearPlayEvents);
 		}
 	}
 	
@@ -404,7 +404,7 @@ public class PlayEventList
 	/// false if the last level is reached with the mode unchanged, after advancing through all
 	/// intermediate levels.
 	/// </summary>
-	public bool ClearMode(int pLevelStartScore, bool pClearPlsyEvents)
+	public bool ClearMode(int pLevelStartScore, bool pClearPlayEvents)
 	{
 		if (mPlayLevel < 0)
 		{
@@ -416,7 +416,7 @@ public class PlayEventList
 
 		while (mPlayLevel < mPlayData.aPlayWaveTable.Length)
 		{
-			ChangePlayLevel(mPlayLevel+1, pLevelStartScore, pClearPlsyEvents);
+			ChangePlayLevel(mPlayLevel+1, pLevelStartScore, pClearPlayEvents);
 			
 			// モードが変わったら飛ばす。
 			if (lSaveMode != mPlayWave.aMode)
@@ -428,7 +428,7 @@ public class PlayEventList
 	}
 	
 	// レベルアップとスコアのチェック。
-	public bool CheckLevelUp(int pScore, bool pClearPlsyEvents)
+	public bool CheckLevelUp(int pScore, bool pClearPlayEvents)
 	{
 		if (mPlayLevel < 0)
 		{
@@ -448,7 +448,7 @@ public class PlayEventList
 			{
 				// The new level's start score is the threshold just crossed, not the player's
 				// actual score.
-				LevelUp(mLevelUpScore, pClearPlsyEvents);
+				LevelUp(mLevelUpScore, pClearPlayEvents);
 				return true;
 			}
 		}
@@ -727,7 +727,7 @@ public class PlayEventList
 		LinkedListNode<PlayEventList> lSubPlayEventListLinkedListNode = pPlayEventListLinkedList.First;
 		while (lSubPlayEventListLinkedListNode != null)
 		{
-			LinkedListNode<PlayEventList> lNextodeSubPlayEventListLinkedListNode = lSubPlayEventListLinkedListNode.Next;
+			LinkedListNode<PlayEventList> lNextSubPlayEventListLinkedListNode = lSubPlayEventListLinkedListNode.Next;
 			
 			PlayEventList lSubPlayEventList = lSubPlayEventListLinkedListNode.Value;
 
@@ -738,7 +738,7 @@ public class PlayEventList
 				pPlayEventListLinkedList.Remove(lSubPlayEventListLinkedListNode);
 			}
 			
-			lSubPlayEventListLinkedListNode = lNextodeSubPlayEventListLinkedListNode;
+			lSubPlayEventListLinkedListNode = lNextSubPlayEventListLinkedListNode;
 		}
 		
 	}
