@@ -2,7 +2,7 @@
 public class UnitSpawnGroup
 {
 	bool mIsOpen;
-	int mUnitSpawnId;
+	int mUnitSpawnCount;
 
 	// While open, every note of the group counts as still playing.
 	public bool aIsOpen
@@ -14,12 +14,12 @@ public class UnitSpawnGroup
 	// A unit was spawned: +1, returns the new count.
 	public int IncreaseUnitSpawnCount()
 	{
-		return ++mUnitSpawnId;
+		return ++mUnitSpawnCount;
 	}
 
 	// An enemy was defeated: -1, returns the new count.
 	public int DecreaseUnitSpawnCount()
 	{
-		return --mUnitSpawnId;
+		return --mUnitSpawnCount;
 	}
 }

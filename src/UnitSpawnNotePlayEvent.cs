@@ -14,7 +14,7 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 	bool mMirroring = false;
 	int mUnitPoint = 1;
 	UnitSpawnGroup mUnitSpawnGroup;
-	int mUnitSpawnId;
+	int mUnitSpawnCount;
 	
 	// xml で生成
 	public UnitSpawnNotePlayEvent(PlayEventList pPlayEventList, XmlElement pPlayEventNode, UnitSpawnGroup pUnitSpawnGroup)
@@ -119,8 +119,8 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 	{
 		// The int overload of Random.Range excludes its maximum, so every lane position can be
 		// chosen.
-		int lLineId = Random.Range(0, mPlayEventList.aSlopeScript.aEnemyLanePositions.Length);
-		Vector3 lStartPosition = mPlayEventList.aSlopeScript.aEnemyLanePositions[lLineId];
+		int lLaneId = Random.Range(0, mPlayEventList.aSlopeScript.aEnemyLanePositions.Length);
+		Vector3 lStartPosition = mPlayEventList.aSlopeScript.aEnemyLanePositions[lLaneId];
 		mUnitSpawnInfo.SpawnUnit(mPlayEventList, lStartPosition, false, this);
 	}
 	
@@ -163,7 +163,7 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 		{
 			return mUnitSpawnGroup.IncreaseUnitSpawnCount();
 		}
-		return ++mUnitSpawnId;
+		return ++mUnitSpawnCount;
 	}
 	
 	public int DecreaseUnitSpawnCount()
@@ -172,6 +172,6 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 		{
 			return mUnitSpawnGroup.DecreaseUnitSpawnCount();
 		}
-		return --mUnitSpawnId;
+		return --mUnitSpawnCount;
 	}
 }
