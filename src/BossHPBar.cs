@@ -148,11 +148,11 @@ public class BossHPBar : MonoBehaviour {
 	// ゲームオーバー時のみリアルタイムが必要なので、ここにいれる。
 	private float _UpdateRealTimeDelta () {
 		if (mTimeStarted) {
-			float mTime_Now	= Time.realtimeSinceStartup;
-			float mtimeDiff = mTime_Now - mTimeStart;
+			float lTimeNow	= Time.realtimeSinceStartup;
+			float lTimeDiff = lTimeNow - mTimeStart;
 			
 			// 時差を足すと同時に、小数点2桁(ms)以下はカットして、整数化
-			mActual += Mathf.Max (0, mtimeDiff);
+			mActual += Mathf.Max (0, lTimeDiff);
 			// Delta is rounded to whole milliseconds and the remainder is carried into the next
 			// frame, so no time is lost.
 			mRealTimeDelta = 0.001f * (Mathf.Round(mActual * 1000.0f));
@@ -163,7 +163,7 @@ public class BossHPBar : MonoBehaviour {
 				// A single frame never advances more than one second.
 				mRealTimeDelta = 1.0f;
 			}
-			mTimeStart= mTime_Now;
+			mTimeStart= lTimeNow;
 			
 		} else {
 			// リアルタイムスタート

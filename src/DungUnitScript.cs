@@ -478,8 +478,8 @@ public class DungUnitScript : UnitScript
 			// Looping backwards is needed because Bounce removes the creature from this list
 			// during iteration.
 			for (int i = stickingCount - 1; i >= 0; --i) {
-				GuriUnitScript	os	= (GuriUnitScript)mStickingGuriUnitScriptList[i];
-				os.Bounce(os.aPosition, pShakeVector, this);
+				GuriUnitScript	stickingGuriUnitScript	= (GuriUnitScript)mStickingGuriUnitScriptList[i];
+				stickingGuriUnitScript.Bounce(stickingGuriUnitScript.aPosition, pShakeVector, this);
 			}
 		}
 	}
@@ -533,9 +533,9 @@ public class DungUnitScript : UnitScript
 	//--------------------------------------------------------------------------------
 	//  押し出し
 	//--------------------------------------------------------------------------------
-	public void Push(Vector3 lPushVector)
+	public void Push(Vector3 pPushVector)
 	{
-		Vector3	pushPosition	= aPosition + lPushVector;
+		Vector3	pushPosition	= aPosition + pPushVector;
 		// The ball is clamped inside the side walls, with its collision radius as margin, so a
 		// push never places it in a wall.
 		if (pushPosition.x < mSlopeScript.paramSideMinX + mCollisionRadius) {

@@ -208,11 +208,11 @@ public class MejooItemUnitScript : ItemUnitScript
 		mLight.color = pLightColor;
 	}
 
-	void _SetMarkVisible(bool bVisible, Texture pMarkTexture)
+	void _SetMarkVisible(bool pVisible, Texture pMarkTexture)
 	{
-		mCaptureParticle.SetActive(bVisible);
+		mCaptureParticle.SetActive(pVisible);
 
-		mMarkIsVisible = bVisible;
+		mMarkIsVisible = pVisible;
 		mMarkTransform.gameObject.renderer.enabled = mMarkIsVisible;
 		if (mMarkIsVisible)
 		{

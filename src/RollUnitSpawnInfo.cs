@@ -61,7 +61,7 @@ public class RollUnitSpawnInfo : UnitSpawnInfo
 	}
 	
 	// スライドしてくるユニットは自由に動かせない
-	public override bool ControlUnit(PlayEventList pPlayEventList, UnitScript lUnitScript)
+	public override bool ControlUnit(PlayEventList pPlayEventList, UnitScript pUnitScript)
 	{
 		return true;
 	}
