@@ -661,11 +661,11 @@ public class DungUnitScript : UnitScript
 		}
 
 		// The rolling creature inherits the ball's level but uses its own spawn scale.
-		mRollingGuriUnitScript	 = (GuriUnitScript)((object)mSlopeScript.CreateFactoryUnit(mPlayEventList,
+		mRollingGuriUnitScript	 = (GuriUnitScript)mSlopeScript.CreateFactoryUnit(mPlayEventList,
 																						   paramRollingGuriUnitId,
 																						   aPosition,
 																						   rollingUnitSpawnInfo,
-																						   mUnitSpawnNotePlayEvent));
+																						   mUnitSpawnNotePlayEvent);
 		mRollingUnitPositionOffset				= paramRollingUnitPositionOffset * mSpawnScale;
 		mRollingGuriUnitScript.aPosition		= aPosition + aRotation * mRollingUnitPositionOffset;
 		mRollingGuriUnitScript.aRotation		= aRotation * paramRollingUnitRotationOffset;

@@ -155,7 +155,7 @@ public class PlayerDungUnitScript : DungUnitScript
 				{
 					float	length	= Mathf.Sqrt(sqrDistance);
 					int		num		= Mathf.CeilToInt(length / cTrailUpdateLength);
-					Vector3	div		= deltaPos / (float)num;
+					Vector3	div		= deltaPos / num;
 
 					Vector3	p		= mTrailPosition + paramTrailParticleOffset;
 					for (int i = 0; i < num; i++)

@@ -32,7 +32,7 @@ public class UnitSpawnInfo
 		string lScaleString = pUnitSpawnInfoNode.GetAttribute("fScale");
 		if (lScaleString.Length>0)
 		{
-			mScale = (float)(float.Parse(lScaleString, CultureInfo.InvariantCulture));
+			mScale = float.Parse(lScaleString, CultureInfo.InvariantCulture);
 		}
 		
 		string lLevelString = pUnitSpawnInfoNode.GetAttribute("iLevel");
