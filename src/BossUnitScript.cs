@@ -252,9 +252,8 @@ public class BossUnitScript : DungUnitScript
 			lEnemyGuri.Blow(lEnemyGuri.aPosition, Vector3.up);
 		}
 
-		Vector3 lBoundForce = Vector3.up * mSlopeScript.paramGuriBounceScale * paramBossBlowScale;
-		lBoundForce.y = Random.Range(mSlopeScript.paramGuriBounceForceMin * paramBossBlowScale, mSlopeScript.paramGuriBounceForceMax * paramBossBlowScale);
-		Vector3 lBounceVector = lBoundForce;
+		Vector3 lBounceVector = Vector3.up * mSlopeScript.paramGuriBounceScale * paramBossBlowScale;
+		lBounceVector.y = Random.Range(mSlopeScript.paramGuriBounceForceMin * paramBossBlowScale, mSlopeScript.paramGuriBounceForceMax * paramBossBlowScale);
 		// Dead boss flies under slope gravity until it falls below the slope surface.
 		while (true)
 		{

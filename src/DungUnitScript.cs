@@ -500,8 +500,7 @@ public class DungUnitScript : UnitScript
 			index	= paramBounceMaterialTable.Length - 1;
 		}
 
-		Renderer render	= renderer;
-		if (render != null) {
+		if (renderer != null) {
 				renderer.material	= paramBounceMaterialTable[index];
 		}
 	}

@@ -395,8 +395,7 @@ public class SlopeScript : MonoBehaviour
 	// Public methods
 	public PlayEventList CreatePlayEventList( float pPlayTempo )
 	{
-		PlayEventList lPlayEventList = new PlayEventList( mPlayData, this, pPlayTempo );
-		return lPlayEventList;
+		return new PlayEventList( mPlayData, this, pPlayTempo );
 	}
 	
 	public UnitScript CreateFactoryUnit( PlayEventList pPlayEventList, int pUnitId, Vector3 pPosition, UnitSpawnInfo pUnitSpawnInfo, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent )
@@ -451,14 +450,12 @@ public class SlopeScript : MonoBehaviour
 	
 	public Vector3 GetSlopePosition( Vector3 pPosition, float pHeightOffset )
 	{
-		Vector3 lFixedPosition = new Vector3( pPosition.x, pPosition.z*mSlopeRatio + pHeightOffset, pPosition.z );
-		return lFixedPosition;
+		return new Vector3( pPosition.x, pPosition.z*mSlopeRatio + pHeightOffset, pPosition.z );
 	}
 	
 	public Vector3 GetShadowPosition( Vector3 pPosition )
 	{
-		Vector3 lShadowPosition = new Vector3( pPosition.x, pPosition.z*mSlopeRatio + paramShadowOffset, pPosition.z );
-		return lShadowPosition;
+		return new Vector3( pPosition.x, pPosition.z*mSlopeRatio + paramShadowOffset, pPosition.z );
 	}
 	
 	public float GetSlopeHeight( Vector3 pPosition )

@@ -387,8 +387,7 @@ public abstract class UnitScript : MonoBehaviour
 
 	public Vector3 GetViewCenter()
 	{
-		Vector3 lPoint = aPosition + paramViewCenterOffset * mSpawnScale;
-		return lPoint;
+		return aPosition + paramViewCenterOffset * mSpawnScale;
 	}
 
 	public void ShowEventMessage(string pMessage, float pDelay)
