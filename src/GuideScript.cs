@@ -330,7 +330,7 @@ public class GuideScript : MonoBehaviour
                 // A negative paramPlayerDungUnitId turns off spawning the player's dung.
                 if (paramPlayerDungUnitId >= 0)
                 {
-                    int lUserLevel = Mathf.Min(++mGuideUserLevel, 9);
+                    int lUserLevel = Mathf.Min(++mGuideUserLevel, Config.cMaxLevel);
                     PlayData.SetTemporaryPlayStats(lUserLevel);
                     paramSlopeScript.SpawnReadyToRollDungUnit(mPlayEventList, paramPlayerDungUnitId);
                 }
