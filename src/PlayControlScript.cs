@@ -1256,12 +1256,12 @@ public class PlayControlScript : MonoBehaviour
 		{
 			int lLevelStartScore = pPlayEventList.aLevelStartScore;
 			int lLevelUpScore = pPlayEventList.aLevelUpScore;
-			int lTotalScore = mTotalScore - lLevelStartScore;
+			int lGainedScore = mTotalScore - lLevelStartScore;
 			int lLevelScore = lLevelUpScore - lLevelStartScore;
 			
 			if(lLevelScore > 0)
 			{
-				mLevelUpRatio = (float) lTotalScore / lLevelScore;
+				mLevelUpRatio = (float) lGainedScore / lLevelScore;
 				
 				if(mLevelUpRatio > 1f)
 				{
@@ -1599,14 +1599,14 @@ public class PlayControlScript : MonoBehaviour
 		// The 0.4 fraction comes from cDayResultMuteVolume, so changing the mute volume also moves
 		// the rank-2 threshold. For example, with a min of 1000 and a max of 6000, rank 2 starts
 		// at 3000 and rank 3 at 5000.
-		int lDayResultScoreMuteRank1 = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, cDayResultMuteVolume);
-		int lDayResultScoreMuteRank2 = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, 0.8f);
+		int lRank2MinScore = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, cDayResultMuteVolume);
+		int lRank3MinScore = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, 0.8f);
 		
-		if(lRankScore < lDayResultScoreMuteRank1)
+		if(lRankScore < lRank2MinScore)
 		{
 			lDayRank = 1;
 		}
-		else if(lRankScore < lDayResultScoreMuteRank2)
+		else if(lRankScore < lRank3MinScore)
 		{
 			lDayRank = 2;
 		}

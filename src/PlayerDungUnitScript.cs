@@ -179,8 +179,8 @@ public class PlayerDungUnitScript : DungUnitScript
 				if( isOut ) {
 					bool isFly		= ( aPosition.z > mSlopeScript.paramUnitDestroyMinZ );
 					if( isFly ) {
-						bool isReadyLine	= ( aPosition.z < mSlopeScript.paramTouchLineZ );
-						if( isReadyLine ) {
+						bool isBeforeTouchLine	= ( aPosition.z < mSlopeScript.paramTouchLineZ );
+						if( isBeforeTouchLine ) {
 							PlayData.sInstance.aGooglePlayUgs.SubmitAchievement( PlayData.Achievement.FlyBall );
 						}
 					}

@@ -640,7 +640,7 @@ public class SlopeScript : MonoBehaviour
 
 	public void BlowEnemyGuriUnit( Vector3 pBlowPoint, float pBlowRadius )
 	{
-		float lEnemyGuriUnitQuadrature = pBlowRadius*pBlowRadius;
+		float lSqrBlowRadius = pBlowRadius*pBlowRadius;
 		LinkedList<EnemyGuriUnitScript> lEnemyGuriUnitSearchList = GetEnemyGuriUnitSearchList();
 		LinkedListNode<EnemyGuriUnitScript> lNode = lEnemyGuriUnitSearchList.First;
 		int lBlowCount = 0;
@@ -651,7 +651,7 @@ public class SlopeScript : MonoBehaviour
 			Vector3 lBlowVector = lEnemyGuriUnitScript.aPosition - pBlowPoint;
 			// The cheap per-axis box test rejects far units before the squared-distance circle
 			// test; y is not considered.
-			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lEnemyGuriUnitQuadrature )
+			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lSqrBlowRadius )
 			{
 				lEnemyGuriUnitScript.ReleaseMejoo();
 				if( paramPlayControlScript != null && lEnemyGuriUnitScript.aUnitSpawnNotePlayEvent != null )
@@ -682,7 +682,7 @@ public class SlopeScript : MonoBehaviour
 		if( mBossUnitScript != null )
 		{
 			Vector3 lBlowVector = mBossUnitScript.aPosition - pBlowPoint;
-			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lEnemyGuriUnitQuadrature )
+			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lSqrBlowRadius )
 			{
 				mBossUnitScript.AddExplosionDamage( pBlowPoint, pBlowRadius );
 			}
