@@ -54,7 +54,7 @@ public class UnitSpawnNote
 	}
 	
 	// 1行生成する
-	public bool SpawnLine(UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent, PlayEventList pPlayEventList, int pLineId, bool pMirrioring)
+	public bool SpawnLine(UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent, PlayEventList pPlayEventList, int pLineId, bool pMirroring)
 	{
 		if (pLineId >= mLineNum)
 		{
@@ -66,7 +66,7 @@ public class UnitSpawnNote
 		{
 			int lLaneId = lUnitSpawnLine.mLaneIds[lSpawnId];
 			int lSlopeZoneId;
-			if (pMirrioring == false)
+			if (pMirroring == false)
 			{
 				lSlopeZoneId = lLaneId;
 			}
@@ -79,7 +79,7 @@ public class UnitSpawnNote
 			Vector3 lStartPosition = pPlayEventList.aSlopeScript.aEnemyLanePositions[lSlopeZoneId];
 			// The count goes up before the spawn, even when SpawnUnit returns null.
 			pUnitSpawnNotePlayEvent.IncreaseUnitSpawnCount();
-			pUnitSpawnNotePlayEvent.aUnitSpawnInfo.SpawnUnit(pPlayEventList, lStartPosition, pMirrioring, pUnitSpawnNotePlayEvent);
+			pUnitSpawnNotePlayEvent.aUnitSpawnInfo.SpawnUnit(pPlayEventList, lStartPosition, pMirroring, pUnitSpawnNotePlayEvent);
 		}
 		return true;
 	}

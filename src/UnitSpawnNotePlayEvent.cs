@@ -38,12 +38,12 @@ public class UnitSpawnNotePlayEvent : PlayEvent
 			// param2 = 1 and a correction of 2, lines come every 0.5 s.
 			mLineDelay = float.Parse(lLineDelayString, CultureInfo.InvariantCulture) / pPlayEventList.aPlayWave.aUnitSpeedCorrection;
 		}
-		string lMirrioring = pPlayEventNode.GetAttribute("param3");
-		if (lMirrioring.Length > 0)
+		string lMirroring = pPlayEventNode.GetAttribute("param3");
+		if (lMirroring.Length > 0)
 		{
 			// Only the word "mirror", in any letter case, turns mirroring on; any other value is
 			// ignored.
-			if (lMirrioring.ToLower().CompareTo("mirror") == 0)
+			if (lMirroring.ToLower().CompareTo("mirror") == 0)
 			{
 				mMirroring = true;
 			}
