@@ -15,17 +15,17 @@ public class RollUnitSpawnInfo : UnitSpawnInfo
 	public RollUnitSpawnInfo(XmlElement pUnitSpawnInfoNode)
 		: base(pUnitSpawnInfoNode)
 	{
-		string unitSpawnInfo;
+		string lArgString;
 		
-		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg1");
-		mSpawnPosition.x = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture);
-		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg2");
-		mSpawnPosition.z = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture);
+		lArgString = pUnitSpawnInfoNode.GetAttribute("arg1");
+		mSpawnPosition.x = float.Parse(lArgString, CultureInfo.InvariantCulture);
+		lArgString = pUnitSpawnInfoNode.GetAttribute("arg2");
+		mSpawnPosition.z = float.Parse(lArgString, CultureInfo.InvariantCulture);
 		mSpawnPosition.y = 0;
-		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg3");
-		mRollVector.x = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture) * 50;
-		unitSpawnInfo = pUnitSpawnInfoNode.GetAttribute("arg4");
-		mRollVector.z = float.Parse(unitSpawnInfo, CultureInfo.InvariantCulture) * 50;
+		lArgString = pUnitSpawnInfoNode.GetAttribute("arg3");
+		mRollVector.x = float.Parse(lArgString, CultureInfo.InvariantCulture) * 50;
+		lArgString = pUnitSpawnInfoNode.GetAttribute("arg4");
+		mRollVector.z = float.Parse(lArgString, CultureInfo.InvariantCulture) * 50;
 		mRollVector.y = 0;
 	}
 	
