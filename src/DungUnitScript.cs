@@ -478,8 +478,8 @@ public class DungUnitScript : UnitScript
 			// Looping backwards is needed because Bounce removes the creature from this list
 			// during iteration.
 			for (int i = stickingCount - 1; i >= 0; --i) {
-				GuriUnitScript	os	= (GuriUnitScript)mStickingGuriUnitScriptList[i];
-				os.Bounce(os.aPosition, pShakeVector, this);
+				GuriUnitScript	stickingGuriUnitScript	= (GuriUnitScript)mStickingGuriUnitScriptList[i];
+				stickingGuriUnitScript.Bounce(stickingGuriUnitScript.aPosition, pShakeVector, this);
 			}
 		}
 	}
@@ -500,8 +500,7 @@ public class DungUnitScript : UnitScript
 			index	= paramBounceMaterialTable.Length - 1;
 		}
 
-		Renderer render	= renderer;
-		if (render != null) {
+		if (renderer != null) {
 				renderer.material	= paramBounceMaterialTable[index];
 		}
 	}
@@ -533,9 +532,9 @@ public class DungUnitScript : UnitScript
 	//--------------------------------------------------------------------------------
 	//  押し出し
 	//--------------------------------------------------------------------------------
-	public void Push(Vector3 lPushVector)
+	public void Push(Vector3 pPushVector)
 	{
-		Vector3	pushPosition	= aPosition + lPushVector;
+		Vector3	pushPosition	= aPosition + pPushVector;
 		// The ball is clamped inside the side walls, with its collision radius as margin, so a
 		// push never places it in a wall.
 		if (pushPosition.x < mSlopeScript.paramSideMinX + mCollisionRadius) {
@@ -661,11 +660,11 @@ public class DungUnitScript : UnitScript
 		}
 
 		// The rolling creature inherits the ball's level but uses its own spawn scale.
-		mRollingGuriUnitScript	 = (GuriUnitScript)((object)mSlopeScript.CreateFactoryUnit(mPlayEventList,
+		mRollingGuriUnitScript	 = (GuriUnitScript)mSlopeScript.CreateFactoryUnit(mPlayEventList,
 																						   paramRollingGuriUnitId,
 																						   aPosition,
 																						   rollingUnitSpawnInfo,
-																						   mUnitSpawnNotePlayEvent));
+																						   mUnitSpawnNotePlayEvent);
 		mRollingUnitPositionOffset				= paramRollingUnitPositionOffset * mSpawnScale;
 		mRollingGuriUnitScript.aPosition		= aPosition + aRotation * mRollingUnitPositionOffset;
 		mRollingGuriUnitScript.aRotation		= aRotation * paramRollingUnitRotationOffset;

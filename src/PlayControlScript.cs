@@ -195,12 +195,12 @@ public class PlayControlScript : MonoBehaviour
 	private float mBombScoreValue;
 	private float mBombPointSum;
 	private int mBombScore;
-	private int mBmobScoreQueueHead;
-	private int mBmobScoreQueueTail;
+	private int mBombScoreQueueHead;
+	private int mBombScoreQueueTail;
 	private float mBombScoreAddTimer;
 	private int mLastComboCount;
 	private bool mIsMyHighScore = true;
-	private int[] mBmobScoreQueue = new int[cBombScoreQueueSize];
+	private int[] mBombScoreQueue = new int[cBombScoreQueueSize];
 	private DayResult mDayResult;
 	private int mTotalScoreDisplayed;
 	private float mTotalScoreUpdateTimer;
@@ -1256,12 +1256,12 @@ public class PlayControlScript : MonoBehaviour
 		{
 			int lLevelStartScore = pPlayEventList.aLevelStartScore;
 			int lLevelUpScore = pPlayEventList.aLevelUpScore;
-			int lTotalScore = mTotalScore - lLevelStartScore;
+			int lGainedScore = mTotalScore - lLevelStartScore;
 			int lLevelScore = lLevelUpScore - lLevelStartScore;
 			
 			if(lLevelScore > 0)
 			{
-				mLevelUpRatio = (float) lTotalScore / lLevelScore;
+				mLevelUpRatio = (float) lGainedScore / lLevelScore;
 				
 				if(mLevelUpRatio > 1f)
 				{
@@ -1293,8 +1293,8 @@ public class PlayControlScript : MonoBehaviour
 	/// </summary>
 	private void _PushBombScore(int pAddScore)
 	{
-		mBmobScoreQueue[mBmobScoreQueueHead] = pAddScore;
-		mBmobScoreQueueHead = (mBmobScoreQueueHead + 1) % cBombScoreQueueSize;
+		mBombScoreQueue[mBombScoreQueueHead] = pAddScore;
+		mBombScoreQueueHead = (mBombScoreQueueHead + 1) % cBombScoreQueueSize;
 	}
 	
 	/// <summary>
@@ -1303,10 +1303,10 @@ public class PlayControlScript : MonoBehaviour
 	/// </summary>
 	private int _PopBombScore()
 	{
-		if(mBmobScoreQueueHead != mBmobScoreQueueTail)
+		if(mBombScoreQueueHead != mBombScoreQueueTail)
 		{
-			int lAddScore = mBmobScoreQueue[mBmobScoreQueueTail];
-			mBmobScoreQueueTail = (mBmobScoreQueueTail + 1) % cBombScoreQueueSize;
+			int lAddScore = mBombScoreQueue[mBombScoreQueueTail];
+			mBombScoreQueueTail = (mBombScoreQueueTail + 1) % cBombScoreQueueSize;
 			return lAddScore;
 		}
 
@@ -1599,14 +1599,14 @@ public class PlayControlScript : MonoBehaviour
 		// The 0.4 fraction comes from cDayResultMuteVolume, so changing the mute volume also moves
 		// the rank-2 threshold. For example, with a min of 1000 and a max of 6000, rank 2 starts
 		// at 3000 and rank 3 at 5000.
-		int lDayResultScoreMuteRank1 = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, cDayResultMuteVolume);
-		int lDayResultScoreMuteRank2 = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, 0.8f);
+		int lRank2MinScore = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, cDayResultMuteVolume);
+		int lRank3MinScore = (int) Mathf.Lerp(lMinDayScore, lMaxDayScore, 0.8f);
 		
-		if(lRankScore < lDayResultScoreMuteRank1)
+		if(lRankScore < lRank2MinScore)
 		{
 			lDayRank = 1;
 		}
-		else if(lRankScore < lDayResultScoreMuteRank2)
+		else if(lRankScore < lRank3MinScore)
 		{
 			lDayRank = 2;
 		}

@@ -155,7 +155,7 @@ public class PlayerDungUnitScript : DungUnitScript
 				{
 					float	length	= Mathf.Sqrt(sqrDistance);
 					int		num		= Mathf.CeilToInt(length / cTrailUpdateLength);
-					Vector3	div		= deltaPos / (float)num;
+					Vector3	div		= deltaPos / num;
 
 					Vector3	p		= mTrailPosition + paramTrailParticleOffset;
 					for (int i = 0; i < num; i++)
@@ -179,8 +179,8 @@ public class PlayerDungUnitScript : DungUnitScript
 				if( isOut ) {
 					bool isFly		= ( aPosition.z > mSlopeScript.paramUnitDestroyMinZ );
 					if( isFly ) {
-						bool isReadyLine	= ( aPosition.z < mSlopeScript.paramTouchLineZ );
-						if( isReadyLine ) {
+						bool isBeforeTouchLine	= ( aPosition.z < mSlopeScript.paramTouchLineZ );
+						if( isBeforeTouchLine ) {
 							PlayData.sInstance.aGooglePlayUgs.SubmitAchievement( PlayData.Achievement.FlyBall );
 						}
 					}

@@ -395,8 +395,7 @@ public class SlopeScript : MonoBehaviour
 	// Public methods
 	public PlayEventList CreatePlayEventList( float pPlayTempo )
 	{
-		PlayEventList lPlayEventList = new PlayEventList( mPlayData, this, pPlayTempo );
-		return lPlayEventList;
+		return new PlayEventList( mPlayData, this, pPlayTempo );
 	}
 	
 	public UnitScript CreateFactoryUnit( PlayEventList pPlayEventList, int pUnitId, Vector3 pPosition, UnitSpawnInfo pUnitSpawnInfo, UnitSpawnNotePlayEvent pUnitSpawnNotePlayEvent )
@@ -451,14 +450,12 @@ public class SlopeScript : MonoBehaviour
 	
 	public Vector3 GetSlopePosition( Vector3 pPosition, float pHeightOffset )
 	{
-		Vector3 lFixedPosition = new Vector3( pPosition.x, pPosition.z*mSlopeRatio + pHeightOffset, pPosition.z );
-		return lFixedPosition;
+		return new Vector3( pPosition.x, pPosition.z*mSlopeRatio + pHeightOffset, pPosition.z );
 	}
 	
 	public Vector3 GetShadowPosition( Vector3 pPosition )
 	{
-		Vector3 lShadowPosition = new Vector3( pPosition.x, pPosition.z*mSlopeRatio + paramShadowOffset, pPosition.z );
-		return lShadowPosition;
+		return new Vector3( pPosition.x, pPosition.z*mSlopeRatio + paramShadowOffset, pPosition.z );
 	}
 	
 	public float GetSlopeHeight( Vector3 pPosition )
@@ -643,7 +640,7 @@ public class SlopeScript : MonoBehaviour
 
 	public void BlowEnemyGuriUnit( Vector3 pBlowPoint, float pBlowRadius )
 	{
-		float lEnemyGuriUnitQuadrature = pBlowRadius*pBlowRadius;
+		float lSqrBlowRadius = pBlowRadius*pBlowRadius;
 		LinkedList<EnemyGuriUnitScript> lEnemyGuriUnitSearchList = GetEnemyGuriUnitSearchList();
 		LinkedListNode<EnemyGuriUnitScript> lNode = lEnemyGuriUnitSearchList.First;
 		int lBlowCount = 0;
@@ -654,7 +651,7 @@ public class SlopeScript : MonoBehaviour
 			Vector3 lBlowVector = lEnemyGuriUnitScript.aPosition - pBlowPoint;
 			// The cheap per-axis box test rejects far units before the squared-distance circle
 			// test; y is not considered.
-			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lEnemyGuriUnitQuadrature )
+			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lSqrBlowRadius )
 			{
 				lEnemyGuriUnitScript.ReleaseMejoo();
 				if( paramPlayControlScript != null && lEnemyGuriUnitScript.aUnitSpawnNotePlayEvent != null )
@@ -685,7 +682,7 @@ public class SlopeScript : MonoBehaviour
 		if( mBossUnitScript != null )
 		{
 			Vector3 lBlowVector = mBossUnitScript.aPosition - pBlowPoint;
-			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lEnemyGuriUnitQuadrature )
+			if( Mathf.Abs(lBlowVector.x) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && Mathf.Abs(lBlowVector.z) <= pBlowRadius && lBlowVector.sqrMagnitude <= lSqrBlowRadius )
 			{
 				mBossUnitScript.AddExplosionDamage( pBlowPoint, pBlowRadius );
 			}
