@@ -27,7 +27,7 @@ public class EnemyGuriUnitScript : GuriUnitScript
 	/// Collide.
 	/// </summary>
 	public bool aAddRankScore
-	{get{return ((0 < mBombCountUpCorrection) ? true : false);}}
+	{get{return 0 < mBombCountUpCorrection;}}
 
 
 	/// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-#if UNITY_EDITOR || DEVELPOMENT_BUILD
+#if UNITY_EDITOR || DEVELOPMENT_BUILD
 #endif
 
 public class ObjectUnitScript : UnitScript
