@@ -58,15 +58,15 @@ public class ObjectResourceScript : MonoBehaviour
     {
         // If an earlier scene already loaded, reuse that object's specs instead of loading again.
         // Billboard libraries are still made per scene.
-        GameObject lLoadedResouceGameObject = GameObject.Find("Loaded Resource");
+        GameObject lLoadedResourceGameObject = GameObject.Find("Loaded Resource");
 
-        if(lLoadedResouceGameObject == null)
+        if(lLoadedResourceGameObject == null)
         {
             LoadResources();
         }
         else
         {
-            ObjectResourceScript lObjectResourceScript = lLoadedResouceGameObject.GetComponent<ObjectResourceScript>();
+            ObjectResourceScript lObjectResourceScript = lLoadedResourceGameObject.GetComponent<ObjectResourceScript>();
             
             mObjectResourceSpecs = lObjectResourceScript.aObjectResourceSpecs;
 

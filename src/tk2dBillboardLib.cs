@@ -44,25 +44,25 @@ public class tk2dBillboardLib : MonoBehaviour
 
         // Shifts by half a sector so each clip covers the angles centred on its direction.
         float lOffsetY = -pDirectionY + lActionClip.mDirectionOffset;
-        float lNormallizedOffsetY;
+        float lNormalizedOffsetY;
 
         if(lOffsetY < 0f)
         {
             // Wraps into [0, 360]; 0.0027777778 is 1/360. Example: -30 gives 330, and 750 gives
             // 30.
-            lNormallizedOffsetY = lOffsetY - (int)(lOffsetY * 0.0027777778f) * 360f + 360f;
+            lNormalizedOffsetY = lOffsetY - (int)(lOffsetY * 0.0027777778f) * 360f + 360f;
         }
         else if(lOffsetY >= 360f)
         {
-            lNormallizedOffsetY = lOffsetY - (int)(lOffsetY * 0.0027777778f) * 360f;
+            lNormalizedOffsetY = lOffsetY - (int)(lOffsetY * 0.0027777778f) * 360f;
         }
         else
         {
-            lNormallizedOffsetY = lOffsetY;
+            lNormalizedOffsetY = lOffsetY;
         }
 
         // Example: 8 directions at 100 degrees gives 8*100/360 = 2.2, so clip 2.
-        int lDirectionClipIndex = (int)((lActionClip.mDirectionCount * lNormallizedOffsetY) * 0.0027777778f) % lActionClip.mDirectionCount;
+        int lDirectionClipIndex = (int)((lActionClip.mDirectionCount * lNormalizedOffsetY) * 0.0027777778f) % lActionClip.mDirectionCount;
 
         return lActionClip.mDirectionClips[lDirectionClipIndex];
     }
