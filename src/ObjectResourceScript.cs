@@ -153,7 +153,7 @@ public class ObjectResourceScript : MonoBehaviour
 
             // Progress after each entry, e.g. 3 of 4 loaded gives 0.75. With zero entries the loop
             // never runs and the ratio is set to 1 below.
-            mLoadingRatio = (float)(i + 1) / (float)lObjectResourceDescCount;
+            mLoadingRatio = (float)(i + 1) / lObjectResourceDescCount;
         }
 
         mIsLoaded = true;
