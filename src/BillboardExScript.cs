@@ -392,8 +392,7 @@ public class SpriteExSequence
 		}
 
 		// The upper clamp is the last frame id, reached when the factor is 1.
-		int lFrameId = Mathf.Clamp((int)(mFrameCount * pFrameFactor), 0, mFrameCount - 1);
-		return lFrameId;
+		return Mathf.Clamp((int)(mFrameCount * pFrameFactor), 0, mFrameCount - 1);
 	}
 
 	public Vector2 GetTextureBlockOffset(int pFrameId)
@@ -409,8 +408,6 @@ public class SpriteExSequence
 		// Offsets and block sizes are read as texture fractions measured from the top-left, while
 		// texture coordinates start at the bottom-left, hence the flip of y; e.g. top 0, height
 		// 0.25 and row 0 gives y = 0.75.
-		Vector2 lNewTextureOffset = new Vector2(mTextureLeftTopOffset.x + lColOffset * mTextureBlockSize.x, 1.0f - (mTextureLeftTopOffset.y + (lRowOffset + 1)* mTextureBlockSize.y));
-			
-		return lNewTextureOffset;
+		return new Vector2(mTextureLeftTopOffset.x + lColOffset * mTextureBlockSize.x, 1.0f - (mTextureLeftTopOffset.y + (lRowOffset + 1)* mTextureBlockSize.y));
 	}
 }

@@ -312,9 +312,7 @@ _InitResource(lNewGameObject, lObjectResourceSpec);
 
                 // mBillboardLibId indexes mBillboardLibs, so it must be within
                 // paramBillboardLibPrefabs.
-                tk2dBillboardLib lBillboardLib = mBillboardLibs[pObjectResourceSpec.mDesc.mBillboardLibId];
-
-                lTk2dBillboardScript.paramBillboardLib = lBillboardLib;
+                lTk2dBillboardScript.paramBillboardLib = mBillboardLibs[pObjectResourceSpec.mDesc.mBillboardLibId];
             }
 
             break;
