@@ -58,15 +58,15 @@ public class ObjectResourceScript : MonoBehaviour
     {
         // If an earlier scene already loaded, reuse that object's specs instead of loading again.
         // Billboard libraries are still made per scene.
-        GameObject lLoadedResouceGameObject = GameObject.Find("Loaded Resource");
+        GameObject lLoadedResourceGameObject = GameObject.Find("Loaded Resource");
 
-        if(lLoadedResouceGameObject == null)
+        if(lLoadedResourceGameObject == null)
         {
             LoadResources();
         }
         else
         {
-            ObjectResourceScript lObjectResourceScript = lLoadedResouceGameObject.GetComponent<ObjectResourceScript>();
+            ObjectResourceScript lObjectResourceScript = lLoadedResourceGameObject.GetComponent<ObjectResourceScript>();
             
             mObjectResourceSpecs = lObjectResourceScript.aObjectResourceSpecs;
 
@@ -153,7 +153,7 @@ public class ObjectResourceScript : MonoBehaviour
 
             // Progress after each entry, e.g. 3 of 4 loaded gives 0.75. With zero entries the loop
             // never runs and the ratio is set to 1 below.
-            mLoadingRatio = (float)(i + 1) / (float)lObjectResourceDescCount;
+            mLoadingRatio = (float)(i + 1) / lObjectResourceDescCount;
         }
 
         mIsLoaded = true;
@@ -312,9 +312,7 @@ _InitResource(lNewGameObject, lObjectResourceSpec);
 
                 // mBillboardLibId indexes mBillboardLibs, so it must be within
                 // paramBillboardLibPrefabs.
-                tk2dBillboardLib lBillboardLib = mBillboardLibs[pObjectResourceSpec.mDesc.mBillboardLibId];
-
-                lTk2dBillboardScript.paramBillboardLib = lBillboardLib;
+                lTk2dBillboardScript.paramBillboardLib = mBillboardLibs[pObjectResourceSpec.mDesc.mBillboardLibId];
             }
 
             break;
