@@ -127,7 +127,7 @@ public class UpgradeControlScript : MonoBehaviour
 		case LevelUpStat.StartingSize:
 			// These early returns for the level cap or too little currency also skip the save and
 			// sound below, and leave mLevelUpStat as it is.
-			if (mUserData.mStartingSizeLevel >= 9) return;
+			if (mUserData.mStartingSizeLevel >= Config.cMaxLevel) return;
 			int lRemainingSmallSizeMejooCountTable = mUserData.mejooCount - mConfig.mStartingSizeMejooCountTable[mUserData.mStartingSizeLevel];
 			if (lRemainingSmallSizeMejooCountTable < 0 ) return;
 			
@@ -139,7 +139,7 @@ public class UpgradeControlScript : MonoBehaviour
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
 			break;
 		case LevelUpStat.MaxSize:
-			if (mUserData.mMaxSizeLevel >= 9) return;
+			if (mUserData.mMaxSizeLevel >= Config.cMaxLevel) return;
 			int lRemainingMaxSizeMejooCountTable = mUserData.mejooCount - mConfig.mMaxSizeMejooCountTable[mUserData.mMaxSizeLevel];
 			if (lRemainingMaxSizeMejooCountTable < 0 ) return;
 			
@@ -149,7 +149,7 @@ public class UpgradeControlScript : MonoBehaviour
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
 			break;
 		case LevelUpStat.StickingSize:
-			if (mUserData.mStickingSizeLevel >= 9) return;
+			if (mUserData.mStickingSizeLevel >= Config.cMaxLevel) return;
 			int lRemainingStickingSizeMejooCountTable = mUserData.mejooCount - mConfig.mStickingSizeMejooCountTable[mUserData.mStickingSizeLevel];
 			if (lRemainingStickingSizeMejooCountTable < 0 ) return;
 			
@@ -158,7 +158,7 @@ public class UpgradeControlScript : MonoBehaviour
 			paramStickingSizeLevelUpButton.buttonLevel = mUserData.mStickingSizeLevel;
 			break;
 		case LevelUpStat.StickingSpeed:
-			if (mUserData.mStickingSpeedLevel >= 9) return;
+			if (mUserData.mStickingSpeedLevel >= Config.cMaxLevel) return;
 			int lRemainingStickingSpeedMejooCountTable = mUserData.mejooCount - mConfig.mStickingSpeedMejooCountTable[mUserData.mStickingSpeedLevel];
 			if (lRemainingStickingSpeedMejooCountTable < 0 ) return;
 			
@@ -167,7 +167,7 @@ public class UpgradeControlScript : MonoBehaviour
 			paramStickingSpeedLevelUpButton.buttonLevel = mUserData.mStickingSpeedLevel;
 			break;
 		case LevelUpStat.BombRange:
-			if (mUserData.mBombRangeLevel >= 9) return;
+			if (mUserData.mBombRangeLevel >= Config.cMaxLevel) return;
 			int lRemainingBombRangeMejooCountTable = mUserData.mejooCount - mConfig.mBombRangeMejooCountTable[mUserData.mBombRangeLevel];
 			if (lRemainingBombRangeMejooCountTable < 0 ) return;
 			
