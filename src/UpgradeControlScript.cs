@@ -128,50 +128,50 @@ public class UpgradeControlScript : MonoBehaviour
 			// These early returns for the level cap or too little currency also skip the save and
 			// sound below, and leave mLevelUpStat as it is.
 			if (mUserData.mStartingSizeLevel >= Config.cMaxLevel) return;
-			int lRemainingSmallSizeMejooCountTable = mUserData.mejooCount - mConfig.mStartingSizeMejooCountTable[mUserData.mStartingSizeLevel];
-			if (lRemainingSmallSizeMejooCountTable < 0 ) return;
+			int lMejooCountAfterStartingSize = mUserData.mejooCount - mConfig.mStartingSizeMejooCountTable[mUserData.mStartingSizeLevel];
+			if (lMejooCountAfterStartingSize < 0 ) return;
 			
 			// The balance is set to the remainder, not reduced by a delta, so it has to be
 			// computed first.
-			mUserData.SeMejooCount(lRemainingSmallSizeMejooCountTable);
+			mUserData.SeMejooCount(lMejooCountAfterStartingSize);
 			mUserData.SetStartingSizeLevel(mUserData.mStartingSizeLevel + 1);
 			paramStartingSizeLevelUpButton.buttonLevel = mUserData.mStartingSizeLevel;
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
 			break;
 		case LevelUpStat.MaxSize:
 			if (mUserData.mMaxSizeLevel >= Config.cMaxLevel) return;
-			int lRemainingMaxSizeMejooCountTable = mUserData.mejooCount - mConfig.mMaxSizeMejooCountTable[mUserData.mMaxSizeLevel];
-			if (lRemainingMaxSizeMejooCountTable < 0 ) return;
+			int lMejooCountAfterMaxSize = mUserData.mejooCount - mConfig.mMaxSizeMejooCountTable[mUserData.mMaxSizeLevel];
+			if (lMejooCountAfterMaxSize < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingMaxSizeMejooCountTable);
+			mUserData.SeMejooCount(lMejooCountAfterMaxSize);
 			mUserData.SetMaxSizeLevel(mUserData.mMaxSizeLevel + 1);
 			paramMaxSizeLevelUpButton.buttonLevel = mUserData.mMaxSizeLevel;
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
 			break;
 		case LevelUpStat.StickingSize:
 			if (mUserData.mStickingSizeLevel >= Config.cMaxLevel) return;
-			int lRemainingStickingSizeMejooCountTable = mUserData.mejooCount - mConfig.mStickingSizeMejooCountTable[mUserData.mStickingSizeLevel];
-			if (lRemainingStickingSizeMejooCountTable < 0 ) return;
+			int lMejooCountAfterStickingSize = mUserData.mejooCount - mConfig.mStickingSizeMejooCountTable[mUserData.mStickingSizeLevel];
+			if (lMejooCountAfterStickingSize < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingStickingSizeMejooCountTable);
+			mUserData.SeMejooCount(lMejooCountAfterStickingSize);
 			mUserData.SetStickingSizeLevel(mUserData.mStickingSizeLevel + 1);
 			paramStickingSizeLevelUpButton.buttonLevel = mUserData.mStickingSizeLevel;
 			break;
 		case LevelUpStat.StickingSpeed:
 			if (mUserData.mStickingSpeedLevel >= Config.cMaxLevel) return;
-			int lRemainingStickingSpeedMejooCountTable = mUserData.mejooCount - mConfig.mStickingSpeedMejooCountTable[mUserData.mStickingSpeedLevel];
-			if (lRemainingStickingSpeedMejooCountTable < 0 ) return;
+			int lMejooCountAfterStickingSpeed = mUserData.mejooCount - mConfig.mStickingSpeedMejooCountTable[mUserData.mStickingSpeedLevel];
+			if (lMejooCountAfterStickingSpeed < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingStickingSpeedMejooCountTable);
+			mUserData.SeMejooCount(lMejooCountAfterStickingSpeed);
 			mUserData.SetStickingSpeedLevel(mUserData.mStickingSpeedLevel + 1);
 			paramStickingSpeedLevelUpButton.buttonLevel = mUserData.mStickingSpeedLevel;
 			break;
 		case LevelUpStat.BombRange:
 			if (mUserData.mBombRangeLevel >= Config.cMaxLevel) return;
-			int lRemainingBombRangeMejooCountTable = mUserData.mejooCount - mConfig.mBombRangeMejooCountTable[mUserData.mBombRangeLevel];
-			if (lRemainingBombRangeMejooCountTable < 0 ) return;
+			int lMejooCountAfterBombRange = mUserData.mejooCount - mConfig.mBombRangeMejooCountTable[mUserData.mBombRangeLevel];
+			if (lMejooCountAfterBombRange < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingBombRangeMejooCountTable);
+			mUserData.SeMejooCount(lMejooCountAfterBombRange);
 			mUserData.SetBombRangeLevel(mUserData.mBombRangeLevel + 1);
 			paramBombRangeLevelUpButton.buttonLevel = mUserData.mBombRangeLevel;
 			break;
