@@ -201,8 +201,7 @@ public class UpgradeControlScript : MonoBehaviour
 	public void AddMejoo(int pAddCount)
 	{
 		// There is no clamp or overflow check here; the sum is stored as it is.
-		int lValue = mUserData.mejooCount + pAddCount;
-		mUserData.SeMejooCount(lValue);
+		mUserData.SeMejooCount(mUserData.mejooCount + pAddCount);
 		UpdateMejooCountState();
 	}
 }
