@@ -33,8 +33,8 @@ public class TitleControlScript : MonoBehaviour
 		
 		// 任意のチュートリアルを適当に見せる
 		mPlayEventList = paramSlopeScript.CreatePlayEventList(paramPlayTempo);
-		int lRandam = Random.Range(paramPlayDayMin, paramPlayDayMax);
-		mPlayEventList.StartPlay(lRandam);
+		int lPlayDay = Random.Range(paramPlayDayMin, paramPlayDayMax);
+		mPlayEventList.StartPlay(lPlayDay);
 		mPlayEventList.GoToPlayEvent(paramPlayEventStartId);
 		Time.timeScale = 1.0f;
 		
@@ -93,8 +93,8 @@ public class TitleControlScript : MonoBehaviour
 					
 					Quaternion lRot = Quaternion.AngleAxis(lAngle, new Vector3(0, 1, 0));
 					float lPower = Random.Range(paramAutoRollSpeedMin, paramAutoRollSpeedMax);
-					Vector3 lVec = lRot * new Vector3(0, 0, -lPower);
-					paramSlopeScript.RollDungUnit(paramSlopeScript.aReadyToRollDungUnitScript, Vector3.zero, lVec, true, true);
+					Vector3 lRollVector = lRot * new Vector3(0, 0, -lPower);
+					paramSlopeScript.RollDungUnit(paramSlopeScript.aReadyToRollDungUnitScript, Vector3.zero, lRollVector, true, true);
 					
 					mAutoRollTimer = paramAutoRollDelay;
 				}
