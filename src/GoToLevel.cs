@@ -22,8 +22,7 @@ public class GoToLevel : MonoBehaviour
 
 	private IEnumerator PopUp (float pPopUpEndDelay, float pPopUpScrollDelay)
 	{
-		Transform lPanelTransform = popUpPanel.transform;
-		Vector3 lPanelPosition = lPanelTransform.position;
+		Vector3 lPanelPosition = popUpPanel.transform.position;
 
 		float lPopUpScrollTimer = pPopUpScrollDelay;
 		while (lPopUpScrollTimer > 0f) {
@@ -51,9 +50,9 @@ public class GoToLevel : MonoBehaviour
 		// Snaps to the full lift offset, because the last frame can stop short of factor 0.
 		popUpPanel.transform.position = lPanelPosition + popUpVector1;
 
-		float lPopUpStartTimer = pPopUpEndDelay;
-		while (lPopUpStartTimer > 0f) {
-			lPopUpStartTimer -= Time.deltaTime;
+		float lPopUpEndTimer = pPopUpEndDelay;
+		while (lPopUpEndTimer > 0f) {
+			lPopUpEndTimer -= Time.deltaTime;
 
 		    yield return null;
 		}
