@@ -89,7 +89,7 @@ public class DayButton : DayResult
 		else
 		{
 			// Other days switch at once with no fade.
-			paramStageSelectControlScript.GoToPlay(pDay);
+			paramStageSelectControlScript.ShowStartPlay(pDay);
 		}
 	}
 }

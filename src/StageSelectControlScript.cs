@@ -13,7 +13,7 @@ public class StageSelectControlScript : MonoBehaviour
 		if (vDayButton == null) Debug.LogError("vDayButton is empty - " + this);
 		if (vLeaderBoard == null) Debug.LogError("vLeaderBoard is empty - " + this);
 		
-		// The start panel stays hidden until a day is picked, because GoToPlay is what fills it
+		// The start panel stays hidden until a day is picked, because ShowStartPlay is what fills it
 		// in.
 		vStartPlayObject.SetActive(false);
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -25,7 +25,7 @@ public class StageSelectControlScript : MonoBehaviour
 		}
 	}
 	
-	public void GoToPlay(int pDay)
+	public void ShowStartPlay(int pDay)
 	{
 		vDayButton.SetUp(pDay);
 		vLeaderBoard.Load (pDay);
