@@ -111,7 +111,7 @@ public class GUISpriteScript : MonoBehaviour
 		}
 
 		// This follows the clamped index, so the factor matches the shown frame.
-		mFrameFactor = (float)mFrameIndex / (float)paramFrameCount;
+		mFrameFactor = (float)mFrameIndex / paramFrameCount;
 
 		_SetFrameSprite(mFrameIndex);
 	}

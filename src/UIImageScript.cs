@@ -437,7 +437,7 @@ public class UIImageScript : MonoBehaviour
 		// V is flipped because texture coordinates start at the bottom while the sheet is measured
 		// from the top.
 		mSpriteMaterial.mainTextureOffset = new Vector2( (paramSpriteLeft+offset.x*paramSpacingWidth)/paramTextureWidth, 1f - ((paramSpriteTop+offset.y*paramSpacingHeight)+paramSpriteHeight)/paramTextureHeight );
-		mSpriteMaterial.mainTextureScale = new Vector2( (float)paramSpriteWidth/paramTextureWidth, (float)paramSpriteHeight/paramTextureHeight );
+		mSpriteMaterial.mainTextureScale = new Vector2( paramSpriteWidth/paramTextureWidth, paramSpriteHeight/paramTextureHeight );
 	}
 
 	//==================================================

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class UIPanelScript : MonoBehaviour
 {
-    public const float cShakeEffectDelay = (float) 0.2f;
+    public const float cShakeEffectDelay = 0.2f;
 
     // set in Inpector
     public GUIPositionOffset paramPositionOffsetX;
@@ -26,12 +26,12 @@ public class UIPanelScript : MonoBehaviour
     public Vector3 paramLetterPosition = Vector3.zero;
     public Vector3 paramLetterScale = Vector3.one;
     public int paramLetterCount = 10; // max letter count
-    public float paramLetterSpacing = (float) 1.0f;
+    public float paramLetterSpacing = 1.0f;
     public string paramDisplayLetters = "ABC"; // use when calling MonoBehabiour method UIPanelScript.Reset
 
     public Vector3 paramSpritePosition = Vector3.zero;
     public Vector3 paramSpriteScale = Vector3.one;
-    public float paramSpriteAnimationSpeed = (float) 1.0f;
+    public float paramSpriteAnimationSpeed = 1.0f;
 
     // paramShowEffect.Shake effect setting
     public Vector3 paramShakeEffectVector1 = Vector3.one;
@@ -42,7 +42,7 @@ public class UIPanelScript : MonoBehaviour
     public bool paramShakeSprite = true;
 
     // paramShowEffect.FadeUp effect setting
-    public float paramFadeUpLength = (float) 1.0f;
+    public float paramFadeUpLength = 1.0f;
 
     // for factory UIPanel
     private static GUIScript sGUIScript;    

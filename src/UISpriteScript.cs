@@ -143,7 +143,7 @@ public class UISpriteScript : MonoBehaviour
             mFrameIndex = paramFrameCount - 1;
         }
         // Follows the clamped index, so the factor matches the shown frame.
-        mFrameFactor = (float) mFrameIndex / (float) paramFrameCount;
+        mFrameFactor = (float) mFrameIndex / paramFrameCount;
 
         _SetFrameSprite(mFrameIndex);
     }
