@@ -148,12 +148,12 @@ public class DayResult : MonoBehaviour
             mDayLabel.enabled = true;
             // The rank is clamped to 3 stars. For example, rank 5 lights 3 stars and rank 1 lights
             // star 1 only.
-            int lStarCount = pDayRank < 3 ? pDayRank : 3;
+            int lStarCount = pDayRank < cStarSlotCount ? pDayRank : cStarSlotCount;
             for (int i = 0; i < lStarCount; i++)
             {
                 mStarSprites[i].spriteName = cStarOnSpriteName;
             }
-            for (int i = lStarCount; i < 3; i++)
+            for (int i = lStarCount; i < cStarSlotCount; i++)
             {
                 mStarSprites[i].spriteName = cStarOffSpriteName;
             }
