@@ -113,16 +113,16 @@ public class GameOverWidget : MonoBehaviour
 
 	public static void ShowWidget(GameObject pGameObject, bool pShow, bool pEnableChildren)
 	{
-		UIWidget pWidget = pGameObject.GetComponent<UIWidget>();
-		if(pWidget != null) {
-			Color lColor = pWidget.color;
+		UIWidget lWidget = pGameObject.GetComponent<UIWidget>();
+		if(lWidget != null) {
+			Color lColor = lWidget.color;
 			lColor.a = pShow ? 1f : 0f;
-			pWidget.color = lColor;
+			lWidget.color = lColor;
 		}
 
 		if(pEnableChildren) {
-			foreach(Transform lChildTransfrom in pGameObject.transform) {
-				ShowWidget(lChildTransfrom.gameObject, pShow, pEnableChildren);
+			foreach(Transform lChildTransform in pGameObject.transform) {
+				ShowWidget(lChildTransform.gameObject, pShow, pEnableChildren);
 			}
 		}
 	}
