@@ -38,11 +38,11 @@ public class TouchSprite : MonoBehaviour
 	public void Splash(float pDelay)
 	{
 		gameObject.SetActive(true);
-		StartCoroutine(LerpSpalsh(pDelay));
+		StartCoroutine(LerpSplash(pDelay));
 	}
 
 	//==================================================
-	public IEnumerator LerpSpalsh(float pDelay)
+	public IEnumerator LerpSplash(float pDelay)
 	{
 		UIWidget lWidget = GetComponent<UIWidget>();
 
