@@ -84,64 +84,64 @@ public class ReadyGUIScript : GUIScript
                 }
                 break;
             case ReadyGUIScript.MoveStep.Start:
-                float lLerpFactor00 = mMoveTimer / paramMoveDelay;
-                if (lLerpFactor00 >= 1.0f)
+                float lStartLerpFactor = mMoveTimer / paramMoveDelay;
+                if (lStartLerpFactor >= 1.0f)
                 {
-                    lLerpFactor00 = 1;
+                    lStartLerpFactor = 1;
                     mMoveStep = ReadyGUIScript.MoveStep.StartCushion;
                     mMoveTimer = 0f;
                     // The ready sound plays once, on the frame the slide-in reaches the pause
                     // point.
                     audio.PlayOneShot(paramReadySound);
                 }
-                gameObject.transform.position = Util.Lerp(paramMoveStartPosition, mMovePausePosition, lLerpFactor00);
+                gameObject.transform.position = Util.Lerp(paramMoveStartPosition, mMovePausePosition, lStartLerpFactor);
                 break;
             case ReadyGUIScript.MoveStep.StartCushion:
-                float lLerpFactor01 = mMoveTimer / paramMoveCushionDelay;
-                if (lLerpFactor01 >= 1.0f)
+                float lStartCushionLerpFactor = mMoveTimer / paramMoveCushionDelay;
+                if (lStartCushionLerpFactor >= 1.0f)
                 {
-                    lLerpFactor01 = 1;
+                    lStartCushionLerpFactor = 1;
                     mMoveStep = ReadyGUIScript.MoveStep.Pause;
                     mMoveTimer = 0f;
                 }
                 // Sin over 0..1 rises to paramMoveCushionSize and back to zero, e.g. 0.5 units of
                 // overshoot at the half-way point with the defaults.
-                float lMoveFactor00 = Mathf.Sin(Mathf.PI * lLerpFactor01) * paramMoveCushionSize;
-                gameObject.transform.position = mMovePausePosition + mMoveStartVector * lMoveFactor00;
+                float lStartCushionOffset = Mathf.Sin(Mathf.PI * lStartCushionLerpFactor) * paramMoveCushionSize;
+                gameObject.transform.position = mMovePausePosition + mMoveStartVector * lStartCushionOffset;
                 break;
             case ReadyGUIScript.MoveStep.Pause:
-                float lLerpFactor04 = mMoveTimer / paramPauseDelay;
-                if (lLerpFactor04 >= 1.0f)
+                float lPauseLerpFactor = mMoveTimer / paramPauseDelay;
+                if (lPauseLerpFactor >= 1.0f)
                 {
-                    lLerpFactor04 = 1;
+                    lPauseLerpFactor = 1;
                     mMoveStep = ReadyGUIScript.MoveStep.EndCushion;
                     mMoveTimer = 0f;
                 }
                 break;
             case ReadyGUIScript.MoveStep.EndCushion:
-                float lLerpFactor02 = mMoveTimer / paramMoveCushionDelay;
-                if (lLerpFactor02 >= 1.0f)
+                float lEndCushionLerpFactor = mMoveTimer / paramMoveCushionDelay;
+                if (lEndCushionLerpFactor >= 1.0f)
                 {
-                    lLerpFactor02 = 1;
+                    lEndCushionLerpFactor = 1;
                     mMoveStep = ReadyGUIScript.MoveStep.End;
                     mMoveTimer = 0f;
                 }
                 // Negated, so the bounce goes against the exit direction before the slide-out.
-                float lMoveFactor01 = -Mathf.Sin(Mathf.PI * lLerpFactor02) * paramMoveCushionSize;
-                gameObject.transform.position = mMovePausePosition + mMoveEndVector * lMoveFactor01;
+                float lEndCushionOffset = -Mathf.Sin(Mathf.PI * lEndCushionLerpFactor) * paramMoveCushionSize;
+                gameObject.transform.position = mMovePausePosition + mMoveEndVector * lEndCushionOffset;
                 // The play countdown starts during the end cushion, so play can begin before the
                 // slide-out finishes.
                 mMovePlayTimer += Time.deltaTime;
                 break;
             case ReadyGUIScript.MoveStep.End:
-                float lLerpFactor03 = mMoveTimer / paramMoveDelay;
-                if (lLerpFactor03 >= 1.0f)
+                float lEndLerpFactor = mMoveTimer / paramMoveDelay;
+                if (lEndLerpFactor >= 1.0f)
                 {
-                    lLerpFactor03 = 1;
+                    lEndLerpFactor = 1;
                     mMoveStep = ReadyGUIScript.MoveStep.Play;
                     mMoveTimer = 0f;
                 }
-                gameObject.transform.position = Util.Lerp(mMovePausePosition, paramMoveEndPosition, lLerpFactor03);
+                gameObject.transform.position = Util.Lerp(mMovePausePosition, paramMoveEndPosition, lEndLerpFactor);
                 mMovePlayTimer += Time.deltaTime;
                 // With paramMovePlayDelay 1 and the defaults (0.5 cushion plus 2 slide), play
                 // starts after 1 second, mid-slide.
