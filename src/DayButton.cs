@@ -49,7 +49,7 @@ public class DayButton : DayResult
 
 		aDayRank = PlayData.sInstance.aUserData.dayRanks[aDay];
 
-		mButton.isEnabled = (aState != State.Locked)  ?  true  :  false;
+		mButton.isEnabled = aState != State.Locked;
 
 		// The last played day shows the continue sprite with no number, taking priority over the
 		// start-play look.

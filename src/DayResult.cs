@@ -137,7 +137,7 @@ public class DayResult : MonoBehaviour
         else
         {
             // Day 0 and buttons with paramIsShowStar off stay playable but show no stars.
-            bool lIsEnabled = (mDay > 0 && paramIsShowStar) ? true : false;
+            bool lIsEnabled = mDay > 0 && paramIsShowStar;
             for (int i = 0; i < cStarSlotCount; i++)
             {
                 mStarSprites[i].gameObject.SetActive(lIsEnabled);

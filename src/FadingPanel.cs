@@ -289,7 +289,7 @@ public class FadingPanel : MonoBehaviour
 		}
 
 		for (int iTooltip = 0; iTooltip < tooltipObjects.Length; ++iTooltip) {
-			tooltipObjects [iTooltip].SetActive (iTooltip == sTooltipId ? true : false);
+			tooltipObjects [iTooltip].SetActive (iTooltip == sTooltipId);
 		}
 
 		// Realtime is used, so the deadline is not affected by Time.timeScale.
@@ -311,7 +311,7 @@ public class FadingPanel : MonoBehaviour
 		mFadingPanel.alpha = 1f;
 
 		for (int iTooltip = 0; iTooltip < tooltipObjects.Length; ++iTooltip) {
-			tooltipObjects [iTooltip].SetActive (iTooltip == sTooltipId ? true : false);
+			tooltipObjects [iTooltip].SetActive (iTooltip == sTooltipId);
 		}
 
 		while (Time.realtimeSinceStartup < sTooltipHideTime) {

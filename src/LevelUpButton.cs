@@ -93,9 +93,7 @@ public class LevelUpButton : MonoBehaviour
         // Enabled only when the player can afford the cost at the current level and the level is
         // below the last gauge. For example, level 9 stays disabled whatever the balance.
         bool isEnabled = PlayData.sInstance.aUserData.mejooCount >= mMejooCountTable[mButtonLevel] &&
-                         mButtonLevel < (cGaugeCount - 1)
-                         ? true
-                         : false;
+                         mButtonLevel < (cGaugeCount - 1);
         mButton.isEnabled = isEnabled;
         if (isEnabled)
         {
