@@ -271,7 +271,7 @@ public class PlayData {
 		mLeaderBoardIds [7] = "YOUR_LEADERBOARD_ID_07";
 		mLeaderBoardIds [8] = "YOUR_LEADERBOARD_ID_08";
 		mLeaderBoardIds [9] = "YOUR_LEADERBOARD_ID_09";
-		mLeaderBoardIds [cBombUpCount] = "YOUR_LEADERBOARD_ID_10";
+		mLeaderBoardIds [10] = "YOUR_LEADERBOARD_ID_10";
 		mLeaderBoardIds [11] = "YOUR_LEADERBOARD_ID_11";
 		mLeaderBoardIds [12] = "YOUR_LEADERBOARD_ID_12";
 		mLeaderBoardIds [13] = "YOUR_LEADERBOARD_ID_13";
@@ -281,7 +281,7 @@ public class PlayData {
 		mLeaderBoardIds [17] = "YOUR_LEADERBOARD_ID_17";
 		mLeaderBoardIds [18] = "YOUR_LEADERBOARD_ID_18";
 		mLeaderBoardIds [19] = "YOUR_LEADERBOARD_ID_19";
-		mLeaderBoardIds [cAchievementCount] = "YOUR_LEADERBOARD_ID_20";
+		mLeaderBoardIds [20] = "YOUR_LEADERBOARD_ID_20";
 		mLeaderBoardIds [21] = "YOUR_LEADERBOARD_ID_21";
 		mLeaderBoardIds [22] = "YOUR_LEADERBOARD_ID_22";
 		mLeaderBoardIds [23] = "YOUR_LEADERBOARD_ID_23";
@@ -336,7 +336,7 @@ public class PlayData {
 		mAchievementIds [7] = "YOUR_ACHIEVEMENT_ID_07";
 		mAchievementIds [8] = "YOUR_ACHIEVEMENT_ID_08";
 		mAchievementIds [9] = "YOUR_ACHIEVEMENT_ID_09";
-		mAchievementIds [cBombUpCount] = "YOUR_ACHIEVEMENT_ID_10";
+		mAchievementIds [10] = "YOUR_ACHIEVEMENT_ID_10";
 		mAchievementIds [11] = "YOUR_ACHIEVEMENT_ID_11";
 		mAchievementIds [12] = "YOUR_ACHIEVEMENT_ID_12";
 		mAchievementIds [13] = "YOUR_ACHIEVEMENT_ID_13";
