@@ -64,8 +64,8 @@ public class GooglePlayUgs : MonoBehaviour
 
 		mFriendLeaderboardScores = new Ugs.LeaderboardScore[cFriendLeaderBoardCount];
 
-		mIsAchievementSubmited = new bool[20];
-		for (int ai = 0; ai < 20; ai++)
+		mIsAchievementSubmited = new bool[PlayData.cAchievementCount];
+		for (int ai = 0; ai < PlayData.cAchievementCount; ai++)
 		{
 			mIsAchievementSubmited[ai] = false;
 		}
