@@ -180,7 +180,7 @@ public class DayReportWidget : MonoBehaviour
 		while(lCount < pEndCount) {
 			lCount++;
 			if(pUpgradeButton != null) {
-				PlayData.sInstance.aUserData.SeMejooCount(PlayData.sInstance.aUserData.mejooCount + 1);
+				PlayData.sInstance.aUserData.SetMejooCount(PlayData.sInstance.aUserData.mejooCount + 1);
 			}
 			pLabel.text = lCount.ToString();
 			StartCoroutine(_ScaleLabel(lLabelTransform, lLabelScale));
@@ -217,7 +217,7 @@ public class DayReportWidget : MonoBehaviour
 					while(lCountTimer >= pCountDelay) {
 						lCount++;
 						if(pUpgradeButton != null) {
-							PlayData.sInstance.aUserData.SeMejooCount(PlayData.sInstance.aUserData.mejooCount + 1);
+							PlayData.sInstance.aUserData.SetMejooCount(PlayData.sInstance.aUserData.mejooCount + 1);
 						}
 						lCountTimer -= pCountDelay;
 						if(lCount >= pEndCount) {

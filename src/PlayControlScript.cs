@@ -852,7 +852,7 @@ public class PlayControlScript : MonoBehaviour
 	
 	public void AddMejooCount(int pMejooCount)
 	{
-		PlayData.sInstance.aUserData.SeMejooCount(PlayData.sInstance.aUserData.mejooCount + pMejooCount);
+		PlayData.sInstance.aUserData.SetMejooCount(PlayData.sInstance.aUserData.mejooCount + pMejooCount);
 		PlayData.sInstance.aUserData.Save();
 		paramUpgradeButton.UpdateMejooCount(true);
 	}
@@ -1650,7 +1650,7 @@ public class PlayControlScript : MonoBehaviour
 			}
 		}
 		
-		PlayData.sInstance.aUserData.SeMejooCount(PlayData.sInstance.aUserData.mejooCount);
+		PlayData.sInstance.aUserData.SetMejooCount(PlayData.sInstance.aUserData.mejooCount);
 		// The saved last play points at the next day, so resuming starts after the finished day
 		// with the current Mejoo and bomb counts.
 		PlayData.sInstance.aUserData.SetLastPlay(lNextDay, paramSlopeScript.aMejooCount, mBombCount);

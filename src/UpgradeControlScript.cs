@@ -133,7 +133,7 @@ public class UpgradeControlScript : MonoBehaviour
 			
 			// The balance is set to the remainder, not reduced by a delta, so it has to be
 			// computed first.
-			mUserData.SeMejooCount(lRemainingSmallSizeMejooCountTable);
+			mUserData.SetMejooCount(lRemainingSmallSizeMejooCountTable);
 			mUserData.SetStartingSizeLevel(mUserData.mStartingSizeLevel + 1);
 			paramStartingSizeLevelUpButton.buttonLevel = mUserData.mStartingSizeLevel;
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
@@ -143,7 +143,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lRemainingMaxSizeMejooCountTable = mUserData.mejooCount - mConfig.mMaxSizeMejooCountTable[mUserData.mMaxSizeLevel];
 			if (lRemainingMaxSizeMejooCountTable < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingMaxSizeMejooCountTable);
+			mUserData.SetMejooCount(lRemainingMaxSizeMejooCountTable);
 			mUserData.SetMaxSizeLevel(mUserData.mMaxSizeLevel + 1);
 			paramMaxSizeLevelUpButton.buttonLevel = mUserData.mMaxSizeLevel;
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
@@ -153,7 +153,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lRemainingStickingSizeMejooCountTable = mUserData.mejooCount - mConfig.mStickingSizeMejooCountTable[mUserData.mStickingSizeLevel];
 			if (lRemainingStickingSizeMejooCountTable < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingStickingSizeMejooCountTable);
+			mUserData.SetMejooCount(lRemainingStickingSizeMejooCountTable);
 			mUserData.SetStickingSizeLevel(mUserData.mStickingSizeLevel + 1);
 			paramStickingSizeLevelUpButton.buttonLevel = mUserData.mStickingSizeLevel;
 			break;
@@ -162,7 +162,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lRemainingStickingSpeedMejooCountTable = mUserData.mejooCount - mConfig.mStickingSpeedMejooCountTable[mUserData.mStickingSpeedLevel];
 			if (lRemainingStickingSpeedMejooCountTable < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingStickingSpeedMejooCountTable);
+			mUserData.SetMejooCount(lRemainingStickingSpeedMejooCountTable);
 			mUserData.SetStickingSpeedLevel(mUserData.mStickingSpeedLevel + 1);
 			paramStickingSpeedLevelUpButton.buttonLevel = mUserData.mStickingSpeedLevel;
 			break;
@@ -171,7 +171,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lRemainingBombRangeMejooCountTable = mUserData.mejooCount - mConfig.mBombRangeMejooCountTable[mUserData.mBombRangeLevel];
 			if (lRemainingBombRangeMejooCountTable < 0 ) return;
 			
-			mUserData.SeMejooCount(lRemainingBombRangeMejooCountTable);
+			mUserData.SetMejooCount(lRemainingBombRangeMejooCountTable);
 			mUserData.SetBombRangeLevel(mUserData.mBombRangeLevel + 1);
 			paramBombRangeLevelUpButton.buttonLevel = mUserData.mBombRangeLevel;
 			break;
@@ -202,7 +202,7 @@ public class UpgradeControlScript : MonoBehaviour
 	{
 		// There is no clamp or overflow check here; the sum is stored as it is.
 		int lValue = mUserData.mejooCount + pAddCount;
-		mUserData.SeMejooCount(lValue);
+		mUserData.SetMejooCount(lValue);
 		UpdateMejooCountState();
 	}
 }

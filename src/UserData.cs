@@ -162,7 +162,7 @@ public class UserData {
 	}
 
 	// sets the total, not a difference
-	public void SeMejooCount(int pMejooCount) {
+	public void SetMejooCount(int pMejooCount) {
 		mejooCount = pMejooCount;
 	}
 

@@ -44,7 +44,7 @@ namespace Game.Tests
 			UserData lUserData = _Load();
 			lUserData.SetDayRank(1, 2);
 			lUserData.SetHighScore(1, 345);
-			lUserData.SeMejooCount(17);
+			lUserData.SetMejooCount(17);
 			lUserData.SetBombRangeLevel(3);
 			lUserData.SetLastPlay(2, 4, 5);
 			lUserData.EnableTilt(true);
@@ -97,7 +97,7 @@ namespace Game.Tests
 			lUserData.SetDayRank(1, 1);
 			lUserData.SetDayRank(2, 0);
 			lUserData.SetLastPlay(2, 1, 1);
-			lUserData.SeMejooCount(9);
+			lUserData.SetMejooCount(9);
 			lUserData.ResetPlayRecord();
 			Assert.True(lUserData.dayRanks[1] < 0);
 			Assert.True(lUserData.dayRanks[2] < 0);

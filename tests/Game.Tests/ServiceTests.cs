@@ -57,7 +57,7 @@ namespace Game.Tests
 			PlayerRun lRun = new PlayerRun("Title", PlayerRun.PrepareSave(pUserData =>
 			{
 				pUserData.EnableLogin(true);
-				pUserData.SeMejooCount(10);
+				pUserData.SetMejooCount(10);
 			}));
 			lRun.Run("wait 3", "click UpgradeButton", "wait 7", "click StartingSizeButton", "wait 1", "click LevelUpYesButton", "wait 1",
 				"click UpgradeBackButton", "wait 7");

@@ -10,7 +10,7 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradeSpendsMejooRaisesTheLevelAndSavesIt()
 		{
-			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SeMejooCount(10)));
+			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SetMejooCount(10)));
 			lRun.Run("wait 2", "click StartingSizeButton", "wait 1", "click LevelUpYesButton", "wait 1");
 			int lCost = PlayData.sConfig.mStartingSizeMejooCountTable[0];
 			Assert.Equal(10 - lCost, PlayData.sInstance.aUserData.mejooCount);
@@ -27,7 +27,7 @@ namespace Game.Tests
 		[Fact]
 		public void TooLittleMejooLeavesTheStatButtonDisabled()
 		{
-			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SeMejooCount(1)));
+			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SetMejooCount(1)));
 			lRun.Run("wait 2", "click StartingSizeButton", "wait 1");
 			Assert.Null(GameObject.Find("LevelUpYesButton"));
 			Assert.Equal(1, PlayData.sInstance.aUserData.mejooCount);
@@ -36,7 +36,7 @@ namespace Game.Tests
 		[Fact]
 		public void BuyingIsAnsweredUnpaidAndCreditsNothing()
 		{
-			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SeMejooCount(3)));
+			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SetMejooCount(3)));
 			lRun.Run("wait 2", "click BuyMejooButton", "wait 1");
 			Assert.Contains("30", GameObject.Find("Sku 1 Count").GetComponent<UILabel>().text);
 			Assert.Contains("1,000", GameObject.Find("Sku 0 Price").GetComponent<UILabel>().text);
@@ -49,7 +49,7 @@ namespace Game.Tests
 		[Fact]
 		public void APaidPurchaseWithTheCouponCreditsAndUsesTheCoupon()
 		{
-			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SeMejooCount(3)));
+			PlayerRun lRun = new PlayerRun("Upgrade", PlayerRun.PrepareSave(pUserData => pUserData.SetMejooCount(3)));
 			lRun.Run("wait 2", "click BuyMejooButton", "wait 1", "click CouponButton", "wait 1");
 			SkuButton lSku = GameObject.Find("SkuButton 1").GetComponent<SkuButton>();
 			Assert.Equal(lSku.vSkuDcId, lSku.aCurrentSkuId);
