@@ -45,21 +45,21 @@ public class Config
     public void Load()
     {
         // 設定データの読み込み
-        XmlDocument lPlayDataXmlDocument = new XmlDocument();
+        XmlDocument lConfigXmlDocument = new XmlDocument();
         TextAsset lConfigTextAsset = (TextAsset)Resources.Load(cConfigPath, typeof(TextAsset));
         if (lConfigTextAsset == null)
         {
             Debug.LogError("can't load config file '" + Config.cConfigPath + "'");
             return;
         }
-        lPlayDataXmlDocument.LoadXml(lConfigTextAsset.text);
-        XmlElement lConfigNodeList = lPlayDataXmlDocument.DocumentElement;
-        string lHorizontalModeAttr = lConfigNodeList.GetAttribute("bHorizontalMode");
+        lConfigXmlDocument.LoadXml(lConfigTextAsset.text);
+        XmlElement lConfigElement = lConfigXmlDocument.DocumentElement;
+        string lHorizontalModeAttr = lConfigElement.GetAttribute("bHorizontalMode");
         // Only the exact lowercase text "true" turns the mode on; a missing attribute leaves it
         // off.
         mHorizontalMode = lHorizontalModeAttr.CompareTo("true") == 0;
 
-        string lVersionNumberAttr = lConfigNodeList.GetAttribute("iVersionNumber");
+        string lVersionNumberAttr = lConfigElement.GetAttribute("iVersionNumber");
         // A missing version keeps 0; a non-numeric value throws.
         if (lVersionNumberAttr.Length > 0)
         {
@@ -68,11 +68,11 @@ public class Config
 
         // Each table reads attributes named like iStartingSizeMejooCount0 and
         // iStartingSizeCorrection0.
-        _LoadUpgradeTable(lConfigNodeList, "iStartingSize", mStartingSizeMejooCountTable, mStartingSizeCorrectionTable);
-        _LoadUpgradeTable(lConfigNodeList, "iMaxSize", mMaxSizeMejooCountTable, mMaxSizeCorrectionTable);
-        _LoadUpgradeTable(lConfigNodeList, "iStickingSize", mStickingSizeMejooCountTable, mStickingSizeCorrectionTable);
-        _LoadUpgradeTable(lConfigNodeList, "iStickingSpeed", mStickingSpeedMejooCountTable, mStickingSpeedCorrectionTable);
-        _LoadUpgradeTable(lConfigNodeList, "iBombRange", mBombRangeMejooCountTable, mBombRangeCorrectionTable);
+        _LoadUpgradeTable(lConfigElement, "iStartingSize", mStartingSizeMejooCountTable, mStartingSizeCorrectionTable);
+        _LoadUpgradeTable(lConfigElement, "iMaxSize", mMaxSizeMejooCountTable, mMaxSizeCorrectionTable);
+        _LoadUpgradeTable(lConfigElement, "iStickingSize", mStickingSizeMejooCountTable, mStickingSizeCorrectionTable);
+        _LoadUpgradeTable(lConfigElement, "iStickingSpeed", mStickingSpeedMejooCountTable, mStickingSpeedCorrectionTable);
+        _LoadUpgradeTable(lConfigElement, "iBombRange", mBombRangeMejooCountTable, mBombRangeCorrectionTable);
     }
 
     // Load Upgrade Table
