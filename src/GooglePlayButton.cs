@@ -13,9 +13,9 @@ public class GooglePlayButton : MonoBehaviour
 	public Vector3 vFoldScale = new Vector3(0.1f, 0.1f, 0.1f);
 
 	private bool mIsUnfolded;
-	private Vector3 mAchievementsBaseSacle;
+	private Vector3 mAchievementsBaseScale;
 	private Vector3 mAchievementsBasePosition;
-	private Vector3 mLeaderboardsBaseSacle;
+	private Vector3 mLeaderboardsBaseScale;
 	private Vector3 mLeaderboardsBasePosition;
 
 
@@ -33,9 +33,9 @@ public class GooglePlayButton : MonoBehaviour
 		mIsUnfolded = false;
 		// Base scale and position are captured once here; moving the buttons in the editor
 		// afterwards is not picked up.
-		mAchievementsBaseSacle = vAchievementsButtonTransform.localScale;
+		mAchievementsBaseScale = vAchievementsButtonTransform.localScale;
 		mAchievementsBasePosition = vAchievementsButtonTransform.position;
-		mLeaderboardsBaseSacle = vLeaderboardsButtonTransform.localScale;
+		mLeaderboardsBaseScale = vLeaderboardsButtonTransform.localScale;
 		mLeaderboardsBasePosition = vLeaderboardsButtonTransform.position;
 
 		vAchievementsButtonTransform.gameObject.SetActive(mIsUnfolded);
@@ -68,18 +68,18 @@ public class GooglePlayButton : MonoBehaviour
 			float lLerpFactor = lUnfoldTimer / vUnfoldDelay;
 			if (pIsUnfolded == true)
 			{
-				vAchievementsButtonTransform.localScale = Vector3.Lerp(vFoldScale, mAchievementsBaseSacle, lLerpFactor);
+				vAchievementsButtonTransform.localScale = Vector3.Lerp(vFoldScale, mAchievementsBaseScale, lLerpFactor);
 				vAchievementsButtonTransform.position = Vector3.Lerp(lThisPosition, mAchievementsBasePosition, lLerpFactor);
 
-				vLeaderboardsButtonTransform.localScale = Vector3.Lerp(vFoldScale, mLeaderboardsBaseSacle, lLerpFactor);
+				vLeaderboardsButtonTransform.localScale = Vector3.Lerp(vFoldScale, mLeaderboardsBaseScale, lLerpFactor);
 				vLeaderboardsButtonTransform.position = Vector3.Lerp(lThisPosition, mLeaderboardsBasePosition, lLerpFactor);
 			}
 			else
 			{
-				vAchievementsButtonTransform.localScale = Vector3.Lerp(mAchievementsBaseSacle, vFoldScale, lLerpFactor);
+				vAchievementsButtonTransform.localScale = Vector3.Lerp(mAchievementsBaseScale, vFoldScale, lLerpFactor);
 				vAchievementsButtonTransform.position = Vector3.Lerp(mAchievementsBasePosition, lThisPosition, lLerpFactor);
 
-				vLeaderboardsButtonTransform.localScale = Vector3.Lerp(mLeaderboardsBaseSacle, vFoldScale, lLerpFactor);
+				vLeaderboardsButtonTransform.localScale = Vector3.Lerp(mLeaderboardsBaseScale, vFoldScale, lLerpFactor);
 				vLeaderboardsButtonTransform.position = Vector3.Lerp(mLeaderboardsBasePosition, lThisPosition, lLerpFactor);
 			}
 
@@ -92,10 +92,10 @@ public class GooglePlayButton : MonoBehaviour
 		// restoring them, unless a later click has unfolded them again.
 		if (pIsUnfolded == true)
 		{
-			vAchievementsButtonTransform.localScale = mAchievementsBaseSacle;
+			vAchievementsButtonTransform.localScale = mAchievementsBaseScale;
 			vAchievementsButtonTransform.position = mAchievementsBasePosition;
 
-			vLeaderboardsButtonTransform.localScale = mLeaderboardsBaseSacle;
+			vLeaderboardsButtonTransform.localScale = mLeaderboardsBaseScale;
 			vLeaderboardsButtonTransform.position = mLeaderboardsBasePosition;
 		}
 		else if (mIsUnfolded == false)
