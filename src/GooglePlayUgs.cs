@@ -27,7 +27,7 @@ public class GooglePlayUgs : MonoBehaviour
 	/// Indexed by the PlayData.Achievement value; sized 20 in Start, so an achievement value of 20
 	/// or more throws.
 	/// </summary>
-	private bool[] mIsAchievementSubmited;
+	private bool[] mIsAchievementSubmitted;
 
 	public delegate void OnLoginDelegate(bool pIsSuccess);
 	public delegate void OnLogoutDelegate(bool pIsSuccess);
@@ -64,10 +64,10 @@ public class GooglePlayUgs : MonoBehaviour
 
 		mFriendLeaderboardScores = new Ugs.LeaderboardScore[cFriendLeaderBoardCount];
 
-		mIsAchievementSubmited = new bool[PlayData.cAchievementCount];
+		mIsAchievementSubmitted = new bool[PlayData.cAchievementCount];
 		for (int ai = 0; ai < PlayData.cAchievementCount; ai++)
 		{
-			mIsAchievementSubmited[ai] = false;
+			mIsAchievementSubmitted[ai] = false;
 		}
 
 		_InitConnectionCallbacks();
@@ -189,12 +189,12 @@ public class GooglePlayUgs : MonoBehaviour
 		int lIndex = (int)pAchievement;
 		// Each achievement is sent at most once per component lifetime, whether or not the unlock
 		// succeeded.
-		if (mIsAchievementSubmited[lIndex] == true)
+		if (mIsAchievementSubmitted[lIndex] == true)
 			return;
 
 		Ugs.Game.UnlockAchievement(PlayData.sInstance.aAchievementIds[lIndex]);
 
-		mIsAchievementSubmited[lIndex] = true;
+		mIsAchievementSubmitted[lIndex] = true;
 	}
 
 	void _InitConnectionCallbacks()
