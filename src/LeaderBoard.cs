@@ -32,12 +32,12 @@ public class LeaderBoard : MonoBehaviour {
 	void Start () {
 		// Every per-friend array is indexed by the same friend slot, so all six must hold four
 		// entries.
-		if (vFriendRankLabels.Length != 4)				Debug.LogError("vFriendRankLabels.Length mismatch - " + this);
-		if (vFriendIconSprites.Length != 4)				Debug.LogError("vFriendIconSprites.Length mismatch - " + this);
-		if (vFriendFrameSprites.Length != 4)			Debug.LogError("vFriendFrameSprites.Length mismatch - " + this);
-		if (vFriendPictureRenderers.Length != 4)		Debug.LogError("vFriendPictureRenderers.Length mismatch - " + this);
-		if (vFriendNameLabels.Length != 4)				Debug.LogError("vFriendNameLabels.Length mismatch - " + this);
-		if (vFriendScoreLabels.Length != 4)				Debug.LogError("vFriendScoreLabels.Length mismatch - " + this);
+		if (vFriendRankLabels.Length != GooglePlayUgs.cFriendLeaderBoardCount)				Debug.LogError("vFriendRankLabels.Length mismatch - " + this);
+		if (vFriendIconSprites.Length != GooglePlayUgs.cFriendLeaderBoardCount)				Debug.LogError("vFriendIconSprites.Length mismatch - " + this);
+		if (vFriendFrameSprites.Length != GooglePlayUgs.cFriendLeaderBoardCount)			Debug.LogError("vFriendFrameSprites.Length mismatch - " + this);
+		if (vFriendPictureRenderers.Length != GooglePlayUgs.cFriendLeaderBoardCount)		Debug.LogError("vFriendPictureRenderers.Length mismatch - " + this);
+		if (vFriendNameLabels.Length != GooglePlayUgs.cFriendLeaderBoardCount)				Debug.LogError("vFriendNameLabels.Length mismatch - " + this);
+		if (vFriendScoreLabels.Length != GooglePlayUgs.cFriendLeaderBoardCount)				Debug.LogError("vFriendScoreLabels.Length mismatch - " + this);
 		if (vGooglePlusButton == null)					Debug.LogError("vGooglePlusButton is empty - " + this);
 		if (vGooglePlayUgsShowLeaderBoard == null)		Debug.LogError("vGooglePlayUgsShowLeaderBoard is empty - " + this);
 		if (vWaitingSprite == null)						Debug.LogError("vWaitingSprite is empty - " + this);
