@@ -75,8 +75,7 @@ public class PlayDataScript : MonoBehaviour {
 			mPlayData.aGooglePlayObject = ((GameObject)Instantiate(paramGooglePlayObjectPrefab.gameObject)).GetComponent<GooglePlayObject>();
 			mPlayData.aGooglePlayObject.transform.parent = transform;
 		}else {
-			PlayDataScript playDataScript = loadedGameObject.GetComponent<PlayDataScript>();
-			mPlayData = playDataScript.aPlayData;
+			mPlayData = loadedGameObject.GetComponent<PlayDataScript>().aPlayData;
 		}
 		
 		mPlayData.aIFacebookObject.aLogPanel = vLogPanel;
@@ -172,7 +171,7 @@ public class PlayDataScript : MonoBehaviour {
 			int wavesCount = param2Attribute.Length > 0?int.Parse(param2Attribute):1;
 			
 			string param3Attribute = xmlElement.GetAttribute("param3");
-			float roundTime = param3Attribute.Length > 0?float.Parse(param3Attribute, CultureInfo.InvariantCulture):(7f + ((float)needToConnectWaveCount) * 0.5f);
+			float roundTime = param3Attribute.Length > 0?float.Parse(param3Attribute, CultureInfo.InvariantCulture):(7f + needToConnectWaveCount * 0.5f);
 			
 			string param4Attribute = xmlElement.GetAttribute("param4");
 			float secondRoundDelayScale = param4Attribute.Length > 0?float.Parse(param4Attribute, CultureInfo.InvariantCulture):0.5f;
