@@ -195,7 +195,7 @@ public class LeaderBoard : MonoBehaviour {
 				mLoadingPictureIndex = iFriend;
 
 				// 画像読み込み
-				string lRealIconUri = AndroidManager.GetInstance().CallJavaFuncString("getRealUri", mFriendPictureUris[iFriend]);
+				AndroidManager.GetInstance().CallJavaFuncString("getRealUri", mFriendPictureUris[iFriend]);
 				
 				// 上で画像読み込みのコールバック追加したが、Loadが終わらないといけないので、loopに入る
 				while (mLoadingPictureIndex >= 0) {
