@@ -133,7 +133,7 @@ public class UpgradeControlScript : MonoBehaviour
 			
 			// The balance is set to the remainder, not reduced by a delta, so it has to be
 			// computed first.
-			mUserData.SeMejooCount(lMejooCountAfterStartingSize);
+			mUserData.SetMejooCount(lMejooCountAfterStartingSize);
 			mUserData.SetStartingSizeLevel(mUserData.mStartingSizeLevel + 1);
 			paramStartingSizeLevelUpButton.buttonLevel = mUserData.mStartingSizeLevel;
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
@@ -143,7 +143,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lMejooCountAfterMaxSize = mUserData.mejooCount - mConfig.mMaxSizeMejooCountTable[mUserData.mMaxSizeLevel];
 			if (lMejooCountAfterMaxSize < 0 ) return;
 			
-			mUserData.SeMejooCount(lMejooCountAfterMaxSize);
+			mUserData.SetMejooCount(lMejooCountAfterMaxSize);
 			mUserData.SetMaxSizeLevel(mUserData.mMaxSizeLevel + 1);
 			paramMaxSizeLevelUpButton.buttonLevel = mUserData.mMaxSizeLevel;
 			PlayData.sInstance.aGooglePlayUgs.SubmitAchievement(PlayData.Achievement.BigerIsBetter); // ボーナス実績 [おおきさは　しょうぼう]
@@ -153,7 +153,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lMejooCountAfterStickingSize = mUserData.mejooCount - mConfig.mStickingSizeMejooCountTable[mUserData.mStickingSizeLevel];
 			if (lMejooCountAfterStickingSize < 0 ) return;
 			
-			mUserData.SeMejooCount(lMejooCountAfterStickingSize);
+			mUserData.SetMejooCount(lMejooCountAfterStickingSize);
 			mUserData.SetStickingSizeLevel(mUserData.mStickingSizeLevel + 1);
 			paramStickingSizeLevelUpButton.buttonLevel = mUserData.mStickingSizeLevel;
 			break;
@@ -162,7 +162,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lMejooCountAfterStickingSpeed = mUserData.mejooCount - mConfig.mStickingSpeedMejooCountTable[mUserData.mStickingSpeedLevel];
 			if (lMejooCountAfterStickingSpeed < 0 ) return;
 			
-			mUserData.SeMejooCount(lMejooCountAfterStickingSpeed);
+			mUserData.SetMejooCount(lMejooCountAfterStickingSpeed);
 			mUserData.SetStickingSpeedLevel(mUserData.mStickingSpeedLevel + 1);
 			paramStickingSpeedLevelUpButton.buttonLevel = mUserData.mStickingSpeedLevel;
 			break;
@@ -171,7 +171,7 @@ public class UpgradeControlScript : MonoBehaviour
 			int lMejooCountAfterBombRange = mUserData.mejooCount - mConfig.mBombRangeMejooCountTable[mUserData.mBombRangeLevel];
 			if (lMejooCountAfterBombRange < 0 ) return;
 			
-			mUserData.SeMejooCount(lMejooCountAfterBombRange);
+			mUserData.SetMejooCount(lMejooCountAfterBombRange);
 			mUserData.SetBombRangeLevel(mUserData.mBombRangeLevel + 1);
 			paramBombRangeLevelUpButton.buttonLevel = mUserData.mBombRangeLevel;
 			break;
@@ -201,7 +201,7 @@ public class UpgradeControlScript : MonoBehaviour
 	public void AddMejoo(int pAddCount)
 	{
 		// There is no clamp or overflow check here; the sum is stored as it is.
-		mUserData.SeMejooCount(mUserData.mejooCount + pAddCount);
+		mUserData.SetMejooCount(mUserData.mejooCount + pAddCount);
 		UpdateMejooCountState();
 	}
 }
