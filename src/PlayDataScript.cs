@@ -151,7 +151,7 @@ public class PlayDataScript : MonoBehaviour {
 			int levelUpPoint = levelUpPointAttribute.Length > 0?(int)(float.Parse(levelUpPointAttribute, CultureInfo.InvariantCulture)):0;
 			
 			string canLevelUpAttribute = xmlElement.GetAttribute("bCanLevelUp");
-			bool canLevelUp = canLevelUpAttribute.Length > 0?true:false;
+			bool canLevelUp = canLevelUpAttribute.Length > 0;
 
 			string timeAttribute = xmlElement.GetAttribute("eTime").ToLower();
 			PlayWave.Mode mode;
