@@ -406,8 +406,8 @@ public class DungUnitScript : UnitScript
 			// The z position is compared with aReadyLineZ here. The remaining distance divided by
 			// speed gives the wait; with 3 units left at speed 1.5, the timer starts at 2 seconds.
 			if ((mTransform.position.z > mSlopeScript.aReadyLineZ) && (mSpeed > 0.0f)) {
-				float	nokori	= mTransform.position.z - mSlopeScript.aReadyLineZ;
-				readyTime	= nokori / mSpeed;
+				float	remainingDistance	= mTransform.position.z - mSlopeScript.aReadyLineZ;
+				readyTime	= remainingDistance / mSpeed;
 			}
 			else {
 				readyTime	= 0.0f;
