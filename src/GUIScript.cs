@@ -286,24 +286,20 @@ public class GUIScript : MonoBehaviour
 
 	public float GetFrameScaleX(float pScreenScaleX)
 	{
-		float lFrameScaleX = pScreenScaleX / paramSlopeScript.aScreenWidth  * mFrameSize.x;
-		return lFrameScaleX;
+		return pScreenScaleX / paramSlopeScript.aScreenWidth  * mFrameSize.x;
 	}
 
 	public float GetFrameScaleY(float pScreenScaleY)
 	{
-		float lFrameScaleY = pScreenScaleY / paramSlopeScript.aScreenHeight * mFrameSize.y;
-		return lFrameScaleY;
+		return pScreenScaleY / paramSlopeScript.aScreenHeight * mFrameSize.y;
 	}
 
 	public Vector3 GetFrameScale(Vector3 pScreenScale)
 	{
-		Vector3 lFrameScale = new Vector3(
+		return new Vector3(
 			pScreenScale.x / paramSlopeScript.aScreenWidth  * mFrameSize.x,
 			pScreenScale.y / paramSlopeScript.aScreenHeight * mFrameSize.y,
 			0.0f);
-
-		return lFrameScale;
 	}
 
 	/// <summary>
@@ -312,24 +308,20 @@ public class GUIScript : MonoBehaviour
 	/// </summary>
 	public float GetScreenScaleX(float pFrameScaleX)
 	{
-		float lScreenScaleX = pFrameScaleX / mFrameSize.x * paramSlopeScript.aScreenWidth;
-		return lScreenScaleX;
+		return pFrameScaleX / mFrameSize.x * paramSlopeScript.aScreenWidth;
 	}
 
 	public float GetScreenScaleY(float pFrameScaleY)
 	{
-		float lScreenScaleY = pFrameScaleY / mFrameSize.y * paramSlopeScript.aScreenHeight;
-		return lScreenScaleY;
+		return pFrameScaleY / mFrameSize.y * paramSlopeScript.aScreenHeight;
 	}
 
 	public Vector3 GetScreenScale(Vector3 pFrameScale)
 	{
-		Vector3 lScreenScale = new Vector3(
+		return new Vector3(
 			pFrameScale.x / mFrameSize.x * paramSlopeScript.aScreenWidth,
 			pFrameScale.y / mFrameSize.y * paramSlopeScript.aScreenHeight,
 			0.0f);
-
-		return lScreenScale;
 	}
 
 	//------------------------------------
